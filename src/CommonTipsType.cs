@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+public enum CommonTipsType
+{
+	HeroTips = 0,
+	EquipTips,
+	GoodsTips,
+	PassiveSkillTips,
+	LethalSkillTips,
+	Text
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Lightning settings: an id and a height.
+/// </summary>
+public class LightningData
+{
+	public float lightning_height;
+	public string id;
+
+	public LightningData()
+	{
+	}
+}

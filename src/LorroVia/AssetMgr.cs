@@ -1,0 +1,853 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace LorroVia
+{
+	public class AssetMgr
+	{
+		public string localAssetVersion;
+
+		public string serverAssetVersion;
+
+		public string serverClientVersion;
+
+		public string announce;
+
+		public List<SimpleJSON.JSONNode> notices;
+
+		public List<SimpleJSON.JSONNode> servers;
+
+		public static SimpleJSON.JSONNode loginAwardJS;
+
+		public static SimpleJSON.JSONNode activityAnnouns;
+
+		public Dictionary<string, AssetItem> localData = new Dictionary<string, AssetItem>();
+
+		public Dictionary<string, AssetItem> serverData = new Dictionary<string, AssetItem>();
+
+		private static AssetMgr mInstance;
+
+		public Text loadLabel;
+
+		public Slider loadProgress;
+
+		public string error;
+
+		public bool versionInfoComplete;
+
+		public static string assetUrl = "http://assets.example/";
+
+		public static string url = "http://10.4.0.31";
+
+		public long totalSize = 0L;
+
+		private long loadCompleteSize = 0L;
+
+		private long loadedCount = 0L;
+
+		private long loadCount = 0L;
+
+		private bool internetReachabilityAlertShow = false;
+
+		private List<AssetItem> curLoadingAssets;
+
+		public bool initComplete = false;
+
+		private bool downLoadAssetError = false;
+
+		private float TIMEOUT_SECONDS = 5f;
+
+		private Hashtable requestHeaders = new Hashtable();
+
+		public byte[] assetListInfo;
+
+		private string _plat = " ";
+
+		public static AssetMgr instance
+		{
+			get
+			{
+				if (mInstance == null)
+				{
+					mInstance = new AssetMgr();
+					mInstance.SetNet();
+				}
+				return mInstance;
+			}
+		}
+
+		public string GetAssetUrl()
+		{
+			return Util.GetPlatform() + "/__index.txt";
+		}
+
+		private static bool needHeader()
+		{
+			return Util.GetNetType() == 1;
+		}
+
+		private void SetNet()
+		{
+			int netType = Util.GetNetType();
+			if (netType != 4)
+			{
+				Util.GetNetInfo(out url, out requestHeaders);
+			}
+			if (netType == 1)
+			{
+				assetUrl = url + "/resource/";
+			}
+			if (Util.GetProductID() == "4122" && Util.GetNetType() == 4)
+			{
+				assetUrl = "http://assets-sea.example/";
+				requestHeaders = null;
+			}
+		}
+
+		public IEnumerator Start()
+		{
+			if (!Directory.Exists(Spark.SparkTools.assetsPath))
+			{
+				Directory.CreateDirectory(Spark.SparkTools.assetsPath);
+			}
+			if (!Util.EnableUpdate())
+			{
+				Spark.Lua.LuaVM.GetFunction("storage.firstBattle").call(null);
+				yield break;
+			}
+			yield return new WaitForEndOfFrame();
+			LoadVersionFromDisk();
+			Spark.Lua.LuaVM.GetFunction("storage.ShowWaiting").call(true);
+			yield return Spark.SparkTools.StartCoroutine(LoadAssetVersionWWW());
+			Spark.Lua.LuaVM.GetFunction("storage.ShowWaiting").call(false);
+			if (versionInfoComplete)
+			{
+				versionInfoComplete = false;
+				LoadAssetListFromDisk();
+				if (!NeedUpdate(serverAssetVersion, localAssetVersion))
+				{
+					serverData = new Dictionary<string, AssetItem>(localData);
+					LoadIndexAndStartGame();
+					yield break;
+				}
+				Spark.Lua.LuaVM.GetFunction("storage.ShowWaiting").call(true);
+				yield return Spark.SparkTools.StartCoroutine(LoadAssetListFromWWW());
+				Spark.Lua.LuaVM.GetFunction("storage.ShowWaiting").call(false);
+			}
+		}
+
+		private void RefreshProgress()
+		{
+			long num = loadCompleteSize;
+			foreach (AssetItem current in curLoadingAssets)
+			{
+				WWW wWW = current.www;
+				if (wWW != null)
+				{
+					num += (long)System.Math.Floor((double)(wWW.progress * (float)current.size));
+				}
+			}
+			float num2 = (float)System.Math.Round((double)num / (double)this.totalSize, 2);
+			num2 = System.Math.Min(1f, num2);
+			Spark.Lua.LuaVM.GetFunction("storage.SetLoadProcess").call(num2);
+		}
+
+		private void LoadIndexAndStartGame()
+		{
+			byte[] array = Spark.FileUtil.ReadBytes(Path.Combine(Spark.SparkTools.assetsPath, "__index.txt"));
+			if (array != null)
+			{
+				Spark.Assets.InitIndex(Encoding.UTF8.GetString(array));
+			}
+			Spark.Lua.LuaVM.GetFunction("storage.firstBattle").call(new object[0]);
+		}
+
+		public IEnumerator StartLoad()
+		{
+			List<AssetItem> needLoadList = GetNeedLoadList();
+			loadedCount = 0L;
+			loadCount = needLoadList.Count;
+			curLoadingAssets = new List<AssetItem>();
+			totalSize = 0L;
+			loadCompleteSize = 0L;
+			if (needLoadList.Count > 0)
+			{
+				for (int i = 0; i < needLoadList.Count; i++)
+				{
+					totalSize += needLoadList[i].size;
+				}
+				RefreshProgress();
+			}
+			Screen.sleepTimeout = -1;
+			for (int j = 0; j < needLoadList.Count; j++)
+			{
+				while (curLoadingAssets.Count >= 10)
+				{
+					if (downLoadAssetError)
+					{
+						downLoadAssetError = false;
+						yield break;
+					}
+					yield return new WaitForEndOfFrame();
+				}
+				Spark.SparkTools.StartCoroutine(LoadAssetFromWWW(needLoadList[j]));
+			}
+			while (loadedCount < loadCount)
+			{
+				if (downLoadAssetError)
+				{
+					Screen.sleepTimeout = -2;
+					downLoadAssetError = false;
+					Spark.Lua.LuaVM.GetFunction("storage.ShowLoading").call(false);
+					yield break;
+				}
+				yield return new WaitForEndOfFrame();
+			}
+			Spark.Lua.LuaVM.GetFunction("storage.ShowLoading").call(false);
+			ClearOldAsset();
+			SaveAssetVersionToDisk();
+			SaveAssetListInfoToDisk(null);
+			Spark.Lua.LuaVM.GetFunction("storage.firstBattle").call(null);
+		}
+
+		private IEnumerator LoadAssetFromWWW(AssetItem asset)
+		{
+			bool success = false;
+			do
+			{
+				if (Application.internetReachability != NetworkReachability.NotReachable)
+				{
+					WWW www;
+					if (needHeader())
+					{
+						www = new WWW(asset.GetFullPath(), null, this.requestHeaders);
+					}
+					else
+					{
+						www = new WWW(asset.GetFullPath());
+					}
+					asset.www = www;
+					curLoadingAssets.Add(asset);
+					float prevProgress = 0f;
+					float prevLoadByteTime = Time.realtimeSinceStartup;
+					while (!www.isDone && Time.realtimeSinceStartup - prevLoadByteTime < 60f)
+					{
+						if (www.progress != prevProgress)
+						{
+							prevLoadByteTime = Time.realtimeSinceStartup;
+							prevProgress = www.progress;
+						}
+						RefreshProgress();
+						yield return new WaitForFixedUpdate();
+					}
+					yield return www;
+					if (!www.isDone || !string.IsNullOrEmpty(www.error))
+					{
+						if (!string.IsNullOrEmpty(www.error))
+						{
+							Debug.Log("load failed: " + asset.id + "url: " + asset.GetFullPath() + " " + www.error);
+						}
+						www.Dispose();
+						Spark.Lua.LuaVM.GetFunction("storage.ShowMessage").call(Localization.Get("net_Fail"), false, true);
+						downLoadAssetError = true;
+						yield break;
+					}
+					loadCompleteSize += asset.size;
+					RefreshProgress();
+					AssetBundle assetBundle = www.assetBundle;
+					string path = Application.persistentDataPath + "/" + asset.id;
+					if (!IsInsideFolder(Application.persistentDataPath, path))
+					{
+						Debug.Log("invalid asset id: " + asset.id);
+						www.Dispose();
+						Spark.Lua.LuaVM.GetFunction("storage.ShowMessage").call(Localization.Get("net_Fail"), false, true);
+						downLoadAssetError = true;
+						yield break;
+					}
+					Spark.Assets.CreateOrUpdate(path, www.bytes);
+					if (Util.GetNetType() != 4)
+					{
+						Debug.Log(asset.id + " loaded!");
+					}
+					this.loadedCount += 1L;
+					success = true;
+					asset.www = null;
+					curLoadingAssets.Remove(asset);
+				}
+				else
+				{
+					Spark.Lua.LuaVM.GetFunction("storage.ShowMessage").call(Localization.Get("net_Fail"), false, true);
+					downLoadAssetError = true;
+					yield break;
+				}
+			}
+			while (!success);
+		}
+
+		private static bool IsInsideFolder(string baseFolder, string path)
+		{
+			try
+			{
+				string root = Path.GetFullPath(baseFolder).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+				return Path.GetFullPath(path).StartsWith(root, StringComparison.Ordinal);
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+
+		public IEnumerator LoadVersionFromWWW(bool restoreStartUI = false)
+		{
+			string _version = Util.version;
+			bool success = false;
+			WWW www = null;
+			do
+			{
+				if (Application.internetReachability != NetworkReachability.NotReachable)
+				{
+					string text = "01";
+					if (Localization.language == Localization.LanguageCHN)
+					{
+						text = "01";
+					}
+					else if (Localization.language == Localization.LanguageCHN_TW)
+					{
+						text = "02";
+					}
+					else if (Localization.language == Localization.LanguageEN)
+					{
+						text = "03";
+					}
+					if (Util.GetNetType() != 4)
+					{
+						string url = LorroVia.AssetMgr.url + "?act=Index.conf&lg=" + text + "&v=" + _version + "&plat=" + this._plat + "&" + TimeUtil.GetNowInt();
+						Hashtable h = new Hashtable();
+						h.Add("Host", "config.example");
+						www = new WWW(url, null, h);
+					}
+					else
+					{
+						www = new WWW(string.Concat(new string[]
+						{
+							LorroVia.AssetMgr.url,
+							"?act=Index.conf&lg=",
+							text,
+							"&v=",
+							_version,
+							"&plat=",
+							this._plat,
+							"&",
+							TimeUtil.GetNowInt().ToString()
+						}));
+					}
+					float checkTime = Time.realtimeSinceStartup + TIMEOUT_SECONDS;
+					yield return www;
+					while (!www.isDone && Time.realtimeSinceStartup < checkTime)
+					{
+						if (Application.isPlaying)
+						{
+							yield return new WaitForFixedUpdate();
+						}
+					}
+					if (!www.isDone || !string.IsNullOrEmpty(www.error))
+					{
+						if (!string.IsNullOrEmpty(www.error))
+						{
+							Debug.Log(www.error);
+						}
+						www.Dispose();
+						Spark.Lua.LuaVM.GetFunction("storage.ShowMessage").call(Localization.Get("net_Fail"), false, restoreStartUI);
+						yield break;
+					}
+					success = true;
+				}
+				else
+				{
+					Spark.Lua.LuaVM.GetFunction("storage.ShowMessage").call(Localization.Get("net_Fail"), false, restoreStartUI);
+					yield break;
+				}
+			}
+			while (!success);
+			SimpleJSON.JSONNode jSONNode = SimpleJSON.JSONNode.Parse(www.text);
+			if (jSONNode == null)
+			{
+				error = "version.txt";
+			}
+			else
+			{
+				if (jSONNode.AsObject["update"] != null && jSONNode.AsObject["update"].Value != "0")
+				{
+					Spark.Lua.LuaVM.GetFunction("storage.ShowUpgradeInfo").call(Localization.Get("upgrade_Info"));
+				}
+				else
+				{
+					if (jSONNode.AsObject["rver"] == null)
+					{
+						this.error = "serverResVersion";
+					}
+					else
+					{
+						serverAssetVersion = jSONNode.AsObject["rver"].Value;
+						Debug.Log("serverAssetVersion: " + serverAssetVersion);
+					}
+					if (jSONNode.AsObject["announ"] == null)
+					{
+						this.error = "loading";
+					}
+					else
+					{
+						List<SimpleJSON.JSONNode> list = new List<SimpleJSON.JSONNode>();
+						int nowInt = TimeUtil.GetNowInt();
+						foreach (SimpleJSON.JSONNode sJSONNode in jSONNode.AsObject["announ"].AsArray)
+						{
+							if (int.Parse(sJSONNode.AsObject["startTime"].Value) <= nowInt && int.Parse(sJSONNode.AsObject["endTime"].Value) >= nowInt)
+							{
+								list.Add(sJSONNode);
+							}
+						}
+						this.announce = string.Empty;
+						for (int j = 0; j < list.Count; j++)
+						{
+							this.announce = this.announce + list[j].AsObject["title_2"].Value + "\n" + list[j].AsObject["content"].Value + "\n\n";
+						}
+					}
+					if (jSONNode.AsObject["actConf"] != null)
+					{
+						SimpleJSON.JSONNode jSONNode2 = jSONNode.AsObject["actConf"];
+						if (jSONNode2.AsObject["continueLogin"] != null)
+						{
+							LorroVia.AssetMgr.loginAwardJS = jSONNode2["continueLogin"];
+						}
+					}
+					this.versionInfoComplete = true;
+				}
+				yield break;
+			}
+		}
+
+		private int SortByTime(SimpleJSON.JSONNode v1, SimpleJSON.JSONNode v2)
+		{
+			uint time = uint.Parse(v1["startTime"].Value);
+			return time.CompareTo(uint.Parse(v2["startTime"].Value));
+		}
+
+		private int SortServer(SimpleJSON.JSONNode v1, SimpleJSON.JSONNode v2)
+		{
+			uint num = uint.Parse(v1["id"].Value);
+			return num.CompareTo(uint.Parse(v2["id"].Value));
+		}
+
+		private void LoadVersionFromDisk()
+		{
+			string path = Path.Combine(Spark.SparkTools.assetsPath, "version.txt");
+			localAssetVersion = Util.assetVersion;
+			if (!File.Exists(path))
+			{
+				Debug.Log("no local version file");
+				return;
+			}
+			StreamReader streamReader = new StreamReader(path, Encoding.UTF8);
+			localAssetVersion = streamReader.ReadToEnd().Trim(new char[]
+			{
+				'\r',
+				'\n'
+			}).TrimEnd(new char[0]).TrimStart(new char[0]);
+			streamReader.Close();
+			Debug.Log("localAssetVersion: " + localAssetVersion);
+		}
+
+		private IEnumerator LoadAssetVersionWWW()
+		{
+			bool success = false;
+			WWW www = null;
+			versionInfoComplete = false;
+			string url = LorroVia.AssetMgr.assetUrl + "CFG/" + Util.GetAssetDirectory() + "/version.txt?" + TimeUtil.GetNowInt();
+			Debug.Log("load version file:" + url);
+			do
+			{
+				if (Application.internetReachability != NetworkReachability.NotReachable)
+				{
+					if (needHeader())
+					{
+						www = new WWW(url, null, requestHeaders);
+					}
+					else
+					{
+						www = new WWW(url);
+					}
+					yield return www;
+					float checkTime = Time.realtimeSinceStartup + TIMEOUT_SECONDS;
+					while (!www.isDone && Time.realtimeSinceStartup < checkTime)
+					{
+						yield return new WaitForFixedUpdate();
+					}
+					if (!www.isDone || !string.IsNullOrEmpty(www.error))
+					{
+						if (!string.IsNullOrEmpty(www.error))
+						{
+							Debug.Log(www.error);
+						}
+						www.Dispose();
+						Spark.Lua.LuaVM.GetFunction("storage.ShowMessage").call(Localization.Get("net_Fail"), false, true);
+						yield break;
+					}
+					success = true;
+					serverAssetVersion = www.text;
+					versionInfoComplete = true;
+				}
+				else
+				{
+					Debug.Log("load list fail");
+					Spark.Lua.LuaVM.GetFunction("storage.ShowMessage").call(Localization.Get("net_Fail"), false, true);
+					yield break;
+				}
+			}
+			while (!success);
+		}
+
+		private IEnumerator LoadAssetListFromWWW()
+		{
+			bool success = false;
+			WWW www = null;
+			do
+			{
+				if (Application.internetReachability != NetworkReachability.NotReachable)
+				{
+					if (needHeader())
+					{
+						www = new WWW(string.Concat(new string[]
+						{
+							LorroVia.AssetMgr.assetUrl,
+							"CFG/",
+							Util.GetAssetDirectory(),
+							"/",
+							serverAssetVersion,
+							"/",
+							GetAssetUrl(),
+							"?",
+							TimeUtil.GetNowInt().ToString()
+						}), null, this.requestHeaders);
+					}
+					else
+					{
+						www = new WWW(string.Concat(new string[]
+						{
+							LorroVia.AssetMgr.assetUrl,
+							"CFG/",
+							Util.GetAssetDirectory(),
+							"/",
+							serverAssetVersion,
+							"/",
+							GetAssetUrl(),
+							"?",
+							TimeUtil.GetNowInt().ToString()
+						}));
+					}
+					yield return www;
+					float checkTime = Time.realtimeSinceStartup + TIMEOUT_SECONDS;
+					while (!www.isDone && Time.realtimeSinceStartup < checkTime)
+					{
+						yield return new WaitForFixedUpdate();
+					}
+					if (!www.isDone || !string.IsNullOrEmpty(www.error))
+					{
+						if (!string.IsNullOrEmpty(www.error))
+						{
+							Debug.Log(www.error);
+						}
+						www.Dispose();
+						Spark.Lua.LuaVM.GetFunction("storage.ShowMessage").call(Localization.Get("net_Fail"), false, true);
+						yield break;
+					}
+					success = true;
+				}
+				else
+				{
+					Debug.Log("load list fail");
+					Spark.Lua.LuaVM.GetFunction("storage.ShowMessage").call(Localization.Get("net_Fail"), false, true);
+					yield break;
+				}
+			}
+			while (!success);
+			LoadAssetListFromText(www.text, serverData);
+			createVedioFile(serverData);
+			assetListInfo = www.bytes;
+			List<AssetItem> needLoadList = GetNeedLoadList();
+			long num = 0L;
+			for (int i = 0; i < needLoadList.Count; i++)
+			{
+				num += needLoadList[i].size;
+			}
+			float num2 = (float)num;
+			if (needLoadList.Count > 0)
+			{
+				if (num2 >= 1024f)
+				{
+					num2 /= 1024f;
+					Spark.Lua.LuaVM.GetFunction("storage.SetUpdateInfo").call(true, string.Format(Localization.Get("login_UpdateTips1"), num2.ToString("0.0")));
+				}
+				else
+				{
+					Spark.Lua.LuaVM.GetFunction("storage.SetUpdateInfo").call(true, string.Format(Localization.Get("login_UpdateTips3"), num2.ToString("0.0")));
+				}
+			}
+			else
+			{
+				ClearOldAsset();
+				SaveAssetVersionToDisk();
+				SaveAssetListInfoToDisk(null);
+				Spark.Lua.LuaVM.GetFunction("storage.firstBattle").call(null);
+			}
+		}
+
+		private void LoadAssetListFromDisk()
+		{
+			string path = Path.Combine(Spark.SparkTools.assetsPath, "__index.txt");
+			localData.Clear();
+			if (!File.Exists(path))
+			{
+				return;
+			}
+			StreamReader streamReader = new StreamReader(path, Encoding.UTF8);
+			LoadAssetListFromText(streamReader.ReadToEnd(), localData);
+			streamReader.Close();
+		}
+
+		public void LoadAssetListFromText(string text, Dictionary<string, AssetItem> target)
+		{
+			target.Clear();
+			try
+			{
+				Hashtable hashtable = (Hashtable)Spark.JSON.Parse(text);
+				uint crc = 0u;
+				long size = 0L;
+				foreach (DictionaryEntry dictionaryEntry in hashtable)
+				{
+					Hashtable hashtable2 = dictionaryEntry.Value as Hashtable;
+					if (hashtable2 != null)
+					{
+						string id = dictionaryEntry.Key.ToString();
+						string url = hashtable2["url"].ToString();
+						string md = hashtable2["md5"].ToString();
+						size = (long)Convert.ToInt32(hashtable2["size"]) / 1024L;
+						AddItem(target, id, url, crc, md, size);
+					}
+				}
+			}
+			catch (Exception)
+			{
+			}
+		}
+
+		public void AddItem(Dictionary<string, AssetItem> target, string id, string url, uint crc, string md5, long size)
+		{
+			AssetItem assetItem = new AssetItem();
+			assetItem.id = id;
+			assetItem.url = url;
+			assetItem.crc = crc;
+			assetItem.md5 = md5;
+			assetItem.size = size;
+			if (target.ContainsKey(id))
+			{
+				target.Remove(id);
+			}
+			target.Add(id, assetItem);
+		}
+
+		public void SaveAssetListInfoToDisk(string url = null)
+		{
+			Spark.FileUtil.WriteBytes(Path.Combine(Spark.SparkTools.assetsPath, "__index.txt"), assetListInfo);
+			Spark.Assets.InitIndex(Encoding.UTF8.GetString(assetListInfo));
+			localData = new Dictionary<string, AssetItem>(serverData);
+		}
+
+		public void SaveAssetVersionToDisk()
+		{
+			string path = Path.Combine(Spark.SparkTools.assetsPath, "version.txt");
+			StreamWriter streamWriter = new StreamWriter(path, false);
+			streamWriter.Write(serverAssetVersion);
+			streamWriter.Flush();
+			streamWriter.Close();
+			localData = new Dictionary<string, AssetItem>(serverData);
+		}
+
+		private List<AssetItem> GetNeedLoadList()
+		{
+			List<AssetItem> list = new List<AssetItem>();
+			foreach (KeyValuePair<string, AssetItem> current in serverData)
+			{
+				bool flag = false;
+				if (current.Value.id.EndsWith(".mp4"))
+				{
+					flag = File.Exists(Path.Combine(Spark.SparkTools.assetsPath, Path.GetFileNameWithoutExtension(Application.persistentDataPath + "/" + current.Value.id) + ".mp4"));
+				}
+				else
+				{
+					flag = File.Exists(Path.Combine(Spark.SparkTools.assetsPath, Path.GetFileNameWithoutExtension(Application.persistentDataPath + "/" + current.Value.id) + ".assetbundle"));
+				}
+				if (!localData.ContainsKey(current.Key) || !current.Value.IsSame(localData[current.Key]) || !flag)
+				{
+					if (!flag)
+					{
+						list.Add(current.Value);
+					}
+				}
+			}
+			return list;
+		}
+
+		private List<AssetItem> GetNeedDeleteList()
+		{
+			List<AssetItem> list = new List<AssetItem>();
+			foreach (KeyValuePair<string, AssetItem> current in localData)
+			{
+				if (!serverData.ContainsKey(current.Key))
+				{
+					list.Add(current.Value);
+				}
+			}
+			return list;
+		}
+
+		public void ClearOldAsset()
+		{
+			List<AssetItem> needDeleteList = GetNeedDeleteList();
+			for (int i = 0; i < needDeleteList.Count; i++)
+			{
+				File.Delete(Path.Combine(Spark.SparkTools.assetsPath, Path.GetFileNameWithoutExtension(Application.persistentDataPath + "/" + needDeleteList[i].id) + ".assetbundle"));
+			}
+		}
+
+		public string GetVersionUrl()
+		{
+			if (string.IsNullOrEmpty(serverAssetVersion))
+			{
+				return string.Empty;
+			}
+			int num = serverAssetVersion.IndexOf("|");
+			if (num >= 0)
+			{
+				return serverAssetVersion.Substring(0, num) + "/";
+			}
+			return serverAssetVersion + "/";
+		}
+
+		public AssetItem GetAssetItem(string id)
+		{
+			if (serverData.ContainsKey(id))
+			{
+				return serverData[id];
+			}
+			return null;
+		}
+
+		public static void SetCDN(string regionCode)
+		{
+			TextAsset textAsset = Spark.Assets.Load<TextAsset>("global.txt", null);
+			if (textAsset != null)
+			{
+				SimpleJSON.JSONNode jSONNode = SimpleJSON.JSONNode.Parse(textAsset.text);
+				if (jSONNode != null)
+				{
+					SimpleJSON.JSONNode jSONNode2 = jSONNode["regions"];
+					if (jSONNode2 != null)
+					{
+						for (int i = 0; i < jSONNode2.Count; i++)
+						{
+							string text = (string)jSONNode2[i]["code"];
+							if (text.Equals(regionCode))
+							{
+								LorroVia.AssetMgr.assetUrl = (string)jSONNode2[i]["resurl"];
+								break;
+							}
+						}
+					}
+				}
+			}
+		}
+
+		public static bool NeedUpdate(string serverVersion, string clientVersion)
+		{
+			string[] array = serverVersion.Split(new char[]
+			{
+				'.'
+			});
+			string[] array2 = clientVersion.Split(new char[]
+			{
+				'.'
+			});
+			for (int i = 0; i < array.Length; i++)
+			{
+				int serverPart = int.Parse(array[i]);
+				int clientPart = int.Parse(array2[i]);
+				if (serverPart > clientPart)
+				{
+					return true;
+				}
+				if (serverPart < clientPart)
+				{
+					return false;
+				}
+			}
+			return false;
+		}
+
+		public static IEnumerator LoadDeviceInfoServerAddress()
+		{
+			bool success = false;
+			WWW www = null;
+			Hashtable hashtable = new Hashtable();
+			hashtable.Add("Host", "guide.example");
+			Hashtable requestHeaders = hashtable;
+			do
+			{
+				if (Application.internetReachability != NetworkReachability.NotReachable)
+				{
+					if (needHeader())
+					{
+						www = new WWW(LorroVia.AssetMgr.assetUrl + "CFG/" + Util.GetAssetDirectory() + "/server.txt?" + TimeUtil.GetNowInt(), null, requestHeaders);
+					}
+					else
+					{
+						www = new WWW(LorroVia.AssetMgr.assetUrl + "CFG/" + Util.GetAssetDirectory() + "/server.txt?" + TimeUtil.GetNowInt());
+					}
+					yield return www;
+					if (!www.isDone || !string.IsNullOrEmpty(www.error))
+					{
+						if (!string.IsNullOrEmpty(www.error))
+						{
+							Debug.Log(www.error);
+						}
+						www.Dispose();
+						Spark.Lua.LuaVM.GetFunction("storage.ShowMessage").call(Localization.Get("net_Fail"), false, true);
+					}
+					else
+					{
+						success = true;
+						GuideManager.DeviceGuideUrl = www.text;
+						break;
+					}
+				}
+				else
+				{
+					Debug.Log("load list fail");
+					Spark.Lua.LuaVM.GetFunction("storage.ShowMessage").call(Localization.Get("net_Fail"), false, true);
+				}
+				yield break;
+			}
+			while (!success);
+		}
+
+		private void createVedioFile(Dictionary<string, AssetItem> list)
+		{
+			AddItem(list, "open.mp4", "welsatro-air-resource/open.mp4", 0u, "063841459647aa650f3d71f71bea7427", 15975L);
+			Debug.Log("add open.mp4 and chouyici.mp4 to resource list");
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace LorroVia
+{
+	/// <summary>
+	/// Holds no settings of its own; uses the base controller.
+	/// </summary>
+	public class FlyingScullControlData : ControlClass
+	{
+	}
+}

@@ -1,0 +1,14 @@
+namespace LorroVia
+{
+	/// <summary>
+	/// A single vertical rate value.
+	/// </summary>
+	public class VerticalPlacerControlData : ControlClass
+	{
+		public float vertical_rate;
+
+		public VerticalPlacerControlData()
+		{
+		}
+	}
+}

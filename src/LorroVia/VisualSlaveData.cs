@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace LorroVia
+{
+	/// <summary>
+	/// Data holder with no fields.
+	/// </summary>
+	class VisualSlaveData
+	{
+	}
+}
