@@ -1,0 +1,28 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// dotnet run --project host -- SCENE [--frames N]: builds the scene and runs N frames (600 by
+/// default, 10 s of game time).
+/// </summary>
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		if (args.Length == 0)
+		{
+			Console.WriteLine("usage: host SCENE [--frames N]");
+			return 2;
+		}
+		int frames = 600;
+		int at = Array.IndexOf(args, "--frames");
+		if (at >= 0 && at + 1 < args.Length)
+			frames = int.Parse(args[at + 1]);
+
+		Player.sceneBuilder = Scenes.Build;
+		Player.LoadScene(args[0]);
+		Player.Run(frames);
+		Console.WriteLine("[host] ran " + frames + " frames; scene '" + Application.loadedLevelName + "'");
+		return 0;
+	}
+}

@@ -1,0 +1,115 @@
+// Stand-in for UnityEngine.Object: the base of everything the engine owns. A destroyed object
+// compares equal to null; Destroy takes effect at the end of the frame; Instantiate clones.
+using System;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		internal bool destroyed;
+		string m_Name = "";
+
+		public string name
+		{
+			get { return GetName(); }
+			set { SetName(value); }
+		}
+
+		internal virtual string GetName() { return m_Name; }
+		internal virtual void SetName(string value) { m_Name = value; }
+
+		static bool IsNull(Object o)
+		{
+			return ReferenceEquals(o, null) || o.destroyed;
+		}
+
+		public static bool operator ==(Object a, Object b)
+		{
+			bool an = IsNull(a), bn = IsNull(b);
+			if (an || bn)
+				return an && bn;
+			return ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b)
+		{
+			return !(a == b);
+		}
+
+		public static implicit operator bool(Object o)
+		{
+			return !IsNull(o);
+		}
+
+		public override bool Equals(object other)
+		{
+			Object o = other as Object;
+			return o is not null || other == null ? this == o : false;
+		}
+
+		public override int GetHashCode()
+		{
+			return base.GetHashCode();
+		}
+
+		public override string ToString()
+		{
+			return name + " (" + GetType().FullName + ")";
+		}
+
+		internal Object CloneShallow()
+		{
+			return (Object)MemberwiseClone();
+		}
+
+		public static void Destroy(Object obj)
+		{
+			Destroy(obj, 0f);
+		}
+
+		public static void Destroy(Object obj, float t)
+		{
+			if (!IsNull(obj))
+				Player.QueueDestroy(obj, Time.time + t);
+		}
+
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target as GameObject;
+			if (target is Component)
+				go = ((Component)target).gameObject;
+			if (go != null)
+				go.transform.root.gameObject.keptOnLoad = true;
+		}
+
+		/// <summary>The first live component of the type on an active object of the scene.</summary>
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			foreach (GameObject go in Player.gameObjects.ToArray())
+			{
+				if (!go.isAsset && !go.destroyed && go.activeInHierarchy)
+				{
+					T c = go.GetComponent<T>();
+					if (c != null)
+						return c;
+				}
+			}
+			return null;
+		}
+
+		public static Object Instantiate(Object original)
+		{
+			return Cloner.Clone(original, false, Vector3.zero, Quaternion.identity);
+		}
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			return Cloner.Clone(original, true, position, rotation);
+		}
+
+		public static T Instantiate<T>(T original) where T : Object
+		{
+			return (T)Cloner.Clone(original, false, Vector3.zero, Quaternion.identity);
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one process-wide player, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of the tests that run frames: each starts from an empty player, with the host's scenes
+/// and a persistent data folder of its own.
+/// </summary>
+public abstract class EngineTest : IDisposable
+{
+	protected EngineTest()
+	{
+		Player.Reset();
+		Player.sceneBuilder = Scenes.Build;
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+	}
+
+	public virtual void Dispose()
+	{
+		Player.Reset();
+		if (Directory.Exists(Application.persistentDataPath))
+			Directory.Delete(Application.persistentDataPath, true);
+	}
+}
