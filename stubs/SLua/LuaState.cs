@@ -1,0 +1,106 @@
+// Stand-in for SLua's LuaState and LuaSvr: a Lua 5.4 state from KeraLua, with modules found
+// through LuaState.loaderDelegate, errors reported through LuaState.errorFunc, and every wrapper
+// (a LuaObject subclass with a static reg(IntPtr)) registered when the server starts.
+using System;
+using System.Reflection;
+using KeraLua;
+using LuaInterface;
+
+namespace SLua
+{
+	public class LuaState
+	{
+		public delegate byte[] LoaderDelegate(string fn);
+
+		/// <summary>Finds a module's source by name for require; null when there is none.</summary>
+		public static LoaderDelegate loaderDelegate;
+
+		/// <summary>The message handler of every protected call the C# side makes.</summary>
+		public static LuaCSFunction errorFunc;
+
+		internal readonly Lua lua;
+
+		public LuaState()
+		{
+			lua = new Lua(true);
+			LuaObject.Init(lua);
+		}
+
+		public IntPtr L
+		{
+			get { return lua.Handle; }
+		}
+
+		/// <summary>The value at a dotted global path ("Profile.MainUI.OpenUI"), or null.</summary>
+		public object this[string path]
+		{
+			get
+			{
+				lua.PushGlobalTable();
+				object value = new LuaTable(lua, -1);
+				lua.Pop(1);
+				foreach (string part in path.Split('.'))
+				{
+					LuaTable table = value as LuaTable;
+					if (table == null)
+						return null;
+					value = table[part];
+				}
+				return value;
+			}
+		}
+
+		/// <summary>
+		/// Calls the function on top of the stack with the arguments above it, in protected mode
+		/// with errorFunc as message handler; leaves one result, or nil when it failed.
+		/// </summary>
+		internal static bool PCall(Lua lua, int nArgs)
+		{
+			int func = lua.GetTop() - nArgs;
+			if (errorFunc != null)
+			{
+				LuaObject.PushFunction(lua, errorFunc);
+				lua.Insert(func);
+			}
+			LuaStatus status = lua.PCall(nArgs, 1, errorFunc != null ? func : 0);
+			if (status != LuaStatus.OK && errorFunc == null)
+				UnityEngine.Debug.LogError(LuaObject.ToText(lua, -1));
+			if (errorFunc != null)
+				lua.Remove(func);
+			if (status != LuaStatus.OK)
+			{
+				lua.Pop(1);
+				lua.PushNil();
+			}
+			return status == LuaStatus.OK;
+		}
+	}
+
+	public class LuaSvr
+	{
+		public LuaState luaState { get; private set; }
+
+		public LuaSvr()
+		{
+			luaState = new LuaState();
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type[] types;
+				try
+				{
+					types = assembly.GetTypes();
+				}
+				catch (ReflectionTypeLoadException e)
+				{
+					types = Array.FindAll(e.Types, t => t != null);
+				}
+				foreach (Type type in types)
+				{
+					MethodInfo reg = typeof(LuaObject).IsAssignableFrom(type) ? type.GetMethod("reg", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(IntPtr) }, null) : null;
+					if (reg != null)
+						reg.Invoke(null, new object[] { luaState.L });
+				}
+			}
+		}
+	}
+}
