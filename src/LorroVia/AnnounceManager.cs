@@ -2,7 +2,6 @@ namespace LorroVia {
 	using UnityEngine;
 	using Spark.Lua;
 	using System.Collections;
-	using Wing;
 	using SimpleJSON;
     using System.Collections.Generic;
     using System;
@@ -13,7 +12,7 @@ namespace LorroVia {
 
 		private static Hashtable requestHeaders;
 
-		public static void SetServer(string serverURL, Hashtable serverRequestHeaders)
+		public static void SetServer(string serverURL, Hashtable serverRequestHeaders = null)
 		{
 			url = serverURL;
 			requestHeaders = serverRequestHeaders;

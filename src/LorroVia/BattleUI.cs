@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using SLua;
 using Spine.Unity;
-using Spark.UI;
 using System.Linq;
 using Spark.Lua;
 

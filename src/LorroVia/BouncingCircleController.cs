@@ -227,7 +227,7 @@ namespace LorroVia
             // overwrites an earlier one. An acceleration_y of 0 leaves the current value in place.
             if (this.damaged >= controlData.damage_to_change)
             {
-                for (int i = 0; i < controlData.changes.Length; i++)
+                for (int i = 0; i < controlData.changes.Count; i++)
                 {
                     var change = controlData.changes[i];
                     if (change.acceleration_y != 0)

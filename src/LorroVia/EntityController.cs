@@ -900,7 +900,7 @@ namespace LorroVia
         /// run. Every match is collected before any fires, so effects of one trigger cannot change
         /// which others fire in this pass.
         /// </summary>
-        public void DoTrigger(string action = null, object[] objects = null)
+        public void DoTrigger(string action = null, params object[] objects)
         {
             if (info.trigger_list == null || triggers == null)
                 return;

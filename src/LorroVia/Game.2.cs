@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using LorroVia;
 using Spark;
 using Spark.Lua;
-using Spark.Protocol;
-using Spark.Asset;
 using SLua;
 using LuaInterface;
 using System.Linq;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Linq;
 using DG.Tweening;
-using Pathfinding.Serialization.JsonFx;
 using Spark;
 using Spark.Lua;
 using SLua;

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Spark;
 using Spark.Lua;
-using Spark.Asset;
 using Spark.External;
 using SLua;
 using LuaInterface;

@@ -61,7 +61,7 @@ namespace LorroVia
 			// Only follow mode picks a target. Other modes never move the plane.
 			switch( m_data.m_mode )
 			{
-				case PlayerControllAIData.MODE.follow:
+				case PlayerControllAIData.MODE.FOLLOW:
 					m_isFollowState = true;
 					ProFindFllowEntity();
 					break;

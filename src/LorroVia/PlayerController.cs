@@ -1412,7 +1412,7 @@ namespace LorroVia
                 EntityController effect = XMLStaticData.GetEntity(m_furyEffectId).CreateController();
                 effect.parent = this;
                 effect.CreateRandom(null);
-                effect.CreateObj();
+                effect.CreateObj(true);
                 effect.SetVisible(false);
                 effect.Destroy();
             }

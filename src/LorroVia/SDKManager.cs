@@ -1,11 +1,8 @@
 using Spark;
 using Spark.External;
-using Spark.Gold;
 using Spark.Lua;
-using Spark.Ugc;
 using SLua;
 using UnityEngine;
-using UnityEngine.Analytics;
 
 using System;
 

@@ -53,7 +53,7 @@ namespace LorroVia
             // starts and xmlLoaded stays false.
             Action<DownloadResultType, byte[]> success = (downloadResult, data) =>
             {
-                if (downloadResult == DownloadResultType.SUCCESS)
+                if (downloadResult == DownloadResultType.Succeed)
                 {
                     List<string> paths = parseXMLList(data);
                     Spark.SparkTools.StartCoroutine(LoadTextList(paths, startPercent, resolveStartPercent));
@@ -119,7 +119,7 @@ namespace LorroVia
             yield return Game.instance.StartCoroutine(ResolveAsyn(baseXmlName,resolveStartPercent));
             //开启线程加载剩余文件
             parsingThread = new Thread(new ThreadStart(ResolveAll));
-            parsingThread.Priority=ThreadPriority.Highest;
+            parsingThread.Priority=System.Threading.ThreadPriority.Highest;
             parsingThread.Start();
 
             //等到所有xml文件读取并解析完成，开始游戏
@@ -142,7 +142,7 @@ namespace LorroVia
 
             Action<DownloadResultType, byte[]> success = (downloadResult, data) =>
             {
-                if (downloadResult == DownloadResultType.SUCCESS)
+                if (downloadResult == DownloadResultType.Succeed)
                 {
                     // This keeps the file name without folder or extension, so "/Xml/a/b.xml"
                     // becomes "b". This is the key used everywhere else.

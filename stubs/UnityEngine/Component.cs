@@ -25,6 +25,18 @@ namespace UnityEngine
 			set { m_GameObject.tag = value; }
 		}
 
+		/// <summary>The Camera on the same object (the engine's shortcut).</summary>
+		public Camera camera
+		{
+			get { return GetComponent<Camera>(); }
+		}
+
+		/// <summary>The Collider2D on the same object (the engine's shortcut).</summary>
+		public Collider2D collider2D
+		{
+			get { return GetComponent<Collider2D>(); }
+		}
+
 		internal override string GetName() { return m_GameObject != null ? m_GameObject.name : base.GetName(); }
 		internal override void SetName(string value) { if (m_GameObject != null) m_GameObject.name = value; else base.SetName(value); }
 

@@ -23,6 +23,10 @@ namespace UnityEngine
 	{
 	}
 
+	public sealed class WaitForFixedUpdate : YieldInstruction
+	{
+	}
+
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
@@ -51,11 +55,13 @@ namespace UnityEngine
 				resumeAt = Time.time + seconds.seconds;
 		}
 
-		internal bool Ready(bool endOfFrame)
+		internal bool Ready(Player.Phase phase)
 		{
 			if (waitFor is WaitForEndOfFrame)
-				return endOfFrame;
-			if (endOfFrame)
+				return phase == Player.Phase.EndOfFrame;
+			if (waitFor is WaitForFixedUpdate)
+				return phase == Player.Phase.FixedUpdate;
+			if (phase != Player.Phase.Update)
 				return false;
 			if (waitFor is WaitForSeconds)
 				return Time.time >= resumeAt;
@@ -86,7 +92,7 @@ namespace UnityEngine
 			this.level = level;
 		}
 
-		internal AsyncOperation()
+		public AsyncOperation()
 		{
 		}
 

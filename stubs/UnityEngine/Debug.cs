@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Debug: the log goes to standard output.
+// Stand-in for UnityEngine.Debug: the log goes to standard output and to the handler
+// Application.RegisterLogCallback names.
 using System;
 
 namespace UnityEngine

@@ -15,6 +15,14 @@ namespace UnityEngine
 		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
+		public static float Max(params float[] values)
+		{
+			float max = values.Length > 0 ? values[0] : 0f;
+			foreach (float v in values)
+				max = v > max ? v : max;
+			return max;
+		}
+
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
@@ -78,6 +86,40 @@ namespace UnityEngine
 		{
 			float delta = Repeat(target - current, 360f);
 			return delta > 180f ? delta - 360f : delta;
+		}
+
+		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
+		{
+			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
+		}
+
+		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
+		{
+			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
+		}
+
+		/// <summary>
+		/// A critically damped spring toward target that settles in about smoothTime, moving no
+		/// faster than maxSpeed, without passing the target.
+		/// </summary>
+		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
+		{
+			if (deltaTime <= 0f)
+				return current;
+			float omega = 2f / Max(0.0001f, smoothTime);
+			float limit = maxSpeed * Max(0.0001f, smoothTime);
+			float offset = Clamp(current - target, -limit, limit);
+			// x(t) = (x0 + (v0 + w x0) t) e^(-w t), the spring's exact motion.
+			float decay = (float)Math.Exp(-omega * deltaTime);
+			float lift = (currentVelocity + omega * offset) * deltaTime;
+			float next = target + (offset + lift) * decay;
+			currentVelocity = (currentVelocity - omega * lift) * decay;
+			if ((target - current > 0f) == (next > target) && current != target)
+			{
+				currentVelocity = 0f;
+				return target;
+			}
+			return next;
 		}
 
 		public static float SmoothStep(float from, float to, float t)

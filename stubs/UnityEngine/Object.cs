@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Object: the base of everything the engine owns. A destroyed object
 // compares equal to null; Destroy takes effect at the end of the frame; Instantiate clones.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -73,6 +74,12 @@ namespace UnityEngine
 				Player.QueueDestroy(obj, Time.time + t);
 		}
 
+		public static void DestroyImmediate(Object obj)
+		{
+			if (!IsNull(obj))
+				Player.DestroyNow(obj);
+		}
+
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject;
@@ -95,6 +102,38 @@ namespace UnityEngine
 				}
 			}
 			return null;
+		}
+
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			List<T> found = new List<T>();
+			foreach (GameObject go in Player.gameObjects.ToArray())
+			{
+				if (!go.isAsset && !go.destroyed && go.activeInHierarchy)
+					found.AddRange(go.GetComponents<T>());
+			}
+			return found.ToArray();
+		}
+
+		/// <summary>The live components of the type on active objects of the scene, as an array of that type.</summary>
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> found = new List<Object>();
+			foreach (GameObject go in Player.gameObjects.ToArray())
+			{
+				if (!go.isAsset && !go.destroyed && go.activeInHierarchy)
+				{
+					foreach (Component c in go.components)
+					{
+						if (!c.destroyed && type.IsInstanceOfType(c))
+							found.Add(c);
+					}
+				}
+			}
+			Array typed = Array.CreateInstance(type, found.Count);
+			for (int i = 0; i < found.Count; i++)
+				typed.SetValue(found[i], i);
+			return (Object[])typed;
 		}
 
 		public static Object Instantiate(Object original)

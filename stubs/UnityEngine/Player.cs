@@ -20,6 +20,8 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly List<AsyncOperation> sceneLoads = new List<AsyncOperation>();
+		static readonly List<AsyncOperation> completing = new List<AsyncOperation>();
+		static float fixedTime;
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		static string pendingLevel;
 
@@ -42,13 +44,23 @@ namespace UnityEngine
 					Send(b, "Start");
 				}
 			}
+			while (fixedTime + Time.fixedDeltaTime <= Time.time)
+			{
+				fixedTime += Time.fixedDeltaTime;
+				Each("FixedUpdate");
+				Physics2D.Step();
+				ResumeCoroutines(Phase.FixedUpdate);
+			}
+			foreach (AsyncOperation op in completing.ToArray())
+				op.Done();
+			completing.Clear();
 			Each("Update");
-			ResumeCoroutines(false);
+			ResumeCoroutines(Phase.Update);
 			Each("LateUpdate");
 			foreach (AsyncOperation op in sceneLoads.ToArray())
 				op.Advance();
 			Each("OnGUI");
-			ResumeCoroutines(true);
+			ResumeCoroutines(Phase.EndOfFrame);
 			DestroyDue();
 			Input.EndFrame();
 			if (pendingLevel != null)
@@ -78,7 +90,10 @@ namespace UnityEngine
 			}
 			destroyQueue.Clear();
 			sceneLoads.Clear();
+			completing.Clear();
 			coroutines.Clear();
+			fixedTime = 0;
+			Physics2D.Reset();
 			pendingLevel = null;
 			Time.Reset();
 			Input.Reset();
@@ -302,13 +317,26 @@ namespace UnityEngine
 				StopCoroutines(mb, which);
 		}
 
-		static void ResumeCoroutines(bool endOfFrame)
+		internal enum Phase
+		{
+			FixedUpdate,
+			Update,
+			EndOfFrame
+		}
+
+		static void ResumeCoroutines(Phase phase)
 		{
 			foreach (Coroutine co in coroutines.ToArray())
 			{
-				if (!co.done && co.Ready(endOfFrame))
+				if (!co.done && co.Ready(phase))
 					Step(co);
 			}
+		}
+
+		/// <summary>An operation that is done at the start of the next frame.</summary>
+		internal static void Complete(AsyncOperation op)
+		{
+			completing.Add(op);
 		}
 
 		static void Step(Coroutine co)

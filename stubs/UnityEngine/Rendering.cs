@@ -2,33 +2,245 @@
 // textures and sprites only keep their state; GUILayout draws nothing.
 namespace UnityEngine
 {
+	public enum FilterMode
+	{
+		Point,
+		Bilinear,
+		Trilinear
+	}
+
+	public enum TextureWrapMode
+	{
+		Repeat,
+		Clamp
+	}
+
+	public enum RenderTextureFormat
+	{
+		ARGB32,
+		Depth,
+		Default = 7
+	}
+
 	public class Texture : Object
 	{
 		public int width { get; protected set; }
 		public int height { get; protected set; }
+		public FilterMode filterMode = FilterMode.Bilinear;
+		public TextureWrapMode wrapMode;
 	}
 
+	/// <summary>A picture: its pixels are kept (blank, white, for a placeholder).</summary>
 	public class Texture2D : Texture
 	{
+		readonly Color[] pixels;
+
 		public Texture2D(int width, int height)
 		{
 			this.width = width;
 			this.height = height;
+			pixels = new Color[width * height];
+			for (int i = 0; i < pixels.Length; i++)
+				pixels[i] = Color.white;
+		}
+
+		public Color[] GetPixels()
+		{
+			return (Color[])pixels.Clone();
 		}
 	}
 
-	public class Sprite : Object
+	public class RenderTexture : Texture
 	{
+		static readonly System.Collections.Generic.List<RenderTexture> pool = new System.Collections.Generic.List<RenderTexture>();
+		public readonly int depth;
+		public readonly RenderTextureFormat format;
+
+		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default)
+		{
+		}
+
+		public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
+		{
+			this.width = width;
+			this.height = height;
+			this.depth = depth;
+			this.format = format;
+		}
+
+		/// <summary>A texture of that size from the pool of released ones, or a new one.</summary>
+		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default)
+		{
+			RenderTexture found = pool.Find(t => t.width == width && t.height == height && t.depth == depthBuffer && t.format == format);
+			if (found == null)
+				return new RenderTexture(width, height, depthBuffer, format);
+			pool.Remove(found);
+			return found;
+		}
+
+		public void Release()
+		{
+		}
+
+		public static void ReleaseTemporary(RenderTexture temp)
+		{
+			if (temp != null && !pool.Contains(temp))
+				pool.Add(temp);
+		}
 	}
 
+	/// <summary>A sprite: its name, texture and size in pixels.</summary>
+	public class Sprite : Object
+	{
+		public Rect rect;
+		public Texture2D texture;
+	}
+
+	public sealed class Shader : Object
+	{
+		static readonly System.Collections.Generic.Dictionary<string, object> globals = new System.Collections.Generic.Dictionary<string, object>();
+
+		public static Shader Find(string name)
+		{
+			return new Shader { name = name };
+		}
+
+		public static void SetGlobalVector(string propertyName, Vector4 vec)
+		{
+			globals[propertyName] = vec;
+		}
+
+		public static void SetGlobalTexture(string propertyName, Texture tex)
+		{
+			globals[propertyName] = tex;
+		}
+	}
+
+	/// <summary>A material: its shader and the properties set on it.</summary>
+	public class Material : Object
+	{
+		readonly System.Collections.Generic.Dictionary<string, object> properties = new System.Collections.Generic.Dictionary<string, object>();
+
+		public Shader shader;
+
+		public Material(Shader shader)
+		{
+			this.shader = shader;
+			name = shader != null ? shader.name : "";
+		}
+
+		public Material(Material source)
+		{
+			shader = source.shader;
+			name = source.name;
+			properties = new System.Collections.Generic.Dictionary<string, object>(source.properties);
+		}
+
+		public Texture mainTexture
+		{
+			get { return GetTexture("_MainTex"); }
+			set { properties["_MainTex"] = value; }
+		}
+
+		public Color color
+		{
+			get { object v; return properties.TryGetValue("_Color", out v) ? (Color)v : Color.white; }
+			set { properties["_Color"] = value; }
+		}
+
+		public void SetFloat(string propertyName, float value)
+		{
+			properties[propertyName] = value;
+		}
+
+		public float GetFloat(string propertyName)
+		{
+			object v;
+			return properties.TryGetValue(propertyName, out v) ? (float)v : 0f;
+		}
+
+		public Texture GetTexture(string propertyName)
+		{
+			object v;
+			return properties.TryGetValue(propertyName, out v) ? v as Texture : null;
+		}
+
+		public void SetTextureScale(string propertyName, Vector2 scale)
+		{
+			properties[propertyName + "_ST"] = scale;
+		}
+	}
+
+	/// <summary>What draws an object: it keeps its enabled flag and materials.</summary>
 	public class Renderer : Component
 	{
 		[SerializeField] bool m_Enabled = true;
+		[SerializeField] Material m_SharedMaterial;
+		bool m_Instanced;
 
 		public bool enabled
 		{
 			get { return m_Enabled; }
 			set { m_Enabled = value; }
+		}
+
+		public Material sharedMaterial
+		{
+			get { return m_SharedMaterial; }
+			set
+			{
+				m_SharedMaterial = value;
+				m_Instanced = false;
+			}
+		}
+
+		/// <summary>This renderer's own copy of its material, made on first use.</summary>
+		public Material material
+		{
+			get
+			{
+				if (!m_Instanced)
+				{
+					m_SharedMaterial = m_SharedMaterial != null ? new Material(m_SharedMaterial) : new Material((Shader)null);
+					m_Instanced = true;
+				}
+				return m_SharedMaterial;
+			}
+			set
+			{
+				m_SharedMaterial = value;
+				m_Instanced = true;
+			}
+		}
+	}
+
+	public sealed class SpriteRenderer : Renderer
+	{
+		public Sprite sprite;
+		public Color color = Color.white;
+	}
+
+	/// <summary>A line through points: it keeps its width and points.</summary>
+	public sealed class LineRenderer : Renderer
+	{
+		Vector3[] m_Positions = new Vector3[0];
+		public float startWidth = 1f;
+		public float endWidth = 1f;
+
+		public void SetWidth(float start, float end)
+		{
+			startWidth = start;
+			endWidth = end;
+		}
+
+		public void SetVertexCount(int count)
+		{
+			System.Array.Resize(ref m_Positions, count);
+		}
+
+		public void SetPosition(int index, Vector3 position)
+		{
+			m_Positions[index] = position;
 		}
 	}
 
@@ -149,5 +361,23 @@ namespace UnityEngine
 		public static void Label(string text)
 		{
 		}
+	}
+
+	/// <summary>Editor drawing helpers: nothing is drawn.</summary>
+	public static class Gizmos
+	{
+		public static Color color;
+
+		public static void DrawSphere(Vector3 center, float radius)
+		{
+		}
+	}
+
+	/// <summary>A font; textureRebuildCallback is raised when its glyph texture is rebuilt.</summary>
+	public sealed class Font : Object
+	{
+		public delegate void FontTextureRebuildCallback();
+
+		public FontTextureRebuildCallback textureRebuildCallback;
 	}
 }

@@ -1,9 +1,10 @@
 // Stand-in for UnityEngine.Resources, TextAsset and AssetBundle: Resources reads the copied
 // assets/Resources folder; text files load as TextAsset, and pictures and any missing art as
-// blank placeholders. An asset bundle is a file, loaded whole.
+// blank placeholders. An asset bundle is a zip archive of asset files.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Text;
 
 namespace UnityEngine
@@ -34,28 +35,75 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>
+	/// An asset bundle: a zip archive of asset files, loaded by name (with or without extension)
+	/// as Resources loads them.
+	/// </summary>
 	public class AssetBundle : Object
 	{
-		internal readonly byte[] bytes;
+		readonly List<KeyValuePair<string, byte[]>> entries = new List<KeyValuePair<string, byte[]>>();
 
-		internal AssetBundle(string name, byte[] bytes)
-		{
-			this.name = name;
-			this.bytes = bytes;
-		}
-
-		/// <summary>Null when the file is not there.</summary>
+		/// <summary>Null when the file is not there or is no bundle.</summary>
 		public static AssetBundle CreateFromFile(string path)
 		{
-			if (!File.Exists(path))
+			return File.Exists(path) ? CreateFromMemoryImmediate(File.ReadAllBytes(path)) : null;
+		}
+
+		/// <summary>Null when the bytes are no bundle.</summary>
+		public static AssetBundle CreateFromMemoryImmediate(byte[] binary)
+		{
+			try
+			{
+				AssetBundle bundle = new AssetBundle();
+				using (ZipArchive zip = new ZipArchive(new MemoryStream(binary), ZipArchiveMode.Read))
+				{
+					foreach (ZipArchiveEntry entry in zip.Entries)
+					{
+						if (entry.Name == "")
+							continue;
+						MemoryStream data = new MemoryStream();
+						using (Stream s = entry.Open())
+							s.CopyTo(data);
+						bundle.entries.Add(new KeyValuePair<string, byte[]>(entry.FullName, data.ToArray()));
+					}
+				}
+				return bundle;
+			}
+			catch (InvalidDataException)
+			{
 				return null;
-			return new AssetBundle(System.IO.Path.GetFileName(path), File.ReadAllBytes(path));
+			}
+		}
+
+		public Object Load(string name, Type type)
+		{
+			foreach (KeyValuePair<string, byte[]> entry in entries)
+			{
+				string file = entry.Key;
+				if (file == name || Path.GetFileName(file) == name || Path.GetFileNameWithoutExtension(file) == name || file.Substring(0, file.Length - Path.GetExtension(file).Length) == name)
+					return Resources.Asset(file, entry.Value, type);
+			}
+			return null;
+		}
+
+		public Object[] LoadAll()
+		{
+			List<Object> all = new List<Object>();
+			foreach (KeyValuePair<string, byte[]> entry in entries)
+				all.Add(Resources.Asset(entry.Key, entry.Value, typeof(Object)));
+			return all.ToArray();
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 			destroyed = true;
 		}
+	}
+
+	/// <summary>A load in progress: the asset once done.</summary>
+	public class ResourceRequest : AsyncOperation
+	{
+		public Object asset { get; internal set; }
 	}
 
 	public static class Resources
@@ -81,9 +129,41 @@ namespace UnityEngine
 		public static Object Load(string path, Type type)
 		{
 			string file = Find(path);
-			if (file != null && Array.IndexOf(TextExtensions, Path.GetExtension(file)) >= 0)
-				return type.IsAssignableFrom(typeof(TextAsset)) ? new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file)) : null;
-			return Placeholder(path, type);
+			return Asset(file ?? path, file != null ? File.ReadAllBytes(file) : null, type);
+		}
+
+		/// <summary>A file as an asset of the type: text as TextAsset, the rest a blank placeholder.</summary>
+		internal static Object Asset(string file, byte[] bytes, Type type)
+		{
+			if (bytes != null && Array.IndexOf(TextExtensions, Path.GetExtension(file)) >= 0)
+				return type.IsAssignableFrom(typeof(TextAsset)) ? new TextAsset(Path.GetFileNameWithoutExtension(file), bytes) : null;
+			return Placeholder(file.Substring(0, file.Length - Path.GetExtension(file).Length), type);
+		}
+
+		/// <summary>
+		/// The asset at a path of the project (Assets/...), or an absolute path; null when there
+		/// is no such file.
+		/// </summary>
+		public static Object LoadAssetAtPath(string assetPath, Type type)
+		{
+			string file = Path.IsPathRooted(assetPath) ? assetPath : Path.Combine(Path.GetDirectoryName(Application.dataPath), assetPath);
+			return File.Exists(file) ? Asset(file, File.ReadAllBytes(file), type) : null;
+		}
+
+		/// <summary>Loads in the background: the request is done in the frame after.</summary>
+		public static ResourceRequest LoadAsync(string path)
+		{
+			ResourceRequest request = new ResourceRequest();
+			request.asset = Load(path);
+			Player.Complete(request);
+			return request;
+		}
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			AsyncOperation op = new AsyncOperation();
+			Player.Complete(op);
+			return op;
 		}
 
 		public static Object[] LoadAll(string path)
@@ -132,6 +212,11 @@ namespace UnityEngine
 				go.SetActive(false);
 				go.isAsset = true;
 				asset = go;
+			}
+			else if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+			{
+				asset = (Object)Activator.CreateInstance(type);
+				asset.name = name;
 			}
 			placeholders[key] = asset;
 			return asset;

@@ -7,6 +7,8 @@ namespace UnityEngine
 		static float s_TimeScale = 1f;
 		static float s_LevelLoadTime;
 
+		public static float fixedDeltaTime = 0.02f;
+
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }

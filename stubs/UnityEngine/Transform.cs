@@ -65,6 +65,21 @@ namespace UnityEngine
 			return b == 0 ? 0 : a / b;
 		}
 
+		/// <summary>Moves this to the end of its parent's children, drawn last.</summary>
+		public void SetAsLastSibling()
+		{
+			if (m_Parent != null)
+			{
+				m_Parent.children.Remove(this);
+				m_Parent.children.Add(this);
+			}
+		}
+
+		public Matrix4x4 localToWorldMatrix
+		{
+			get { return new Matrix4x4(TransformPoint(Vector3.zero), rotation, lossyScale); }
+		}
+
 		public Transform root
 		{
 			get { return m_Parent == null ? this : m_Parent.root; }
@@ -155,6 +170,8 @@ namespace UnityEngine
 	/// </summary>
 	public class RectTransform : Transform
 	{
+		public Vector2 sizeDelta;
+
 		public Vector2 anchoredPosition
 		{
 			get { return new Vector2(localPosition.x, localPosition.y); }

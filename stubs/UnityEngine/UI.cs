@@ -13,8 +13,42 @@ namespace UnityEngine
 	}
 }
 
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+
+	/// <summary>An event of the UI: Invoke calls each listener.</summary>
+	public class UnityEvent
+	{
+		readonly List<UnityAction> listeners = new List<UnityAction>();
+
+		public void AddListener(UnityAction call)
+		{
+			listeners.Add(call);
+		}
+
+		public void Invoke()
+		{
+			foreach (UnityAction call in listeners.ToArray())
+				call();
+		}
+	}
+}
+
 namespace UnityEngine.EventSystems
 {
+	/// <summary>Where and how a pointer (the mouse or a touch) acts.</summary>
+	public class PointerEventData
+	{
+		public Vector2 position;
+		public int pointerId;
+	}
+
+	public interface IPointerDownHandler
+	{
+		void OnPointerDown(PointerEventData eventData);
+	}
+
 	public abstract class UIBehaviour : MonoBehaviour
 	{
 		public virtual bool IsActive()
@@ -90,9 +124,24 @@ namespace UnityEngine.UI
 		{
 			get { return m_Text.Length * m_FontSize * 0.5f; }
 		}
+
+		/// <summary>Redraws the text after its font's texture changed: nothing to redraw here.</summary>
+		public void FontTextureChanged()
+		{
+		}
 	}
 
-	public class Slider : UIBehaviour
+	public class Selectable : UIBehaviour
+	{
+		public bool interactable = true;
+	}
+
+	public class Button : Selectable
+	{
+		public UnityEngine.Events.UnityEvent onClick = new UnityEngine.Events.UnityEvent();
+	}
+
+	public class Slider : Selectable
 	{
 		[SerializeField] float m_Value;
 

@@ -147,3 +147,50 @@ namespace UnityEngine
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 }
+
+namespace UnityEngine
+{
+	public struct Vector4
+	{
+		public float x;
+		public float y;
+		public float z;
+		public float w;
+
+		public Vector4(float x, float y, float z = 0f, float w = 0f)
+		{
+			this.x = x;
+			this.y = y;
+			this.z = z;
+			this.w = w;
+		}
+	}
+}
+
+namespace UnityEngine
+{
+	/// <summary>A transform's matrix: translation, rotation and scale.</summary>
+	public struct Matrix4x4
+	{
+		readonly Vector3 translation;
+		readonly Quaternion rotation;
+		readonly Vector3 scale;
+
+		internal Matrix4x4(Vector3 translation, Quaternion rotation, Vector3 scale)
+		{
+			this.translation = translation;
+			this.rotation = rotation;
+			this.scale = scale;
+		}
+
+		public Vector3 MultiplyPoint(Vector3 point)
+		{
+			return translation + MultiplyVector(point);
+		}
+
+		public Vector3 MultiplyVector(Vector3 vector)
+		{
+			return rotation * Vector3.Scale(scale, vector);
+		}
+	}
+}

@@ -88,7 +88,7 @@ namespace UnityEngine
 
 		public AssetBundle assetBundle
 		{
-			get { return isDone && !m_Task.IsFaulted ? new AssetBundle(Path.GetFileName(url), m_Task.Result) : null; }
+			get { return isDone && !m_Task.IsFaulted ? AssetBundle.CreateFromMemoryImmediate(m_Task.Result) : null; }
 		}
 
 		public void Dispose()

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using UnityEngine;
 using Xunit;
 
@@ -20,7 +21,8 @@ public class LRUCacheTests : IDisposable
 	string Bundle(string name)
 	{
 		string path = Path.Combine(dir, name);
-		File.WriteAllBytes(path, new byte[] { 1, 2, 3 });
+		using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
+			zip.CreateEntry(name + ".txt");
 		return path;
 	}
 
