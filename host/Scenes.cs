@@ -23,6 +23,23 @@ public static class Scenes
 				load.m_loadBeginStep = 1;
 				load.gameObject.SetActive(true);
 				break;
+			case "battle":
+				// The game camera shows the design height of 13.34 world units.
+				Camera camera = Add<Camera>("Main Camera", false);
+				camera.tag = "MainCamera";
+				camera.orthographic = true;
+				camera.orthographicSize = 6.67f;
+				camera.transform.localPosition = new Vector3(0, 0, -10);
+				camera.gameObject.SetActive(true);
+				Canvas canvas = Add<Canvas>("Canvas", false);
+				canvas.renderMode = RenderMode.ScreenSpaceCamera;
+				canvas.gameObject.AddComponent<Camera>().orthographic = true;
+				canvas.gameObject.SetActive(true);
+				Add<LorroVia.Game>("Game");
+				break;
+			case "boot":
+				Add<LorroVia.Main>("Main");
+				break;
 			case "main":
 				// The main screen's objects come into the build with the screens.
 				break;

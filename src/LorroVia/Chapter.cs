@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using Spine.Unity;
-using Spine.Unity.Modules;
 using System.Collections;
 
 namespace LorroVia

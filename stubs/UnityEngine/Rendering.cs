@@ -165,6 +165,16 @@ namespace UnityEngine
 			return properties.TryGetValue(propertyName, out v) ? v as Texture : null;
 		}
 
+		public void SetTexture(string propertyName, Texture texture)
+		{
+			properties[propertyName] = texture;
+		}
+
+		public void SetVector(string propertyName, Vector4 vector)
+		{
+			properties[propertyName] = vector;
+		}
+
 		public void SetTextureScale(string propertyName, Vector2 scale)
 		{
 			properties[propertyName + "_ST"] = scale;
