@@ -323,12 +323,6 @@ namespace LorroVia
                 // Dictionary.Add throws if two assets share a name.
                 dicXmlString.Add(name, objs[i].ToString());
 			}
-		
-			// Local loading has no download phase, so parsing starts at 30% progress.
-			float startPercent = 0.3f;
-			//启动协程
-			UpdateXMLLoadingProgress(startPercent);
-			Spark.SparkTools.StartCoroutine(StartAsncLoad(startPercent));
 		}
 		
         /// <summary>
@@ -390,6 +384,8 @@ namespace LorroVia
 		{
             LoadTexts();
 			ClearAll();
+			// Nothing parses alongside, so Resolve need not wait for the base tables.
+			XMLStaticData.asynXmlLoaded = true;
 			ResolveAll();
 		}
 		
@@ -529,6 +525,11 @@ namespace LorroVia
             if (url == string.Empty)
             {
 				LoadTexts();
+				// Local loading has no download phase, so parsing starts at 30% progress.
+				startPercent = 0.3f;
+				//启动协程
+				UpdateXMLLoadingProgress(startPercent);
+				Spark.SparkTools.StartCoroutine(StartAsncLoad(startPercent));
             }
             else
             {
