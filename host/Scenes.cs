@@ -24,6 +24,9 @@ public static class Scenes
 				load.gameObject.SetActive(true);
 				break;
 			case "battle":
+				// The stage the Editor last played, which the battle starts on its own.
+				if (!PlayerPrefs.HasKey("stageId"))
+					PlayerPrefs.SetInt("stageId", 1);
 				// The game camera shows the design height of 13.34 world units.
 				Camera camera = Add<Camera>("Main Camera", false);
 				camera.tag = "MainCamera";
