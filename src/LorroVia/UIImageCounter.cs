@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Spark.Effect;
 using SLua;
 using System.Collections.Generic;
 using DG.Tweening;
@@ -104,7 +103,7 @@ namespace LorroVia
             }
             while (len > loadImages.Count)
             {
-                GameObject instant = Spark.Effect.GameObjectControl.Instant(
+                GameObject instant = GameObjectControl.Instant(
                                          Spark.Assets.Load<GameObject>("UI/" + ImageName + ".prefab"),
                                          transform.position, Quaternion.identity);
                 instant.transform.SetParent(transform);

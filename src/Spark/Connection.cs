@@ -52,8 +52,8 @@ namespace Spark{
 		private Hashtable lockedActDict = new Hashtable();
 		private TCPSocket socket;
 		private int _status = -1;
-		private string _host = "10.4.0.31";
-		private int _port = 5200;
+		private string _host = CommConfig.SocketIP;
+		private int _port = CommConfig.SocketPort;
 		private bool logined = true;
 		
 		private float lastInaction = 0;

@@ -156,5 +156,7 @@ namespace UnityEngine
 	public sealed class Canvas : Behaviour
 	{
 		public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
+		public bool overrideSorting;
+		public int sortingOrder;
 	}
 }

@@ -111,6 +111,31 @@ namespace UnityEngine
 			return new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
 		}
 
+		public Vector2 min
+		{
+			get { return new Vector2(x, y); }
+			set
+			{
+				width += x - value.x;
+				height += y - value.y;
+				x = value.x;
+				y = value.y;
+			}
+		}
+
+		public Vector2 max
+		{
+			get { return new Vector2(x + width, y + height); }
+			set
+			{
+				width = value.x - x;
+				height = value.y - y;
+			}
+		}
+
+		public Vector2 position { get { return new Vector2(x, y); } }
+		public Vector2 size { get { return new Vector2(width, height); } }
+		public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
 		public float xMin { get { return x; } }
 		public float yMin { get { return y; } }
 		public float xMax { get { return x + width; } }

@@ -5,9 +5,22 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	[Flags]
+	public enum HideFlags
+	{
+		None = 0,
+		HideInHierarchy = 1,
+		HideInInspector = 2,
+		DontSaveInEditor = 4,
+		NotEditable = 8
+	}
+
 	public class Object
 	{
 		internal bool destroyed;
+
+		/// <summary>How the editor treats the object; kept, nothing here reads it.</summary>
+		public HideFlags hideFlags;
 		string m_Name = "";
 
 		public string name

@@ -188,6 +188,8 @@ namespace UnityEngine
 		[SerializeField] Material m_SharedMaterial;
 		bool m_Instanced;
 
+		public int sortingOrder;
+
 		public bool enabled
 		{
 			get { return m_Enabled; }
@@ -363,6 +365,24 @@ namespace UnityEngine
 		{
 			this.center = center;
 			this.size = size;
+		}
+
+		public Vector3 min
+		{
+			get { return center - size * 0.5f; }
+			set { SetMinMax(value, max); }
+		}
+
+		public Vector3 max
+		{
+			get { return center + size * 0.5f; }
+			set { SetMinMax(min, value); }
+		}
+
+		public void SetMinMax(Vector3 min, Vector3 max)
+		{
+			center = (min + max) * 0.5f;
+			size = max - min;
 		}
 	}
 

@@ -85,6 +85,20 @@ namespace UnityEngine
 			get { return m_Parent == null ? this : m_Parent.root; }
 		}
 
+		public int GetSiblingIndex()
+		{
+			return m_Parent != null ? m_Parent.children.IndexOf(this) : 0;
+		}
+
+		public void SetSiblingIndex(int index)
+		{
+			if (m_Parent != null)
+			{
+				m_Parent.children.Remove(this);
+				m_Parent.children.Insert(Mathf.Clamp(index, 0, m_Parent.children.Count), this);
+			}
+		}
+
 		public int childCount
 		{
 			get { return children.Count; }
@@ -165,17 +179,78 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// The anchored position is the local position's x and y: anchors at the parent's centre,
-	/// the layout the code's panels use.
+	/// A transform laid out in its parent's rectangle: anchors (fractions of the parent's size),
+	/// pivot, size and the anchored position, which places the pivot relative to the anchors. A
+	/// root (a Canvas) spans the screen.
 	/// </summary>
 	public class RectTransform : Transform
 	{
-		public Vector2 sizeDelta;
+		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
+		public Vector2 pivot = new Vector2(0.5f, 0.5f);
+		public Vector2 sizeDelta = new Vector2(100, 100);
+
+		Rect ParentRect
+		{
+			get
+			{
+				RectTransform parentRect = m_Parent as RectTransform;
+				return parentRect != null ? parentRect.rect : new Rect(0, 0, 0, 0);
+			}
+		}
+
+		/// <summary>The rectangle in local space, around the pivot.</summary>
+		public Rect rect
+		{
+			get
+			{
+				Vector2 size = m_Parent is RectTransform ? sizeDelta + Vector2.Scale(anchorMax - anchorMin, ParentRect.size) : new Vector2(Screen.width, Screen.height);
+				return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
+			}
+		}
+
+		Vector2 AnchorReference
+		{
+			get
+			{
+				Rect parent = ParentRect;
+				Vector2 anchor = new Vector2(Mathf.Lerp(anchorMin.x, anchorMax.x, pivot.x), Mathf.Lerp(anchorMin.y, anchorMax.y, pivot.y));
+				return parent.position + Vector2.Scale(anchor, parent.size);
+			}
+		}
 
 		public Vector2 anchoredPosition
 		{
-			get { return new Vector2(localPosition.x, localPosition.y); }
-			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+			get { return (Vector2)localPosition - AnchorReference; }
+			set
+			{
+				Vector2 p = value + AnchorReference;
+				localPosition = new Vector3(p.x, p.y, localPosition.z);
+			}
+		}
+
+		/// <summary>The lower left corner's offset from the lower left anchor.</summary>
+		public Vector2 offsetMin
+		{
+			get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
+			set
+			{
+				Vector2 change = value - offsetMin;
+				sizeDelta -= change;
+				anchoredPosition += Vector2.Scale(change, Vector2.one - pivot);
+			}
+		}
+
+		/// <summary>The upper right corner's offset from the upper right anchor.</summary>
+		public Vector2 offsetMax
+		{
+			get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
+			set
+			{
+				Vector2 change = value - offsetMax;
+				sizeDelta += change;
+				anchoredPosition += Vector2.Scale(change, pivot);
+			}
 		}
 	}
 }

@@ -37,20 +37,13 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-	/// <summary>Where and how a pointer (the mouse or a touch) acts.</summary>
-	public class PointerEventData
-	{
-		public Vector2 position;
-		public int pointerId;
-	}
-
-	public interface IPointerDownHandler
-	{
-		void OnPointerDown(PointerEventData eventData);
-	}
 
 	public abstract class UIBehaviour : MonoBehaviour
 	{
+		protected virtual void Awake()
+		{
+		}
+
 		public virtual bool IsActive()
 		{
 			return isActiveAndEnabled;
@@ -64,6 +57,9 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		[SerializeField] Color m_Color = Color.white;
+
+		/// <summary>Whether the graphic catches the pointer.</summary>
+		public bool raycastTarget = true;
 
 		public Color color
 		{
@@ -129,6 +125,12 @@ namespace UnityEngine.UI
 		public void FontTextureChanged()
 		{
 		}
+	}
+
+	/// <summary>Clips its children to its graphic's rectangle; nothing is drawn, so it keeps its settings.</summary>
+	public class Mask : UIBehaviour
+	{
+		public bool showMaskGraphic = true;
 	}
 
 	public class Selectable : UIBehaviour

@@ -14,6 +14,20 @@ namespace UnityEngine
 			this.y = y;
 		}
 
+		public float this[int index]
+		{
+			get { return index == 0 ? x : index == 1 ? y : throw new IndexOutOfRangeException("Vector2 index " + index); }
+			set
+			{
+				if (index == 0)
+					x = value;
+				else if (index == 1)
+					y = value;
+				else
+					throw new IndexOutOfRangeException("Vector2 index " + index);
+			}
+		}
+
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
 		public static Vector2 one { get { return new Vector2(1, 1); } }
 		public static Vector2 up { get { return new Vector2(0, 1); } }
@@ -31,6 +45,7 @@ namespace UnityEngine
 		}
 
 		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
+		public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
 		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
 
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
