@@ -66,6 +66,7 @@ registry['slua.define'] = function(name, methods, statics, getters, setters, sge
 	local t = {methods = wrapAll(methods), getters = wrapAll(getters), setters = wrapAll(setters), base = base}
 	types[name] = t
 	local class = wrapAll(statics)
+	class.__typename = name
 	sgetters, ssetters = wrapAll(sgetters), wrapAll(ssetters)
 	setmetatable(class, {
 		__call = ctor and wrap(ctor),
@@ -324,6 +325,29 @@ end)
 		{
 			v = (T)Convert(Lua.FromIntPtr(l), p, typeof(T));
 			return true;
+		}
+
+		/// <summary>A C# type, or a registered type's class table, as its Type; false for anything else.</summary>
+		public static bool checkType(IntPtr l, int p, out Type t)
+		{
+			Lua lua = Lua.FromIntPtr(l);
+			t = null;
+			if (lua.Type(p) == LuaType.Table)
+			{
+				lua.GetField(p, "__typename");
+				string name = ToText(lua, -1);
+				lua.Pop(1);
+				foreach (KeyValuePair<Type, string> pair in registered)
+				{
+					if (pair.Value == name)
+						t = pair.Key;
+				}
+			}
+			else
+			{
+				t = FromUserData(lua, p) as Type;
+			}
+			return t != null;
 		}
 
 		public static bool checkEnum<T>(IntPtr l, int p, out T v) where T : struct

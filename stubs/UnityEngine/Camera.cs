@@ -153,10 +153,18 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>The root of a UI: an overlay canvas at the top of the tree spans the screen, in pixels.</summary>
+	[RequireComponent(typeof(RectTransform))]
 	public sealed class Canvas : Behaviour
 	{
 		public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
 		public bool overrideSorting;
 		public int sortingOrder;
+
+		void OnEnable()
+		{
+			if (transform.parent == null && renderMode == RenderMode.ScreenSpaceOverlay)
+				transform.position = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0);
+		}
 	}
 }

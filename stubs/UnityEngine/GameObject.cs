@@ -70,8 +70,9 @@ namespace UnityEngine
 		{
 			get
 			{
+				// An asset (a loaded prefab) is not in the scene, so nothing of it is active there.
 				Transform parent = transform.parent;
-				return activeSelfValue && (parent == null || parent.gameObject.activeInHierarchy);
+				return activeSelfValue && (parent == null ? !isAsset : parent.gameObject.activeInHierarchy);
 			}
 		}
 

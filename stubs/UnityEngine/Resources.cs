@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Resources, TextAsset and AssetBundle: Resources reads the copied
 // assets/Resources folder; text files load as TextAsset, and pictures and any missing art as
-// blank placeholders. An asset bundle is a zip archive of asset files.
+// blank placeholders, and .prefab files (JSON, see Prefab) as object trees. An asset bundle is a zip
+// archive of asset files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -135,6 +136,8 @@ namespace UnityEngine
 		/// <summary>A file as an asset of the type: text as TextAsset, the rest a blank placeholder.</summary>
 		internal static Object Asset(string file, byte[] bytes, Type type)
 		{
+			if (bytes != null && Path.GetExtension(file) == ".prefab")
+				return Prefab.Build(Encoding.UTF8.GetString(bytes));
 			if (bytes != null && Array.IndexOf(TextExtensions, Path.GetExtension(file)) >= 0)
 				return type.IsAssignableFrom(typeof(TextAsset)) ? new TextAsset(Path.GetFileNameWithoutExtension(file), bytes) : null;
 			return Placeholder(file.Substring(0, file.Length - Path.GetExtension(file).Length), type);
