@@ -9,7 +9,7 @@ namespace LorroVia {
 	using Spark.Lua;
 	using SimpleJSON;
 
-    class AssetItem
+    public class AssetItem
     {
         public string id;
         public string url;
@@ -18,6 +18,7 @@ namespace LorroVia {
         public string md5;
         public long origSize;
         public long loadedSize;
+        public WWW www;
 
 		public string ToString() 
 		{

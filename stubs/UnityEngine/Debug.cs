@@ -6,24 +6,32 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
+		static void Write(string text, object message, LogType type)
+		{
+			Console.WriteLine(text);
+			Application.LogCallback handler = Application.logCallback;
+			if (handler != null)
+				handler(Convert.ToString(message), Environment.StackTrace, type);
+		}
+
 		public static void Log(object message)
 		{
-			Console.WriteLine(message);
+			Write(Convert.ToString(message), message, LogType.Log);
 		}
 
 		public static void LogWarning(object message)
 		{
-			Console.WriteLine("Warning: " + message);
+			Write("Warning: " + message, message, LogType.Warning);
 		}
 
 		public static void LogError(object message)
 		{
-			Console.WriteLine("Error: " + message);
+			Write("Error: " + message, message, LogType.Error);
 		}
 
 		public static void LogException(Exception exception)
 		{
-			Console.WriteLine("Exception: " + exception);
+			Write("Exception: " + exception, exception, LogType.Exception);
 		}
 	}
 }

@@ -29,6 +29,37 @@ namespace UnityEngine
 			set { SetName(value); }
 		}
 
+		/// <summary>Every object made so far, held weakly, for Resources.FindObjectsOfTypeAll.</summary>
+		static readonly List<WeakReference<Object>> made = new List<WeakReference<Object>>();
+
+		public Object()
+		{
+			Register(this);
+		}
+
+		static Object Register(Object o)
+		{
+			lock (made)
+				made.Add(new WeakReference<Object>(o));
+			return o;
+		}
+
+		/// <summary>The objects of the type that are made and not destroyed, assets and inactive ones too.</summary>
+		internal static Object[] AllOfType(Type type)
+		{
+			List<Object> found = new List<Object>();
+			lock (made)
+			{
+				made.RemoveAll(w => !w.TryGetTarget(out Object o) || o.destroyed);
+				foreach (WeakReference<Object> w in made)
+				{
+					if (w.TryGetTarget(out Object o) && type.IsInstanceOfType(o))
+						found.Add(o);
+				}
+			}
+			return found.ToArray();
+		}
+
 		internal virtual string GetName() { return m_Name; }
 		internal virtual void SetName(string value) { m_Name = value; }
 
@@ -73,7 +104,7 @@ namespace UnityEngine
 
 		internal Object CloneShallow()
 		{
-			return (Object)MemberwiseClone();
+			return Register((Object)MemberwiseClone());
 		}
 
 		public static void Destroy(Object obj)

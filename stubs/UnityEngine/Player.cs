@@ -59,6 +59,7 @@ namespace UnityEngine
 			Each("LateUpdate");
 			foreach (AsyncOperation op in sceneLoads.ToArray())
 				op.Advance();
+			GUILayout.drawn.Clear();
 			Each("OnGUI");
 			ResumeCoroutines(Phase.EndOfFrame);
 			DestroyDue();
@@ -98,6 +99,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Random.Reset();
+			Application.logCallback = null;
 		}
 
 		static void Each(string message)

@@ -1,5 +1,5 @@
 // Stand-in for the engine's drawing side: Mesh keeps its vertex data and bounds; renderers,
-// textures and sprites only keep their state; GUILayout draws nothing.
+// textures and sprites only keep their state; GUI and GUILayout draw nothing.
 namespace UnityEngine
 {
 	public enum FilterMode
@@ -94,6 +94,12 @@ namespace UnityEngine
 	{
 		public Rect rect;
 		public Texture2D texture;
+
+		/// <summary>Sprites are not packed here: the rect on the texture is the sprite's rect.</summary>
+		public Rect textureRect
+		{
+			get { return rect; }
+		}
 	}
 
 	public sealed class Shader : Object
@@ -386,9 +392,56 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Immediate-mode drawing: nothing is drawn.</summary>
+	public static class GUI
+	{
+		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords)
+		{
+		}
+	}
+
+	/// <summary>
+	/// Immediate-mode layout: nothing is drawn, but the text of each control of the frame's OnGUI
+	/// pass is kept in drawn, and Press makes the button of that text report one click.
+	/// </summary>
 	public static class GUILayout
 	{
+		public static readonly System.Collections.Generic.List<string> drawn = new System.Collections.Generic.List<string>();
+		static string pressed;
+
+		public static void Press(string text)
+		{
+			pressed = text;
+		}
+
 		public static void Label(string text)
+		{
+			drawn.Add(text);
+		}
+
+		public static bool Button(string text)
+		{
+			drawn.Add(text);
+			if (text != pressed)
+				return false;
+			pressed = null;
+			return true;
+		}
+
+		public static void BeginHorizontal()
+		{
+		}
+
+		public static void EndHorizontal()
+		{
+		}
+
+		public static Vector2 BeginScrollView(Vector2 scrollPosition)
+		{
+			return scrollPosition;
+		}
+
+		public static void EndScrollView()
 		{
 		}
 	}

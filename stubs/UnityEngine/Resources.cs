@@ -162,6 +162,11 @@ namespace UnityEngine
 			return request;
 		}
 
+		public static Object[] FindObjectsOfTypeAll(Type type)
+		{
+			return Object.AllOfType(type);
+		}
+
 		public static AsyncOperation UnloadUnusedAssets()
 		{
 			AsyncOperation op = new AsyncOperation();

@@ -2,7 +2,6 @@ using System;
 using System.Buffers.Binary;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Net;
@@ -212,20 +211,6 @@ public class ConnectionTests : EngineTest
 		foreach (byte[] part in parts)
 			all.Write(part);
 		return all.ToArray();
-	}
-
-	/// <summary>
-	/// Runs frames until done holds; the socket is real, so this waits up to 5 s of wall time.
-	/// </summary>
-	static void RunUntil(Func<bool> done)
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (!done())
-		{
-			Assert.True(watch.ElapsedMilliseconds < 5000, "timed out");
-			Player.Frame();
-			Thread.Sleep(1);
-		}
 	}
 
 	static byte[] Key(int keyId)

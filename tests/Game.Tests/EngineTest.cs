@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -24,5 +26,19 @@ public abstract class EngineTest : IDisposable
 		Player.Reset();
 		if (Directory.Exists(Application.persistentDataPath))
 			Directory.Delete(Application.persistentDataPath, true);
+	}
+
+	/// <summary>
+	/// Runs frames until done holds; sockets and HTTP are real, so this waits up to 5 s of wall time.
+	/// </summary>
+	protected static void RunUntil(Func<bool> done)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!done())
+		{
+			Assert.True(watch.ElapsedMilliseconds < 5000, "timed out");
+			Player.Frame();
+			Thread.Sleep(1);
+		}
 	}
 }
