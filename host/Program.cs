@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// dotnet run --project host -- SCENE [--frames N]: builds the scene and runs N frames (600 by
-/// default, 10 s of game time).
+/// dotnet run --project host -- SCENE [--frames N]: builds the scene and runs N frames (3600 by
+/// default, 60 s of game time).
 /// </summary>
 public static class Program
 {
@@ -14,7 +14,7 @@ public static class Program
 			Console.WriteLine("usage: host SCENE [--frames N]");
 			return 2;
 		}
-		int frames = 600;
+		int frames = 3600;
 		int at = Array.IndexOf(args, "--frames");
 		if (at >= 0 && at + 1 < args.Length)
 			frames = int.Parse(args[at + 1]);

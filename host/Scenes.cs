@@ -39,6 +39,8 @@ public static class Scenes
 				canvas.gameObject.AddComponent<Camera>().orthographic = true;
 				canvas.gameObject.SetActive(true);
 				Add<LorroVia.Game>("Game");
+				Add<BattleReport>("BattleReport");
+				Add<BattleInput>("BattleInput");
 				break;
 			case "boot":
 				Add<LorroVia.Main>("Main");
@@ -59,5 +61,65 @@ public static class Scenes
 		T component = go.AddComponent<T>();
 		go.SetActive(active);
 		return component;
+	}
+
+	/// <summary>
+	/// The player's finger: once the plane fires, it holds the screen and drags the plane slowly
+	/// from side to side, so its shots sweep across the monsters' lanes.
+	/// </summary>
+	class BattleInput : MonoBehaviour
+	{
+		float start = -1;
+
+		void Update()
+		{
+			LorroVia.Game game = LorroVia.Game.instance;
+			if (game == null || game.plane == null || !game.plane.weaponEnabled)
+				return;
+			if (start < 0)
+			{
+				start = Time.time;
+				Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 4f, 0);
+			}
+			Input.SetMouseButton(0, true);
+			float x = Screen.width / 2f + Screen.width / 6f * Mathf.Sin((Time.time - start) * 0.5f);
+			Input.mousePosition = new Vector3(x, Screen.height / 4f, 0);
+		}
+	}
+
+	/// <summary>
+	/// Prints what a player would read off the battle screen: the stage, then once a second the
+	/// score, gold and the plane's hp when they change, and the end.
+	/// </summary>
+	class BattleReport : MonoBehaviour
+	{
+		string last;
+		float nextTime;
+		bool begun, ended;
+
+		void Update()
+		{
+			LorroVia.Game game = LorroVia.Game.instance;
+			if (game == null || game.chapter == null || game.plane == null || ended)
+				return;
+			if (!begun)
+			{
+				begun = true;
+				Debug.Log("[battle] stage " + game.stageId + " begins");
+			}
+			if (Time.time >= nextTime)
+			{
+				nextTime = Time.time + 1;
+				string line = "score " + Mathf.FloorToInt(game.score) + ", gold " + Mathf.FloorToInt(game.gold) + ", hp " + Mathf.CeilToInt(Mathf.Max(0, game.plane.hp)) + "/" + Mathf.CeilToInt(game.plane.GetMaxHp());
+				if (line != last)
+					Debug.Log("[battle] " + Mathf.FloorToInt(game.time) + " s: " + line);
+				last = line;
+			}
+			if (game.popupOpened)
+			{
+				ended = true;
+				Debug.Log("[battle] the end: " + (game.plane.isDie ? "the plane is down" : "stage clear") + " at " + Mathf.FloorToInt(game.time) + " s, score " + Mathf.FloorToInt(game.score) + ", gold " + Mathf.FloorToInt(game.gold));
+			}
+		}
 	}
 }

@@ -167,19 +167,11 @@ namespace LorroVia
         public string rotation_type = "to_move";
         
         private float mHp;
-        /// <summary>
-        /// Player-category entities always report the last max_hp threshold as hp. Values written
-        /// through the setter are stored but not read back through this getter for them.
-        /// </summary>
         public float hp
         {
             get
             {
-                if (isPlayer ()) {
-                    return max_hp [max_hp.Length - 1];
-                } else {
-                    return mHp;
-                }
+                return mHp;
             }
             set
             {

@@ -33,6 +33,8 @@ namespace LorroVia
         private static object lockThis = new object();
         private const byte DOWNLOADING_THREADS = 30;
         const string STAGE_XML_NAME = "monster_spawn_groups_n_";
+        //xml所在服务器地址,由InitAsyn传入
+        private string serverUrl;
         /// <summary>
         /// 从服务区上读xml文件
         /// </summary>
@@ -48,7 +50,7 @@ namespace LorroVia
             baseXmlName = new List<string>();
             guideXmlName = new List<string>();
             //获取xml文件列表路径
-            string xmlListPath = "http://10.4.0.31/resource/Xml/list.txt?" + TimeUtil.GetNowInt().ToString();
+            string xmlListPath = serverUrl + "/resource/Xml/list.txt?" + TimeUtil.GetNowInt().ToString();
             // The file list is processed only on SUCCESS; on any other result nothing further
             // starts and xmlLoaded stays false.
             Action<DownloadResultType, byte[]> success = (downloadResult, data) =>
@@ -138,7 +140,7 @@ namespace LorroVia
         void LoadXmlFromWWW(string path)
         {
             currentDownloading.Add(path);
-            string xmlUrl = "http://10.4.0.31/resource" + path;
+            string xmlUrl = serverUrl + "/resource" + path;
 
             Action<DownloadResultType, byte[]> success = (downloadResult, data) =>
             {
@@ -538,7 +540,7 @@ namespace LorroVia
                 resolveStartPercent = startPercent + (1-startPercent)*(2/3.0f);
                 //先删除所有的xml文件信息
                 XMLStaticData.xmlLoaded = false;
-
+                serverUrl = url;
                 LoadTextsFromWWW(startPercent,resolveStartPercent);
             }
         }

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using LorroVia;
 using SLua;
 using Spark.Lua;
@@ -28,74 +25,21 @@ function storage.firstBattle() storage.started = (storage.started or 0) + 1 end
 		+ "\"b.assetbundle\":{\"url\":\"files/b.assetbundle\",\"md5\":\"m2\",\"size\":4096}}";
 
 	readonly string savedBaseUrl = UpdateManager.baseAssetURL;
-	readonly HttpListener listener = new HttpListener();
-	readonly Dictionary<string, byte[]> served = new Dictionary<string, byte[]>();
-	readonly List<string> requested = new List<string>();
-	readonly string server;
+	readonly LocalHttpServer http = new LocalHttpServer();
 
 	public AssetsTests()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		server = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-		probe.Stop();
-		listener.Prefixes.Add(server);
-		listener.Start();
-		new Thread(Serve) { IsBackground = true }.Start();
-		UpdateManager.baseAssetURL = server;
+		UpdateManager.baseAssetURL = http.url;
 		LuaState.loaderDelegate = name => name == "storage" ? Encoding.UTF8.GetBytes(Storage) : null;
 		LuaVM.Run(done => { }, "storage");
 	}
 
 	public override void Dispose()
 	{
-		listener.Close();
+		http.Dispose();
 		LuaState.loaderDelegate = null;
 		UpdateManager.baseAssetURL = savedBaseUrl;
 		base.Dispose();
-	}
-
-	void Serve()
-	{
-		while (true)
-		{
-			HttpListenerContext context;
-			try
-			{
-				context = listener.GetContext();
-			}
-			catch (Exception)
-			{
-				return;
-			}
-			string path = context.Request.Url.AbsolutePath.TrimStart('/');
-			byte[] body;
-			lock (served)
-			{
-				requested.Add(path);
-				served.TryGetValue(path, out body);
-			}
-			context.Response.StatusCode = body != null ? 200 : 404;
-			if (body != null)
-				context.Response.OutputStream.Write(body, 0, body.Length);
-			context.Response.Close();
-		}
-	}
-
-	void Serve(string path, string text)
-	{
-		lock (served)
-			served[path] = Encoding.UTF8.GetBytes(text);
-	}
-
-	string[] Requested()
-	{
-		lock (served)
-		{
-			string[] all = requested.ToArray();
-			requested.Clear();
-			return all;
-		}
 	}
 
 	static object Lua(string name)
@@ -117,10 +61,10 @@ function storage.firstBattle() storage.started = (storage.started or 0) + 1 end
 	[Fact]
 	public void HotUpdateDownloadsWhatIsMissingThenNothing()
 	{
-		Serve("Android/__index.txt", Index);
-		Serve("files/a.assetbundle", "new a");
-		Serve("files/b.assetbundle", "b");
-		Serve("welsatro-air-resource/open.mp4", "video");
+		http.Serve("Android/__index.txt", Index);
+		http.Serve("files/a.assetbundle", "new a");
+		http.Serve("files/b.assetbundle", "b");
+		http.Serve("welsatro-air-resource/open.mp4", "video");
 		SaveLocal("__index.txt", "{\"a.assetbundle\":{\"url\":\"files/a.assetbundle\",\"md5\":\"m1\",\"size\":2048},"
 			+ "\"c.assetbundle\":{\"url\":\"files/c.assetbundle\",\"md5\":\"m3\",\"size\":1}}");
 		SaveLocal("a.assetbundle", "a");
@@ -132,7 +76,7 @@ function storage.firstBattle() storage.started = (storage.started or 0) + 1 end
 		UpdateManager.instance.StartHotUpdate();
 		RunUntil(() => Lua("started") != null);
 
-		string[] fetched = Requested();
+		string[] fetched = http.Requested();
 		Array.Sort(fetched, StringComparer.Ordinal);
 		Assert.Equal(new[] { "Android/__index.txt", "files/b.assetbundle", "welsatro-air-resource/open.mp4" }, fetched);
 		Assert.Equal("a", Saved("a.assetbundle"));
@@ -144,14 +88,14 @@ function storage.firstBattle() storage.started = (storage.started or 0) + 1 end
 
 		UpdateManager.instance.CheckNetType();
 		RunUntil(() => (double)Lua("started") == 2);
-		Assert.Equal(new[] { "Android/__index.txt" }, Requested());
+		Assert.Equal(new[] { "Android/__index.txt" }, http.Requested());
 	}
 
 	[Fact]
 	public void AMissingFileReportsAndTheUpdateStops()
 	{
-		Serve("Android/__index.txt", Index);
-		Serve("files/a.assetbundle", "a");
+		http.Serve("Android/__index.txt", Index);
+		http.Serve("files/a.assetbundle", "a");
 		SaveLocal("open.mp4", "video");
 
 		UpdateManager.instance.CheckNetType();
@@ -169,14 +113,14 @@ function storage.firstBattle() storage.started = (storage.started or 0) + 1 end
 	public void AnIndexEntryThatIsNoTableIsSkipped()
 	{
 		string index = "{\"a.assetbundle\":{\"url\":\"files/a.assetbundle\",\"md5\":\"m1\",\"size\":10},\"broken\":5}";
-		Serve("Android/__index.txt", index);
-		Serve("files/a.assetbundle", "a");
+		http.Serve("Android/__index.txt", index);
+		http.Serve("files/a.assetbundle", "a");
 		SaveLocal("open.mp4", "video");
 
 		UpdateManager.instance.CheckNetType();
 		RunUntil(() => Lua("started") != null);
 
-		Assert.Equal(new[] { "Android/__index.txt", "files/a.assetbundle" }, Requested());
+		Assert.Equal(new[] { "Android/__index.txt", "files/a.assetbundle" }, http.Requested());
 		Assert.Equal("a", Saved("a.assetbundle"));
 		Assert.Null(Lua("tips"));
 	}
@@ -184,11 +128,11 @@ function storage.firstBattle() storage.started = (storage.started or 0) + 1 end
 	[Fact]
 	public void AssetLoaderFetchesAFileAndWritesIt()
 	{
-		Serve("res/notes.txt", "hello");
+		http.Serve("res/notes.txt", "hello");
 		List<string> logs = new List<string>();
 		Application.RegisterLogCallback((text, trace, type) => { lock (logs) logs.Add(text); });
 
-		AssetLoader loader = new AssetLoader { host = server };
+		AssetLoader loader = new AssetLoader { host = http.url };
 		loader.Load("res/notes.txt");
 		RunUntil(() => Saved("notes.txt") != null);
 		Assert.Equal("hello", Saved("notes.txt"));
