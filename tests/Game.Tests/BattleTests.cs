@@ -74,7 +74,7 @@ public class BattleTests : EngineTest
 
 		Assert.Equal(entities, XMLStaticData.entitys.Keys.OrderBy(k => k).ToArray());
 		Assert.Equal(groups, XMLStaticData.dropItems.Keys.ToArray());
-		Assert.Equal(2, XMLStaticData.monsterGroup.Count);
+		Assert.Equal(3, XMLStaticData.monsterGroup.Count);
 		Assert.Equal(30, XMLStaticData.GetEntity("monster_boss").attacker.damage);
 	}
 
