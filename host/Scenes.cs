@@ -27,23 +27,27 @@ public static class Scenes
 				// The stage the Editor last played, which the battle starts on its own.
 				if (!PlayerPrefs.HasKey("stageId"))
 					PlayerPrefs.SetInt("stageId", 1);
-				// The game camera shows the design height of 13.34 world units.
-				Camera camera = Add<Camera>("Main Camera", false);
-				camera.tag = "MainCamera";
-				camera.orthographic = true;
-				camera.orthographicSize = 6.67f;
-				camera.transform.localPosition = new Vector3(0, 0, -10);
-				camera.gameObject.SetActive(true);
-				Canvas canvas = Add<Canvas>("Canvas", false);
-				canvas.renderMode = RenderMode.ScreenSpaceCamera;
-				canvas.gameObject.AddComponent<Camera>().orthographic = true;
-				canvas.gameObject.SetActive(true);
+				AddCameras();
 				Add<LorroVia.Game>("Game");
 				Add<BattleReport>("BattleReport");
 				Add<BattleInput>("BattleInput");
 				break;
 			case "boot":
-				Add<LorroVia.Main>("Main");
+				// The game server answers the announcement: a small server of the run's own.
+				if (gameServer == null)
+				{
+					gameServer = new LocalHttpServer();
+					gameServer.Serve("", Announcement);
+					Spark.External.SparkSDK.serverAddress = gameServer.url;
+				}
+				AddCameras();
+				// Main and Game share one object; under Main, Game waits for the Lua to start a battle.
+				GameObject main = new GameObject("Main");
+				main.SetActive(false);
+				main.AddComponent<LorroVia.Main>();
+				main.AddComponent<LorroVia.Game>();
+				main.SetActive(true);
+				Add<LoginButton>("LoginButton");
 				break;
 			case "main":
 				// The main screen's objects come into the build with the screens.
@@ -54,6 +58,27 @@ public static class Scenes
 		}
 	}
 
+	static LocalHttpServer gameServer;
+
+	/// <summary>The game server's answer to Index.conf: no update, one notice of the day.</summary>
+	const string Announcement = "{\"update\":\"0\",\"announ\":[{\"startTime\":\"0\",\"endTime\":\"2000000000\","
+		+ "\"title_2\":\"Welcome\",\"content\":\"The servers are open.\"}]}";
+
+	/// <summary>The game camera, showing the design height of 13.34 world units, and the UI canvas.</summary>
+	static void AddCameras()
+	{
+		Camera camera = Add<Camera>("Main Camera", false);
+		camera.tag = "MainCamera";
+		camera.orthographic = true;
+		camera.orthographicSize = 6.67f;
+		camera.transform.localPosition = new Vector3(0, 0, -10);
+		camera.gameObject.SetActive(true);
+		Canvas canvas = Add<Canvas>("Canvas", false);
+		canvas.renderMode = RenderMode.ScreenSpaceCamera;
+		canvas.gameObject.AddComponent<Camera>().orthographic = true;
+		canvas.gameObject.SetActive(true);
+	}
+
 	static T Add<T>(string objectName, bool active = true) where T : Component
 	{
 		GameObject go = new GameObject(objectName);
@@ -61,6 +86,15 @@ public static class Scenes
 		T component = go.AddComponent<T>();
 		go.SetActive(active);
 		return component;
+	}
+
+	/// <summary>The login screen's button, which the player taps once the client has booted.</summary>
+	class LoginButton : MonoBehaviour
+	{
+		void Start()
+		{
+			LorroVia.Main.instance.SDKLogIn();
+		}
 	}
 
 	/// <summary>

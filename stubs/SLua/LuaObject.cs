@@ -21,7 +21,12 @@ namespace SLua
 	public class LuaObject
 	{
 		const string Plumbing = @"
-local registry, gc, tostr, loader = ...
+local registry, gc, tostr, loader, log = ...
+print = function(...)
+	local parts = {}
+	for i = 1, select('#', ...) do parts[i] = tostring((select(i, ...))) end
+	log(table.concat(parts, '\t'))
+end
 local types = {}
 local function unwrap(ok, ...)
 	if ok == false then error((...), 2) end
@@ -101,6 +106,7 @@ end)
 		static readonly KeraLua.LuaFunction gcFunction = Collect;
 		static readonly KeraLua.LuaFunction toStringFunction = ObjectToString;
 		static readonly KeraLua.LuaFunction loaderFunction = Load;
+		static readonly KeraLua.LuaFunction logFunction = Log;
 		static int nextId;
 
 		static TypeBuilder building;
@@ -116,7 +122,10 @@ end)
 			public readonly Dictionary<string, LuaCSFunction> staticSetters = new Dictionary<string, LuaCSFunction>();
 		}
 
-		/// <summary>Installs the type plumbing and the module searcher that asks LuaState.loaderDelegate.</summary>
+		/// <summary>
+		/// Installs the type plumbing, the module searcher that asks LuaState.loaderDelegate, and
+		/// print.
+		/// </summary>
 		internal static void Init(Lua lua)
 		{
 			lua.LoadString(Plumbing, "slua");
@@ -124,8 +133,16 @@ end)
 			lua.PushCFunction(gcFunction);
 			lua.PushCFunction(toStringFunction);
 			lua.PushCFunction(loaderFunction);
-			if (lua.PCall(4, 0, 0) != LuaStatus.OK)
+			lua.PushCFunction(logFunction);
+			if (lua.PCall(5, 0, 0) != LuaStatus.OK)
 				throw new LuaException(ToText(lua, -1));
+		}
+
+		/// <summary>Lua's print, as SLua has it: the line goes to the engine's log.</summary>
+		static int Log(IntPtr l)
+		{
+			UnityEngine.Debug.Log(ToText(Lua.FromIntPtr(l), 1));
+			return 0;
 		}
 
 		/// <summary>Keeps the KeraLua delegate of a C# function alive while Lua may call it.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for the platform SDK's C# side, Spark.External.SparkSDK (sign-in, server list): there
-// is no sign-in service here. Login signs in a local account at once, and the server list is one
-// server at the address serverAddress names, a setting that runs and tests point at this machine.
+// is no sign-in service here. Login signs in a local account at once, or fails while the device has
+// no network; the server list is the servers a run or test sets, else one server at the address
+// serverAddress names, a setting that runs and tests point at this machine.
 using System;
 using System.Collections.Generic;
 
@@ -43,7 +44,8 @@ namespace Spark.External
 		public static int charactersCreated { get; private set; }
 
 		static readonly string openUUID = Guid.NewGuid().ToString("N");
-		static readonly List<Server> servers = new List<Server>();
+		/// <summary>The servers the list gives; one at serverAddress when none is set.</summary>
+		public static readonly List<Server> servers = new List<Server>();
 
 		public static void SetSDKLocation(string sdkLocation)
 		{
@@ -55,9 +57,18 @@ namespace Spark.External
 			inited = true;
 		}
 
-		/// <summary>Signs in the local account and reports it through onLoginSuccess.</summary>
+		/// <summary>
+		/// Signs in the local account and reports it through onLoginSuccess; without a network
+		/// the sign-in fails through onLoginError.
+		/// </summary>
 		public static void Login()
 		{
+			if (UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable)
+			{
+				if (onLoginError != null)
+					onLoginError(1, "network not reachable");
+				return;
+			}
 			account = Environment.UserName;
 			if (onLoginSuccess != null)
 				onLoginSuccess("sso-" + openUUID, "person-" + openUUID, account, openUUID);
@@ -71,16 +82,29 @@ namespace Spark.External
 			Login();
 		}
 
-		/// <summary>Reports the server list through onGetServerList.</summary>
+		/// <summary>Reports the server list through onGetServerList in the next frame, as the service answers.</summary>
 		public static void GetServerList()
 		{
-			if (servers.Count == 0 || servers[0].serverUrl != serverAddress)
-			{
-				servers.Clear();
+			if (servers.Count == 0)
 				servers.Add(new Server { regionId = 1, serverUrl = serverAddress });
+			List<Server> list = new List<Server>(servers);
+			new UnityEngine.GameObject("SparkSDK").AddComponent<Reply>().answer = () =>
+			{
+				if (onGetServerList != null)
+					onGetServerList(list);
+			};
+		}
+
+		/// <summary>Gives the service's answer in its first Update, then goes.</summary>
+		class Reply : UnityEngine.MonoBehaviour
+		{
+			public Action answer;
+
+			void Update()
+			{
+				Destroy(gameObject);
+				answer();
 			}
-			if (onGetServerList != null)
-				onGetServerList(new List<Server>(servers));
 		}
 
 		/// <summary>Enters the server of the region: it is marked as played on, now.</summary>

@@ -1,7 +1,8 @@
 // Stand-in for the engine's bridge to Android's Java VM: there is no Java VM here, so calls do
 #pragma warning disable CS8981
-// nothing and return default values.
+// nothing and return default values; the calls without a result are kept in AndroidJavaObject.calls.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -11,12 +12,19 @@ namespace UnityEngine
 
 	public class AndroidJavaObject : IDisposable
 	{
+		/// <summary>The calls made, oldest first: "class.method" and the arguments.</summary>
+		public static readonly List<KeyValuePair<string, object[]>> calls = new List<KeyValuePair<string, object[]>>();
+
+		readonly string className;
+
 		public AndroidJavaObject(string className, params object[] args)
 		{
+			this.className = className;
 		}
 
 		public void Call(string methodName, params object[] args)
 		{
+			calls.Add(new KeyValuePair<string, object[]>(className + "." + methodName, args));
 		}
 
 		public ReturnType Call<ReturnType>(string methodName, params object[] args)
@@ -26,6 +34,7 @@ namespace UnityEngine
 
 		public void CallStatic(string methodName, params object[] args)
 		{
+			calls.Add(new KeyValuePair<string, object[]>(className + "." + methodName, args));
 		}
 
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)

@@ -100,15 +100,23 @@ namespace UnityEngine
 			Input.Reset();
 			Random.Reset();
 			Application.logCallback = null;
+			AndroidJavaObject.calls.Clear();
+			Screen.SetResolution(750, 1334, true);
 		}
 
-		static void Each(string message)
+		static void Each(string message, params object[] args)
 		{
 			foreach (Behaviour b in behaviours.ToArray())
 			{
 				if (b.started && b.isActiveAndEnabled && !b.destroyed)
-					Send(b, message);
+					Send(b, message, args);
 			}
+		}
+
+		/// <summary>The application goes to the background (true) or comes back: OnApplicationPause to every behaviour.</summary>
+		public static void Pause(bool paused)
+		{
+			Each("OnApplicationPause", paused);
 		}
 
 		internal static MethodInfo FindMethod(Type type, string name, int argCount)

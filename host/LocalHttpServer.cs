@@ -6,7 +6,7 @@ using System.Text;
 using System.Threading;
 
 /// <summary>
-/// A small HTTP server on 127.0.0.1 for the tests: it answers GETs from the files it is given
+/// A small HTTP server on 127.0.0.1 for runs and tests: it answers GETs from the files it is given
 /// (404 for the rest) and records each path asked for.
 /// </summary>
 public sealed class LocalHttpServer : IDisposable
