@@ -33,24 +33,29 @@ public static class Scenes
 				Add<BattleInput>("BattleInput");
 				break;
 			case "boot":
-				// The game server answers the announcement: a small server of the run's own.
-				if (gameServer == null)
-				{
-					gameServer = new LocalHttpServer();
-					gameServer.Serve("", Announcement);
-					Spark.External.SparkSDK.serverAddress = gameServer.url;
-				}
-				AddCameras();
-				// Main and Game share one object; under Main, Game waits for the Lua to start a battle.
-				GameObject main = new GameObject("Main");
-				main.SetActive(false);
-				main.AddComponent<LorroVia.Main>();
-				main.AddComponent<LorroVia.Game>();
-				main.SetActive(true);
+				AddMain();
 				Add<LoginButton>("LoginButton");
 				break;
 			case "main":
-				// The main screen's objects come into the build with the screens.
+				AddMain();
+				Add<UnityEngine.EventSystems.EventSystem>("EventSystem").gameObject.AddComponent<UnityEngine.EventSystems.StandaloneInputModule>();
+				Add<Camera>("EffectCam").orthographic = true;
+				AddMainWorldTitle();
+				// The main screen's own camera, whose 2D colliders the pointer reaches.
+				Camera mainUI = Add<Camera>("MainUI", false);
+				mainUI.orthographic = true;
+				mainUI.transform.localPosition = new Vector3(0, 0, -10);
+				mainUI.gameObject.AddComponent<UnityEngine.EventSystems.Physics2DRaycaster>();
+				mainUI.gameObject.AddComponent<LorroVia.MainUIController>().enabledScroll = true;
+				mainUI.gameObject.SetActive(true);
+				// The stage select's camera, shown when its Lua screen opens.
+				Camera stageUI = Add<Camera>("StageUI", false);
+				stageUI.orthographic = true;
+				stageUI.transform.localPosition = new Vector3(0, 0, -10);
+				stageUI.gameObject.AddComponent<LorroVia.StageUIcontroller>();
+				stageUI.gameObject.AddComponent<LorroVia.StageStarcontroller>();
+				Add<LorroVia.GuideManager>("GuideManager");
+				Add<MainScreenFinger>("MainScreenFinger");
 				break;
 			default:
 				Debug.LogError("Scene '" + name + "' is not in the build");
@@ -63,6 +68,57 @@ public static class Scenes
 	/// <summary>The game server's answer to Index.conf: no update, one notice of the day.</summary>
 	const string Announcement = "{\"update\":\"0\",\"announ\":[{\"startTime\":\"0\",\"endTime\":\"2000000000\","
 		+ "\"title_2\":\"Welcome\",\"content\":\"The servers are open.\"}]}";
+
+	/// <summary>
+	/// The game server, answering the announcement: a small server of the run's own. Then the
+	/// cameras and one object with Main and Game; under Main, Game waits for the Lua to start a
+	/// battle.
+	/// </summary>
+	static void AddMain()
+	{
+		if (gameServer == null)
+		{
+			gameServer = new LocalHttpServer();
+			gameServer.Serve("", Announcement);
+			Spark.External.SparkSDK.serverAddress = gameServer.url;
+		}
+		AddCameras();
+		GameObject main = new GameObject("Main");
+		main.SetActive(false);
+		main.AddComponent<LorroVia.Main>();
+		main.AddComponent<LorroVia.Game>();
+		main.SetActive(true);
+	}
+
+	/// <summary>
+	/// What the Lua main screen opens over the main screen: the titles of its buildings, on the
+	/// canvas, handed to the Lua side as Profile.mainWorldTitle, and the screen marked open.
+	/// </summary>
+	static void AddMainWorldTitle()
+	{
+		GameObject title = new GameObject("MainWorldTitle");
+		title.AddComponent<RectTransform>();
+		title.transform.SetParent(GameObject.Find("Canvas").transform, false);
+		string[] names = { "Layer1/title_gonghui", "Layer3/title_jingling", "Layer2/title_jiayuan", "Layer1/title_huishou", "Layer3/title_zhaohunjingling", "Layer3/title_xiaoniaoxueyuan", "Layer3/title_xiaoniaoshangdian", "Layer3/title_xilian" };
+		foreach (string path in names)
+		{
+			string[] parts = path.Split('/');
+			Transform layer = title.transform.Find(parts[0]);
+			if (layer == null)
+			{
+				layer = new GameObject(parts[0]).AddComponent<RectTransform>();
+				layer.SetParent(title.transform, false);
+			}
+			UnityEngine.UI.Text label = new GameObject(parts[1]).AddComponent<UnityEngine.UI.Text>();
+			label.text = parts[1];
+			label.raycastTarget = false;
+			label.transform.SetParent(layer, false);
+		}
+		SLua.LuaTable profile = (SLua.LuaTable)Spark.Lua.LuaVM.GetObject("Profile");
+		profile["mainWorldTitle"] = title;
+		SLua.LuaTable mainUI = (SLua.LuaTable)Spark.Lua.LuaVM.GetFunction("Profile.GetUI").call("MainUI");
+		mainUI["instance"] = profile;
+	}
 
 	/// <summary>The game camera, showing the design height of 13.34 world units, and the UI canvas.</summary>
 	static void AddCameras()
@@ -86,6 +142,55 @@ public static class Scenes
 		T component = go.AddComponent<T>();
 		go.SetActive(active);
 		return component;
+	}
+
+	/// <summary>
+	/// The player's finger on the main screen: it drags the view to the right, and once it has
+	/// settled taps the summoning building, which opens its screen; it prints what it did.
+	/// </summary>
+	class MainScreenFinger : MonoBehaviour
+	{
+		float start;
+		int step;
+
+		void Start()
+		{
+			start = Time.time;
+		}
+
+		void Update()
+		{
+			float t = Time.time - start;
+			if (step == 0 && t >= 0.5f)
+			{
+				Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+				Input.SetMouseButton(0, true);
+				step = 1;
+			}
+			else if (step == 1)
+			{
+				Input.mousePosition += new Vector3(10, 0, 0);
+				if (t >= 1f)
+				{
+					Input.SetMouseButton(0, false);
+					step = 2;
+				}
+			}
+			else if (step == 2 && t >= 2f)
+			{
+				Transform building = GameObject.Find("zhaohuanjingling").transform;
+				Debug.Log("[main] dragged right: the summoning building moved to x = " + building.position.x.ToString("0.00"));
+				Input.mousePosition = GameObject.Find("MainUI").GetComponent<Camera>().WorldToScreenPoint(building.position);
+				Input.SetMouseButton(0, true);
+				step = 3;
+			}
+			else if (step == 3)
+			{
+				Input.SetMouseButton(0, false);
+				Debug.Log("[main] tapped the summoning building");
+				step = 4;
+			}
+		}
 	}
 
 	/// <summary>The login screen's button, which the player taps once the client has booted.</summary>

@@ -5,6 +5,7 @@ using SLua;
 using Spark;
 using Spark.Lua;
 using Spine;
+using Spine.Unity;
 using SparkPicking;
 
 namespace LorroVia
@@ -93,6 +94,8 @@ namespace LorroVia
 		private void Awake()
 		{
 			instance = this;
+			// A building's click opens its Lua screen, unless Lua hands its own handler.
+			onClick = go => OpenUI(go.name);
 			
 			//ui main
 			GameObject main = GameObjectControl.Instant(Spark.Assets.Load<GameObject>(Util.GetVid("define_jiemian_main")));

@@ -8,7 +8,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Spine.Unity;
 using Spark;
-using Spark.Request;
 
 using DG.Tweening;
 

@@ -51,10 +51,11 @@ namespace SLua
 		}
 
 		/// <summary>
-		/// Calls the function on top of the stack with the arguments above it, in protected mode
-		/// with errorFunc as message handler; leaves one result, or nil when it failed.
+		/// Calls the function below its arguments on the stack, in protected mode with errorFunc
+		/// as message handler; leaves nResults results (all of them for LUA_MULTRET, -1), or one
+		/// nil (none for LUA_MULTRET) when it failed.
 		/// </summary>
-		internal static bool PCall(Lua lua, int nArgs)
+		internal static bool PCall(Lua lua, int nArgs, int nResults = 1)
 		{
 			int func = lua.GetTop() - nArgs;
 			if (errorFunc != null)
@@ -62,7 +63,7 @@ namespace SLua
 				LuaObject.PushFunction(lua, errorFunc);
 				lua.Insert(func);
 			}
-			LuaStatus status = lua.PCall(nArgs, 1, errorFunc != null ? func : 0);
+			LuaStatus status = lua.PCall(nArgs, nResults, errorFunc != null ? func : 0);
 			if (status != LuaStatus.OK && errorFunc == null)
 				UnityEngine.Debug.LogError(LuaObject.ToText(lua, -1));
 			if (errorFunc != null)
@@ -70,7 +71,8 @@ namespace SLua
 			if (status != LuaStatus.OK)
 			{
 				lua.Pop(1);
-				lua.PushNil();
+				if (nResults >= 0)
+					lua.PushNil();
 			}
 			return status == LuaStatus.OK;
 		}

@@ -112,7 +112,7 @@ namespace SLua
 		{
 		}
 
-		/// <summary>Calls the function; its first result, or null when it failed (errorFunc reports why).</summary>
+		/// <summary>Calls the function: null for no result or a failure (errorFunc reports why), the value for one, an array for more.</summary>
 		public object call(params object[] args)
 		{
 			Lua lua = Lua.FromIntPtr(L);
@@ -123,7 +123,19 @@ namespace SLua
 				foreach (object arg in args)
 					LuaObject.pushValue(L, arg);
 			}
-			object result = LuaState.PCall(lua, args == null ? 0 : args.Length) ? LuaObject.ToObject(lua, -1) : null;
+			LuaState.PCall(lua, args == null ? 0 : args.Length, -1);
+			// As SLua gives them: no result is null, one is the value, more are an array.
+			int count = lua.GetTop() - top;
+			object result = null;
+			if (count == 1)
+				result = LuaObject.ToObject(lua, -1);
+			else if (count > 1)
+			{
+				object[] results = new object[count];
+				for (int i = 0; i < count; i++)
+					results[i] = LuaObject.ToObject(lua, top + 1 + i);
+				result = results;
+			}
 			lua.SetTop(top);
 			return result;
 		}

@@ -17,15 +17,29 @@ namespace UnityEngine
 		public int priority = 128;
 		public bool mute;
 		float startedAt = -1f;
+		float pausedAt = -1f;
 
+		/// <summary>Starts the clip, or resumes it where Pause held it.</summary>
 		public void Play()
 		{
-			startedAt = Time.time;
+			startedAt = Time.time - (pausedAt >= 0 ? pausedAt / pitch : 0f);
+			pausedAt = -1f;
 		}
 
 		public void Stop()
 		{
 			startedAt = -1f;
+			pausedAt = -1f;
+		}
+
+		/// <summary>Holds the playing time until Play resumes it.</summary>
+		public void Pause()
+		{
+			if (startedAt >= 0)
+			{
+				pausedAt = time;
+				startedAt = -1f;
+			}
 		}
 
 		public float time

@@ -197,7 +197,10 @@ namespace UnityEngine.EventSystems
 			return target;
 		}
 
-		/// <summary>The topmost graphic under the point, on screen-space canvases.</summary>
+		/// <summary>
+		/// The topmost graphic under the point, on screen-space canvases; else a 2D collider under
+		/// it, seen by the camera of a Physics2DRaycaster.
+		/// </summary>
 		static GameObject Raycast(Vector2 point, out Camera camera)
 		{
 			GameObject hit = null;
@@ -214,8 +217,26 @@ namespace UnityEngine.EventSystems
 					}
 				}
 			}
-			return hit;
+			if (hit != null)
+				return hit;
+			foreach (Physics2DRaycaster raycaster in Object.FindObjectsOfType<Physics2DRaycaster>())
+			{
+				Camera cam = raycaster.GetComponent<Camera>();
+				Collider2D[] colliders = Physics2D.OverlapCircleAll(cam.ScreenToWorldPoint(point), 0f);
+				if (colliders.Length > 0)
+				{
+					camera = cam;
+					return colliders[0].gameObject;
+				}
+			}
+			return null;
 		}
+	}
+
+	/// <summary>On a camera: lets the pointer reach the 2D colliders that camera sees.</summary>
+	[RequireComponent(typeof(Camera))]
+	public class Physics2DRaycaster : UIBehaviour
+	{
 	}
 }
 

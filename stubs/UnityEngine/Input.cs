@@ -33,8 +33,10 @@ namespace UnityEngine
 		static Touch[] s_Touches = new Touch[0];
 		static readonly bool[] s_Buttons = new bool[3];
 		static readonly bool[] s_LastButtons = new bool[3];
+		static readonly bool[] s_FedButtons = new bool[3];
 		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_LastKeys = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_FedKeys = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition;
 		public static bool touchSupported;
@@ -48,16 +50,16 @@ namespace UnityEngine
 		/// <summary>Feeds a mouse button's state for the next frame.</summary>
 		public static void SetMouseButton(int button, bool pressed)
 		{
-			s_Buttons[button] = pressed;
+			s_FedButtons[button] = pressed;
 		}
 
 		/// <summary>Feeds a key's state for the next frame.</summary>
 		public static void SetKey(KeyCode key, bool pressed)
 		{
 			if (pressed)
-				s_Keys.Add(key);
+				s_FedKeys.Add(key);
 			else
-				s_Keys.Remove(key);
+				s_FedKeys.Remove(key);
 		}
 
 		public static Touch[] touches
@@ -100,20 +102,25 @@ namespace UnityEngine
 			return !s_Keys.Contains(key) && s_LastKeys.Contains(key);
 		}
 
-		internal static void EndFrame()
+		/// <summary>The frame begins: the buttons and keys fed so far are its state.</summary>
+		internal static void NextFrame()
 		{
 			s_Buttons.CopyTo(s_LastButtons, 0);
+			s_FedButtons.CopyTo(s_Buttons, 0);
 			s_LastKeys.Clear();
 			s_LastKeys.UnionWith(s_Keys);
+			s_Keys.Clear();
+			s_Keys.UnionWith(s_FedKeys);
 		}
 
 		internal static void Reset()
 		{
 			s_Touches = new Touch[0];
 			for (int i = 0; i < s_Buttons.Length; i++)
-				s_Buttons[i] = s_LastButtons[i] = false;
+				s_Buttons[i] = s_LastButtons[i] = s_FedButtons[i] = false;
 			s_Keys.Clear();
 			s_LastKeys.Clear();
+			s_FedKeys.Clear();
 			mousePosition = Vector3.zero;
 		}
 	}

@@ -36,6 +36,7 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.NextFrame();
+			Input.NextFrame();
 			foreach (Behaviour b in behaviours.ToArray())
 			{
 				if (!b.started && b.isActiveAndEnabled && !b.destroyed)
@@ -63,7 +64,6 @@ namespace UnityEngine
 			Each("OnGUI");
 			ResumeCoroutines(Phase.EndOfFrame);
 			DestroyDue();
-			Input.EndFrame();
 			if (pendingLevel != null)
 			{
 				string level = pendingLevel;

@@ -114,6 +114,12 @@ namespace UnityEngine
 			return children.ToArray().GetEnumerator();
 		}
 
+		/// <summary>The engine's older name for Find.</summary>
+		public Transform FindChild(string name)
+		{
+			return Find(name);
+		}
+
 		public Transform Find(string name)
 		{
 			Transform t = this;

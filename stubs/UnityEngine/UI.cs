@@ -92,6 +92,8 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] Rect m_UVRect = new Rect(0, 0, 1, 1);
 
+		public Texture texture;
+
 		public Rect uvRect
 		{
 			get { return m_UVRect; }
@@ -101,6 +103,7 @@ namespace UnityEngine.UI
 
 	public class Text : MaskableGraphic
 	{
+		public Font font;
 		[SerializeField] string m_Text = "";
 		[SerializeField] int m_FontSize = 14;
 
@@ -136,6 +139,11 @@ namespace UnityEngine.UI
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable = true;
+	}
+
+	public class Toggle : Selectable
+	{
+		public bool isOn;
 	}
 
 	public class Button : Selectable

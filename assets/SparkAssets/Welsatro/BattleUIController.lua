@@ -12,10 +12,12 @@ end
 
 function ui.OpenUI()
 	ui.opened = true
+	Profile.GetUI("BattleUI").instance = ui
 end
 
 function ui.CloseUI()
 	ui.opened = false
+	Profile.GetUI("BattleUI").instance = nil
 end
 
 keep("ShowLoading", "loading")
