@@ -57,8 +57,8 @@ namespace LorroVia {
         {
             Thread _thread = new Thread(new ParameterizedThreadStart(ParseIndexFile));
             _thread.Priority = System.Threading.ThreadPriority.Highest;
-            _thread.Start(data);
             parsingIndexFile = true;
+            _thread.Start(data);
             while (parsingIndexFile) { yield return new WaitForEndOfFrame(); }
             indexFileParseOverCallback(needDownloadSize);
         }
