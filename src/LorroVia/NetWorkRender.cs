@@ -100,13 +100,21 @@ namespace LorroVia
 		}
 
 		/// <summary>
-		/// The room is joined: the battle's messages flow from now.
+		/// The room is joined: the battle's messages flow from now, and a double battle that
+		/// waited for the partner begins, with the partner's plane, as one with an AI partner
+		/// begins at once.
 		/// </summary>
 		public void JoinRoomSucess()
 		{
 			isStart = true;
 			isPartnerDisconnect = false;
 			lastHeard = Time.realtimeSinceStartup;
+			Game game = Game.instance;
+			if (game != null && game.battleType == CONSTANT.BATTLE_TYPE.DOUBLE && game.plane == null)
+			{
+				game.InitGame(false);
+				game.CreateFriendPlane();
+			}
 		}
 
 		/// <summary>
