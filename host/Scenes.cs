@@ -38,7 +38,8 @@ public static class Scenes
 				break;
 			case "main":
 				AddMain();
-				Add<UnityEngine.EventSystems.EventSystem>("EventSystem").gameObject.AddComponent<UnityEngine.EventSystems.StandaloneInputModule>();
+				Add<UnityEngine.EventSystems.EventSystem>("EventSystem").gameObject.AddComponent<StandaloneInputModuleCustom>();
+				AddTips();
 				Add<Camera>("EffectCam").orthographic = true;
 				AddMainWorldTitle();
 				// The main screen's own camera, whose 2D colliders the pointer reaches.
@@ -118,6 +119,25 @@ public static class Scenes
 		profile["mainWorldTitle"] = title;
 		SLua.LuaTable mainUI = (SLua.LuaTable)Spark.Lua.LuaVM.GetFunction("Profile.GetUI").call("MainUI");
 		mainUI["instance"] = profile;
+	}
+
+	/// <summary>
+	/// The tip on the canvas, which TipsHandler's taps show: a background and its text, hidden
+	/// until a tip is shown.
+	/// </summary>
+	static void AddTips()
+	{
+		GameObject tips = new GameObject("Tips");
+		tips.SetActive(false);
+		tips.AddComponent<RectTransform>().SetParent(GameObject.Find("Canvas").transform, false);
+		foreach (string part in new[] { "bg", "text" })
+		{
+			UnityEngine.UI.MaskableGraphic graphic = part == "bg" ? new GameObject(part).AddComponent<UnityEngine.UI.Image>() : (UnityEngine.UI.MaskableGraphic)new GameObject(part).AddComponent<UnityEngine.UI.Text>();
+			graphic.raycastTarget = false;
+			graphic.transform.SetParent(tips.transform, false);
+		}
+		tips.AddComponent<TipsManager>();
+		tips.SetActive(true);
 	}
 
 	/// <summary>The game camera, showing the design height of 13.34 world units, and the UI canvas.</summary>

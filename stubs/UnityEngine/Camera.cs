@@ -39,6 +39,8 @@ namespace UnityEngine
 		{
 			Screen.width = width;
 			Screen.height = height;
+			foreach (Canvas canvas in Object.FindObjectsOfType<Canvas>())
+				canvas.Place();
 		}
 	}
 
@@ -153,7 +155,11 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>The root of a UI: an overlay canvas at the top of the tree spans the screen, in pixels.</summary>
+	/// <summary>
+	/// The root of a UI: an overlay canvas at the top of the tree spans the screen, in pixels; one
+	/// rendered by its camera (the Camera on its object) is scaled so that the screen's height in
+	/// canvas units covers that camera's view.
+	/// </summary>
 	[RequireComponent(typeof(RectTransform))]
 	public sealed class Canvas : Behaviour
 	{
@@ -163,8 +169,20 @@ namespace UnityEngine
 
 		void OnEnable()
 		{
-			if (transform.parent == null && renderMode == RenderMode.ScreenSpaceOverlay)
+			Place();
+		}
+
+		internal void Place()
+		{
+			if (transform.parent != null)
+				return;
+			if (renderMode == RenderMode.ScreenSpaceOverlay)
 				transform.position = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0);
+			else if (renderMode == RenderMode.ScreenSpaceCamera && camera != null && camera.orthographic)
+			{
+				float scale = 2 * camera.orthographicSize / Screen.height;
+				transform.localScale = new Vector3(scale, scale, scale);
+			}
 		}
 	}
 }

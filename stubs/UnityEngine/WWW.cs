@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.WWW: loads file:// and http:// addresses for real, on a worker thread
-// (HttpClient), and reports through isDone, error, text and bytes.
+// (HttpClient), and reports through isDone (which waits for the request), error, text and bytes.
 using System;
 using System.Collections;
 using System.IO;
@@ -54,9 +54,17 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>
+		/// A request is seen finished the first time it is asked about, as the engine would see it
+		/// after enough frames, so a run's result does not depend on the machine's speed.
+		/// </summary>
 		public bool isDone
 		{
-			get { return m_Task.IsCompleted; }
+			get
+			{
+				((IAsyncResult)m_Task).AsyncWaitHandle.WaitOne();
+				return true;
+			}
 		}
 
 		public float progress

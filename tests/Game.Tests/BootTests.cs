@@ -75,7 +75,8 @@ public class BootTests : EngineTest
 	public void SignInFillsTheServerListsAndShowsTheAnnouncement()
 	{
 		Boot();
-		RunUntil(() => Lua("storage.announce") != null);
+		// The game server's reply is seen within frames, however fast the machine runs them.
+		Player.Run(10);
 
 		SparkSDK.Server server = SparkSDK.servers[0];
 		Assert.Same(server, ((LuaTable)Lua("storage.servers"))[1]);

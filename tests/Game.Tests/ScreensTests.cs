@@ -140,6 +140,33 @@ public class ScreensTests : EngineTest
 	}
 
 	[Fact]
+	public void ATipMadeThroughTipsHandlerFadesInOnAClickAndHidesOnAPressElsewhere()
+	{
+		LoadMain();
+		Transform canvas = GameObject.Find("Canvas").transform;
+		Image tip = GameObject.Find("Tips").GetComponentInChildren<Image>();
+		GameObject item = new GameObject("item");
+		item.AddComponent<Image>().rectTransform.SetParent(canvas, false);
+		RunLua("TipsHandler.CreateTipHander(...)", item);
+		Image elsewhere = new GameObject("elsewhere").AddComponent<Image>();
+		elsewhere.rectTransform.SetParent(canvas, false);
+		elsewhere.rectTransform.anchoredPosition = new Vector2(200, 0);
+		Player.Frame();
+		Assert.Equal(0f, tip.color.a);
+
+		Vector3 center = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+		Touch(center, true);
+		Player.Frame();
+		Touch(center, false);
+		Player.Run(10);
+		Assert.Equal(1f, tip.color.a);
+
+		Touch(center + new Vector3(200, 0, 0), true);
+		Player.Frame();
+		Assert.Equal(0f, tip.color.a);
+	}
+
+	[Fact]
 	public void RunningTipsRiseFadeAndAreClearedAtTheEnd()
 	{
 		LoadMain();

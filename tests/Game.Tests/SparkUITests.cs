@@ -32,7 +32,13 @@ function Test.spin(go) return LorroVia.UIRotateImage.Begin(go, 90) end
 
 	public SparkUITests()
 	{
-		canvas = new GameObject("Canvas").AddComponent<Canvas>();
+		// A canvas drawn by its own camera, as the scenes have it.
+		GameObject canvasObject = new GameObject("Canvas");
+		canvasObject.SetActive(false);
+		canvas = canvasObject.AddComponent<Canvas>();
+		canvas.renderMode = RenderMode.ScreenSpaceCamera;
+		canvasObject.AddComponent<Camera>().orthographic = true;
+		canvasObject.SetActive(true);
 		GameObject events = new GameObject("EventSystem");
 		events.AddComponent<EventSystem>();
 		events.AddComponent<StandaloneInputModuleCustom>();
@@ -165,25 +171,18 @@ function Test.spin(go) return LorroVia.UIRotateImage.Begin(go, 90) end
 	}
 
 	[Fact]
-	public void ATipFadesInOnAClickAndHidesOnAPressElsewhere()
+	public void ATapOnATableCellReachesTheTablesOnClickWithThatCell()
 	{
-		GameObject tip = new GameObject("tip");
-		tip.AddComponent<TipsManager>();
-		Image tipImage = Box("background", tip.transform, new Vector2(10, 10), new Vector2(-300, 600));
-		tipImage.raycastTarget = false;
-		Image button = Box("item", canvas.transform, new Vector2(80, 80), Vector2.zero);
-		TipsHandler.CreateTipHander(button.gameObject);
-		Box("elsewhere", canvas.transform, new Vector2(80, 80), new Vector2(200, 0));
+		UITableView table = Box("table", canvas.transform, new Vector2(200, 300), Vector2.zero).gameObject.AddComponent<UITableView>();
+		table.content = Box("content", table.transform, new Vector2(200, 300), Vector2.zero).rectTransform;
+		UITableViewCell lower = Box("lower", table.content, new Vector2(200, 100), new Vector2(0, -100)).gameObject.AddComponent<UITableViewCell>();
+		List<UITableViewCell> clicked = new List<UITableViewCell>();
+		table.onClick = (view, cell, target) => clicked.Add(cell);
 		Player.Frame();
-		Assert.Equal(0f, tipImage.color.a);
 
-		Click(center);
-		Player.Run(10);
-		Assert.Equal(1f, tipImage.color.a);
+		Click(center + new Vector2(0, -100));
 
-		Press(center + new Vector2(200, 0), true);
-		Player.Frame();
-		Assert.Equal(0f, tipImage.color.a);
+		Assert.Equal(new[] { lower }, clicked);
 	}
 
 	[Fact]
