@@ -48,7 +48,13 @@ namespace SLua
 			return op;
 		}
 
-		static Delegate For(Lua lua, int index, Type type)
+		/// <summary>A new state's functions are not the old one's, though they may share an address.</summary>
+		internal static void Forget()
+		{
+			delegates.Clear();
+		}
+
+		internal static Delegate For(Lua lua, int index, Type type)
 		{
 			string key = lua.ToPointer(index) + ":" + type.FullName;
 			Delegate d;

@@ -18,7 +18,7 @@ namespace SLua
 		}
 	}
 
-	public class LuaObject
+	public partial class LuaObject
 	{
 		const string Plumbing = @"
 local registry, gc, tostr, loader, log = ...
@@ -48,8 +48,8 @@ local function meta(name, t)
 		__index = function(obj, key)
 			local m = find(t, 'methods', key)
 			if m ~= nil then return m end
-			local g = find(t, 'getters', key)
-			if g ~= nil then return g(obj) end
+			local g = find(t, 'getters', type(key) == 'number' and '[]' or key)
+			if g ~= nil then return g(obj, key) end
 		end,
 		__newindex = function(obj, key, value)
 			local s = find(t, 'setters', key)
@@ -128,6 +128,8 @@ end)
 		/// </summary>
 		internal static void Init(Lua lua)
 		{
+			registered.Clear();
+			named.Clear();
 			lua.LoadString(Plumbing, "slua");
 			lua.PushCopy((int)LuaRegistry.Index);
 			lua.PushCFunction(gcFunction);
@@ -439,6 +441,8 @@ end)
 				return ToObject(lua, p);
 			if (t == typeof(bool))
 				return lua.ToBoolean(p);
+			if (type == LuaType.Function && typeof(Delegate).IsAssignableFrom(t))
+				return LuaDelegation.For(lua, p, t);
 			if (t == typeof(string) && (type == LuaType.String || type == LuaType.Number))
 				return ToText(lua, p);
 			if ((IsNumber(t) || t.IsEnum) && type == LuaType.Number)
@@ -505,6 +509,13 @@ end)
 		/// <summary>Closes the type opened by getTypeTable: its class goes at its dotted global name.</summary>
 		public static void createTypeMetatable(IntPtr l, LuaCSFunction con, Type self, Type parent)
 		{
+			if (parent != null)
+				named.Add(parent);
+			Define(l, con, self, parent == null ? null : TypeName(parent) != "object" ? TypeName(parent) : parent.FullName.Replace('+', '.'));
+		}
+
+		static void Define(IntPtr l, LuaCSFunction con, Type self, string baseName)
+		{
 			Lua lua = Lua.FromIntPtr(l);
 			int top = lua.GetTop();
 			lua.GetField(LuaRegistry.Index, "slua.define");
@@ -522,7 +533,7 @@ end)
 				lua.PushNil();
 			else
 				PushFunction(lua, con);
-			pushValue(l, parent == null ? null : TypeName(parent) != "object" ? TypeName(parent) : parent.FullName.Replace('+', '.'));
+			pushValue(l, baseName);
 			registered[self] = building.name;
 			if (lua.PCall(9, 0, 0) != LuaStatus.OK)
 				throw new LuaException(ToText(lua, -1));

@@ -1,7 +1,9 @@
 // Stand-in for SLua's LuaState and LuaSvr: a Lua 5.4 state from KeraLua, with modules found
 // through LuaState.loaderDelegate, errors reported through LuaState.errorFunc, and every wrapper
-// (a LuaObject subclass with a static reg(IntPtr)) registered when the server starts.
+// (a LuaObject subclass with a static reg(IntPtr)) registered when the server starts; then each
+// [CustomLuaClass] type without a wrapper, and each base type a wrapper names, by reflection.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using KeraLua;
 using LuaInterface;
@@ -20,8 +22,15 @@ namespace SLua
 
 		internal readonly Lua lua;
 
+		/// <summary>The newest state: a new one closes it, so its objects are let go at once.</summary>
+		static LuaState current;
+
 		public LuaState()
 		{
+			if (current != null)
+				current.lua.Close();
+			LuaDelegation.Forget();
+			current = this;
 			lua = new Lua(true);
 			LuaObject.Init(lua);
 		}
@@ -85,6 +94,7 @@ namespace SLua
 		public LuaSvr()
 		{
 			luaState = new LuaState();
+			List<Type> marked = new List<Type>();
 			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				Type[] types;
@@ -102,7 +112,9 @@ namespace SLua
 					if (reg != null)
 						reg.Invoke(null, new object[] { luaState.L });
 				}
+				marked.AddRange(Array.FindAll(types, t => t.IsDefined(typeof(CustomLuaClassAttribute), false)));
 			}
+			LuaObject.RegisterUnwrapped(luaState.L, marked);
 		}
 	}
 }
