@@ -49,6 +49,7 @@ public static class Scenes
 				mainUI.gameObject.AddComponent<UnityEngine.EventSystems.Physics2DRaycaster>();
 				mainUI.gameObject.AddComponent<LorroVia.MainUIController>().enabledScroll = true;
 				mainUI.gameObject.SetActive(true);
+				Spark.Lua.LuaVM.GetFunction("Profile.ShowMainUI").call();
 				// The stage select's camera, shown when its Lua screen opens.
 				Camera stageUI = Add<Camera>("StageUI", false);
 				stageUI.orthographic = true;
@@ -70,10 +71,15 @@ public static class Scenes
 	const string Announcement = "{\"update\":\"0\",\"announ\":[{\"startTime\":\"0\",\"endTime\":\"2000000000\","
 		+ "\"title_2\":\"Welcome\",\"content\":\"The servers are open.\"}]}";
 
+	/// <summary>The asset server's index of the hot update: two small files, sizes in bytes.</summary>
+	const string AssetIndex = "{\"notice.assetbundle\":{\"url\":\"Android/notice.assetbundle\",\"md5\":\"n1\",\"size\":6},"
+		+ "\"texts.assetbundle\":{\"url\":\"Android/texts.assetbundle\",\"md5\":\"t1\",\"size\":5}}";
+
 	/// <summary>
-	/// The game server, answering the announcement: a small server of the run's own. Then the
-	/// cameras and one object with Main and Game; under Main, Game waits for the Lua to start a
-	/// battle.
+	/// The game server, answering the announcement, and the asset server of the hot update (its
+	/// index, the two files and the opening video every update fetches, a blank placeholder): a
+	/// small server of the run's own. Then the cameras and one object with Main and Game; under
+	/// Main, Game waits for the Lua to start a battle.
 	/// </summary>
 	static void AddMain()
 	{
@@ -81,7 +87,12 @@ public static class Scenes
 		{
 			gameServer = new LocalHttpServer();
 			gameServer.Serve("", Announcement);
+			gameServer.Serve("Android/__index.txt", AssetIndex);
+			gameServer.Serve("Android/notice.assetbundle", "notice");
+			gameServer.Serve("Android/texts.assetbundle", "texts");
+			gameServer.Serve("welsatro-air-resource/open.mp4", "");
 			Spark.External.SparkSDK.serverAddress = gameServer.url;
+			LorroVia.UpdateManager.baseAssetURL = gameServer.url;
 		}
 		AddCameras();
 		GameObject main = new GameObject("Main");
@@ -93,7 +104,7 @@ public static class Scenes
 
 	/// <summary>
 	/// What the Lua main screen opens over the main screen: the titles of its buildings, on the
-	/// canvas, handed to the Lua side as Profile.mainWorldTitle, and the screen marked open.
+	/// canvas, handed to the Lua side as Profile.mainWorldTitle.
 	/// </summary>
 	static void AddMainWorldTitle()
 	{
@@ -117,8 +128,6 @@ public static class Scenes
 		}
 		SLua.LuaTable profile = (SLua.LuaTable)Spark.Lua.LuaVM.GetObject("Profile");
 		profile["mainWorldTitle"] = title;
-		SLua.LuaTable mainUI = (SLua.LuaTable)Spark.Lua.LuaVM.GetFunction("Profile.GetUI").call("MainUI");
-		mainUI["instance"] = profile;
 	}
 
 	/// <summary>

@@ -169,29 +169,69 @@ public class BootTests : EngineTest
 		Assert.False(Main.instance.hour12Push);
 	}
 
+	static string Saved(string file)
+	{
+		string path = System.IO.Path.Combine(Application.persistentDataPath, file);
+		return System.IO.File.Exists(path) ? System.IO.File.ReadAllText(path) : null;
+	}
+
 	[Fact]
-	public void PausingSchedulesTheRemindersAndComingBackClearsThem()
+	public void TheBootDownloadsTheFilesItsServerListsAndTellsLuaItIsDone()
+	{
+		Boot();
+		RunUntil(() => Lua("storage.firstBattles") != null);
+
+		Assert.Equal("notice", Saved("notice.assetbundle"));
+		Assert.Equal("texts", Saved("texts.assetbundle"));
+		Assert.Equal(1.0, Lua("storage.progress"));
+		Assert.Equal(1.0, Lua("storage.firstBattles"));
+	}
+
+	[Fact]
+	public void OffWiFiNothingIsDownloadedUntilTheLuaIsTold()
+	{
+		Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+		Boot();
+		RunUntil(() => Lua("storage.wifi") != null);
+		Player.Run(10);
+		Assert.Equal(false, Lua("storage.wifi"));
+		Assert.Null(Saved("notice.assetbundle"));
+		Assert.Null(Lua("storage.firstBattles"));
+
+		((LuaFunction)LuaVM.GetFunction("load").call("LorroVia.Main.instance:StartDownloadAsset()")).call();
+		RunUntil(() => Lua("storage.firstBattles") != null);
+		Assert.Equal("notice", Saved("notice.assetbundle"));
+		Assert.Equal(1.0, Lua("storage.firstBattles"));
+	}
+
+	[Fact]
+	public void OnceTheMainScreenShowsAPauseSchedulesTheRemindersAndTheBackKeyReachesLua()
 	{
 		PlayerPrefs.SetInt("SystemSetting4", 1);
-		Boot();
-		Player.Frame();
-		LuaTable profile = (LuaTable)Lua("Profile");
-		profile["energyRecoverTime"] = 600;
 		string[] Notifications()
 		{
 			string[] calls = AndroidJavaObject.calls.Where(c => c.Key.Contains("LocalNotification")).Select(c => c.Key.Split('.').Last() + " " + c.Value[0]).ToArray();
 			AndroidJavaObject.calls.Clear();
 			return calls;
 		}
-
+		Boot();
+		Player.Frame();
 		Player.Pause(true);
 		Assert.Empty(Notifications());
 
-		Main.instance.InitGameOver = true;
+		Player.LoadScene("main");
+		Object.DestroyImmediate(GameObject.Find("MainScreenFinger"));
+		((LuaTable)Lua("Profile"))["energyRecoverTime"] = 600;
+		Player.Frame();
 		Player.Pause(true);
 		Assert.Equal(new[] { "AddLocalNotification 1", "AddLocalNotification 3", "AddLocalNotification 4" }, Notifications());
 		Player.Pause(false);
 		Player.Pause(false);
 		Assert.Equal(Enumerable.Range(1, 9).Select(i => "RemoveLocalNotification " + i), Notifications());
+
+		Application.platform = RuntimePlatform.Android;
+		Input.SetKey(KeyCode.Escape, true);
+		Player.Frame();
+		Assert.Equal(1.0, Lua("Profile.returnPressed"));
 	}
 }

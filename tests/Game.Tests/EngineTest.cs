@@ -41,4 +41,19 @@ public abstract class EngineTest : IDisposable
 			Thread.Sleep(1);
 		}
 	}
+
+	/// <summary>
+	/// Under the scene's Main, loads the XML data as the Lua has it load after the boot and plays
+	/// stage 1 until its battle has run a second.
+	/// </summary>
+	protected static LorroVia.Game StartStageUnderMain()
+	{
+		LorroVia.Game game = LorroVia.Game.instance;
+		LorroVia.XMLStaticData.xmlLoaded = false;
+		LorroVia.Game.InitXml("", null);
+		RunUntil(() => LorroVia.XMLStaticData.xmlLoaded);
+		game.StartBattle((int)LorroVia.CONSTANT.BATTLE_TYPE.STAGE, null, 1, 0);
+		RunUntil(() => game.time > 1);
+		return game;
+	}
 }

@@ -19,12 +19,7 @@ public class LuaReachTests : EngineTest
 	public void ALuaChunkPausesTheBattleHandsOverAFunctionAndReadsAnArray()
 	{
 		Player.LoadScene("boot");
-		Game game = Game.instance;
-		XMLStaticData.xmlLoaded = false;
-		Game.InitXml("", null);
-		RunUntil(() => XMLStaticData.xmlLoaded);
-		game.StartBattle((int)CONSTANT.BATTLE_TYPE.STAGE, null, 1, 0);
-		RunUntil(() => game.time > 1);
+		Game game = StartStageUnderMain();
 
 		RunLua("LorroVia.Game.instance:PauseGame()");
 		float time = game.time;

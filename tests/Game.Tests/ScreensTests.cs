@@ -230,4 +230,35 @@ public class ScreensTests : EngineTest
 		}
 		Assert.NotEqual(1f, GameObject.Find("xilian").transform.localScale.x);
 	}
+
+	[Fact]
+	public void ShownTheMainScreenHasEachBuildingLockedOrOpen()
+	{
+		LoadMain();
+		Transform main = GameObject.Find("jiemian_main").transform;
+		Assert.False(main.Find("Layer1/gonghui_m").gameObject.activeSelf);
+		Assert.True(GameObject.Find("title_gonghui").activeSelf);
+
+		RunLua("Profile.lockedSystems[5] = true Profile.ShowMainUI()");
+
+		Assert.True(main.Find("Layer1/gonghui_m").gameObject.activeSelf);
+		Assert.All(main.Find("Layer1/gonghui").GetComponentsInChildren<Transform>(true).Skip(1), child => Assert.False(child.gameObject.activeSelf));
+		Assert.Null(GameObject.Find("title_gonghui"));
+		Assert.False(main.Find("Layer3/jingling_m").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void APauseDuringABattleUnderMainStopsTheBattlesTime()
+	{
+		LoadMain();
+		Game game = StartStageUnderMain();
+
+		Player.Pause(true);
+		Player.Frame();
+		float time = game.time;
+		Player.Run(60);
+
+		Assert.Equal(time, game.time);
+		Assert.Equal(true, Lua("BattleUIController.paused"));
+	}
 }

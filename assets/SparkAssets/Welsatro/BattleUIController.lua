@@ -78,6 +78,7 @@ end
 
 function ui.OnPause()
 	ui.paused = true
+	LorroVia.Game.instance:PauseGame()
 end
 
 function ui.ShowCountDown()

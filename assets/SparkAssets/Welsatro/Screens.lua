@@ -104,6 +104,14 @@ function Profile.MainUI.OpenUI(building)
 	open(Profile.MainUI.screens[building] or building)
 end
 
+-- The main screen is shown: start-up is over, and each building shows whether its system is open.
+function Profile.ShowMainUI()
+	Profile.GetUI("MainUI").instance = Profile
+	LorroVia.Main.instance.InitGameOver = true
+	LorroVia.MainUIController.instance:RefreshElements()
+	print("[lua] open MainUI")
+end
+
 function Profile.GetMainWorldTitle()
 	return Profile.mainWorldTitle
 end

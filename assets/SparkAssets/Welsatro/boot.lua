@@ -9,3 +9,6 @@ require "Welsatro.BattleUIController"
 require "Welsatro.GuideUIController"
 
 print("[lua] boot: storage, Profile, BattleUIController and GuideUIController are ready")
+
+-- The modules are loaded: the hot update checks the assets.
+LorroVia.Main.instance:CheckAssetInfo()

@@ -33,16 +33,21 @@ end
 
 function storage.SetLoadProcess(progress)
 	storage.progress = progress
+	print("[lua] storage.SetLoadProcess: " .. progress)
 end
 
 function storage.ShowLoading(loading)
 	storage.loading = loading
 end
 
+-- On Wi-Fi the download starts at once; otherwise the tips wait for the player.
 function storage.SetUpdateInfo(wifi, tips)
 	storage.wifi = wifi
 	storage.updateTips = tips
 	print("[lua] storage.SetUpdateInfo: " .. tips)
+	if wifi then
+		LorroVia.Main.instance:StartDownloadAsset()
+	end
 end
 
 function storage.ShowUpgradeInfo(info)
