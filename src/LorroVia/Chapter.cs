@@ -540,9 +540,9 @@ namespace LorroVia
 		{
 			for (int i = 0; i < _groups.Count; i++)
 			{
-				// Matches the string hash of the category, so two categories with the same hash
-				// resolve to the first group.
-				if (_groups[i].info.category.GetHashCode() == hashCode)
+				// Matches the category's hash, the same in every process, so two categories with
+				// the same hash resolve to the first group.
+				if (Animator.StringToHash(_groups[i].info.category) == hashCode)
 					return _groups[i];
 			}
 

@@ -1813,10 +1813,10 @@ namespace LorroVia
                     // A chapter entity at 0 hp always sends its health. Otherwise only hurdle
                     // entities send, and only when NeedToSynHp allows, which limits traffic.
                     if (hp <= 0) {
-                        Game.instance.network.SendToOther (NetWorkRender.Command.Health, true, chapter.info.category.GetHashCode (), chapter.lastProgress, chapterIndex, hp);
+                        Game.instance.network.SendToOther (NetWorkRender.Command.Health, true, Animator.StringToHash (chapter.info.category), chapter.lastProgress, chapterIndex, hp);
                     } else if (NeedToSynHp ()) {
                         lastNetWorkHp = hp;
-                        Game.instance.network.SendToOther (NetWorkRender.Command.Health, hp <= 0, chapter.info.category.GetHashCode (), chapter.lastProgress, chapterIndex, hp);
+                        Game.instance.network.SendToOther (NetWorkRender.Command.Health, hp <= 0, Animator.StringToHash (chapter.info.category), chapter.lastProgress, chapterIndex, hp);
                     }
                 } else if (Game.instance.plane == this) {
                     // The plane reports -1 instead of its hp once it is dead or a ghost.

@@ -251,7 +251,7 @@ namespace LorroVia
 					// A monster of the same chapter group and index takes the hp the partner saw.
 					foreach (EntityController entity in game.entitys.ToArray())
 					{
-						if (entity.chapter != null && entity.chapter.info.category.GetHashCode() == Convert.ToInt32(args[0]) && entity.chapterIndex == Convert.ToInt32(args[2]) && F(args, 3) < entity.hp)
+						if (entity.chapter != null && Animator.StringToHash(entity.chapter.info.category) == Convert.ToInt32(args[0]) && entity.chapterIndex == Convert.ToInt32(args[2]) && F(args, 3) < entity.hp)
 						{
 							entity.hp = F(args, 3);
 						}

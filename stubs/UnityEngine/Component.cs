@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour: components on a GameObject,
-// the enabled flag and the life cycle messages, and coroutines.
+// the enabled flag and the life cycle messages, and coroutines; and Animator's hash of a name.
 using System;
 using System.Collections;
 
@@ -112,6 +112,18 @@ namespace UnityEngine
 		public void StopAllCoroutines()
 		{
 			Player.StopCoroutines(this, co => true);
+		}
+	}
+
+	public sealed class Animator : Behaviour
+	{
+		/// <summary>A hash of the name that is the same in every process (32-bit FNV-1a over UTF-8).</summary>
+		public static int StringToHash(string name)
+		{
+			uint hash = 2166136261;
+			foreach (byte b in System.Text.Encoding.UTF8.GetBytes(name))
+				hash = (hash ^ b) * 16777619;
+			return (int)hash;
 		}
 	}
 }

@@ -74,7 +74,8 @@ public class BattleTests : EngineTest
 
 		Assert.Equal(entities, XMLStaticData.entitys.Keys.OrderBy(k => k).ToArray());
 		Assert.Equal(groups, XMLStaticData.dropItems.Keys.ToArray());
-		Assert.Equal(3, XMLStaticData.monsterGroup.Count);
+		// Stage 1's spawn tables: phase 1 for the battle scene, phase 101 under Main.
+		Assert.Equal(6, XMLStaticData.monsterGroup.Count);
 		Assert.Equal(30, XMLStaticData.GetEntity("monster_boss").attacker.damage);
 	}
 

@@ -70,6 +70,14 @@ public class DoubleBattleTests : EngineTest
 		Assert.Equal(new Vector2(120, 640), game.friendPlane.position);
 		Assert.False(game.network.isPartnerDisconnect);
 
+		// A monster hit on the partner's side: the partner names the monster's chapter as any
+		// process would, and the host's monster takes the hp.
+		EntityController monster = null;
+		RunUntil(() => (monster = game.entitys.Find(e => e.chapter != null && e.hp > 1)) != null);
+		float hit = monster.hp - 1;
+		partner.SendToOther(NetWorkRender.Command.Health, true, Animator.StringToHash(monster.chapter.info.category), monster.chapter.lastProgress, monster.chapterIndex, hit);
+		RunUntil(() => { partner.SendDoubleMsg(); return monster.hp == hit; });
+
 		// The partner's link drops: the host notices.
 		partner.Disconnect();
 		RunUntil(() => game.network.isPartnerDisconnect);

@@ -2,8 +2,12 @@
 Profile = Profile or {}
 
 Profile.userLevel = Profile.userLevel or 1
--- The stages' info by id, as the server sends it; none is known here.
-Profile.stages = Profile.stages or {}
+-- The stages' info by id, as the server sends it: stage 1 plays phase 101 (its spawn table is
+-- Xml/monster_spawn_groups_n_101) at its base strength; no stage follows it (nextId 0).
+Profile.stages = Profile.stages or {
+	["1"] = { phaseId = 101, fabricType = 1, nextId = 0, level = 1, maxGold = 1000, dropScore = 1000,
+		scoreRatio = 1, hpDegree = 1, atkDegree = 1 },
+}
 
 function Profile.GetCurUserLevel()
 	return Profile.userLevel
