@@ -254,6 +254,11 @@ namespace LorroVia
 						if (entity.chapter != null && Animator.StringToHash(entity.chapter.info.category) == Convert.ToInt32(args[0]) && entity.chapterIndex == Convert.ToInt32(args[2]) && F(args, 3) < entity.hp)
 						{
 							entity.hp = F(args, 3);
+							// A monster the partner killed dies here as well.
+							if (entity.hp <= 0)
+							{
+								entity.Die(false);
+							}
 						}
 					}
 					break;

@@ -71,12 +71,18 @@ public class DoubleBattleTests : EngineTest
 		Assert.False(game.network.isPartnerDisconnect);
 
 		// A monster hit on the partner's side: the partner names the monster's chapter as any
-		// process would, and the host's monster takes the hp.
+		// process would, and the host's monster takes the hp. The planes hold fire meanwhile.
+		game.plane.SetWeaponEnabled(false);
+		game.friendPlane.SetWeaponEnabled(false);
 		EntityController monster = null;
 		RunUntil(() => (monster = game.entitys.Find(e => e.chapter != null && e.hp > 1)) != null);
 		float hit = monster.hp - 1;
 		partner.SendToOther(NetWorkRender.Command.Health, true, Animator.StringToHash(monster.chapter.info.category), monster.chapter.lastProgress, monster.chapterIndex, hit);
 		RunUntil(() => { partner.SendDoubleMsg(); return monster.hp == hit; });
+		// The partner's kill: the host's monster dies too.
+		partner.SendToOther(NetWorkRender.Command.Health, true, Animator.StringToHash(monster.chapter.info.category), monster.chapter.lastProgress, monster.chapterIndex, 0f);
+		RunUntil(() => { partner.SendDoubleMsg(); return monster.hp <= 0; });
+		Assert.True(monster.isDie);
 
 		// The partner's link drops: the host notices.
 		partner.Disconnect();
