@@ -48,12 +48,6 @@ namespace SLua
 			return op;
 		}
 
-		/// <summary>A new state's functions are not the old one's, though they may share an address.</summary>
-		internal static void Forget()
-		{
-			delegates.Clear();
-		}
-
 		internal static Delegate For(Lua lua, int index, Type type)
 		{
 			string key = lua.ToPointer(index) + ":" + type.FullName;

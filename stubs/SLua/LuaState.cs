@@ -22,16 +22,16 @@ namespace SLua
 
 		internal readonly Lua lua;
 
-		/// <summary>The newest state: a new one closes it, so its objects are let go at once.</summary>
-		static LuaState current;
+		/// <summary>
+		/// Every state made stays open while the program runs, so a function an older one handed
+		/// to C# can still be called, and no finalizer closes a state behind the game's back.
+		/// </summary>
+		static readonly List<LuaState> states = new List<LuaState>();
 
 		public LuaState()
 		{
-			if (current != null)
-				current.lua.Close();
-			LuaDelegation.Forget();
-			current = this;
 			lua = new Lua(true);
+			states.Add(this);
 			LuaObject.Init(lua);
 		}
 
