@@ -22,26 +22,6 @@ namespace Spark
 		private Vector2 m_DragStart;
 		private Vector2 m_ContentStart;
 
-		/// <summary>
-		/// Hands the table and the cell to each trigger under its cells, as UIScrollViewCell does
-		/// for its own triggers; a cell added to the content is reached by the end of its frame.
-		/// </summary>
-		void LateUpdate()
-		{
-			if (content == null)
-			{
-				return;
-			}
-			foreach (UITableViewCell cell in content.GetComponentsInChildren<UITableViewCell>(true))
-			{
-				foreach (UITableViewCellTrigger trigger in cell.GetComponentsInChildren<UITableViewCellTrigger>(true))
-				{
-					trigger.tableView = this;
-					trigger.tableViewCell = cell;
-				}
-			}
-		}
-
 		public void HandleClick(UITableViewCell cell, GameObject target)
 		{
 			if (onClick != null && cell != null && cell.selectable)

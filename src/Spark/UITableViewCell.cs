@@ -28,6 +28,20 @@ namespace Spark
 
 		public bool selectable = true;
 
+		/// <summary>
+		/// Hands the table it stands in, and itself, to each trigger under it, as a scroll view's
+		/// cell does for its own triggers.
+		/// </summary>
+		void Start()
+		{
+			UITableView table = GetComponentInParent<UITableView>();
+			foreach (UITableViewCellTrigger trigger in GetComponentsInChildren<UITableViewCellTrigger>(true))
+			{
+				trigger.tableView = table;
+				trigger.tableViewCell = this;
+			}
+		}
+
 		public string identifier
 		{
 			get { return m_Identifier; }

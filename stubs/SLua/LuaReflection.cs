@@ -46,17 +46,13 @@ namespace SLua
 				building.methods[name] = Invoker(type.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == name && !m.ContainsGenericParameters).ToArray(), 2, type.FullName + "." + name);
 			foreach (IGrouping<string, MethodInfo> group in type.GetMethods(statics).Where(m => !m.IsSpecialName && !m.ContainsGenericParameters).GroupBy(m => m.Name))
 				building.statics[group.Key] = Invoker(group.ToArray(), 1, type.FullName + "." + group.Key);
-			foreach (FieldInfo f in type.GetFields(instance | statics).Where(f => !f.IsSpecialName))
+			foreach (FieldInfo field in type.GetFields(instance | statics).Where(f => !f.IsSpecialName))
+				Accessors(field.IsStatic, field.Name, field.FieldType, field.GetValue, field.IsInitOnly || field.IsLiteral ? null : field.SetValue);
+			foreach (PropertyInfo property in type.GetProperties(instance | statics).Where(p => p.GetIndexParameters().Length == 0))
 			{
-				FieldInfo field = f;
-				Accessors(field.IsStatic, field.Name, field.FieldType, o => field.GetValue(o), field.IsInitOnly || field.IsLiteral ? null : (o, v) => field.SetValue(o, v));
-			}
-			foreach (PropertyInfo p in type.GetProperties(instance | statics).Where(p => p.GetIndexParameters().Length == 0))
-			{
-				PropertyInfo property = p;
 				MethodInfo get = property.GetGetMethod(), set = property.GetSetMethod();
 				if (get != null || set != null)
-					Accessors((get ?? set).IsStatic, property.Name, property.PropertyType, get == null ? null : o => property.GetValue(o), set == null ? null : (o, v) => property.SetValue(o, v));
+					Accessors((get ?? set).IsStatic, property.Name, property.PropertyType, get == null ? null : property.GetValue, set == null ? null : property.SetValue);
 			}
 			if (type == typeof(Array))
 				building.getters["[]"] = Function(l2 => ((Array)checkSelf(l2)).GetValue((int)Lua.FromIntPtr(l2).ToInteger(2)));
@@ -94,10 +90,6 @@ namespace SLua
 						return 1;
 					pushValue(l, result);
 					return 2;
-				}
-				catch (TargetInvocationException e)
-				{
-					return error(l, e.InnerException);
 				}
 				catch (Exception e)
 				{
