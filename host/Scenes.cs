@@ -139,9 +139,8 @@ public static class Scenes
 		GameObject tips = new GameObject("Tips");
 		tips.SetActive(false);
 		tips.AddComponent<RectTransform>().SetParent(GameObject.Find("Canvas").transform, false);
-		foreach (string part in new[] { "bg", "text" })
+		foreach (UnityEngine.UI.MaskableGraphic graphic in new UnityEngine.UI.MaskableGraphic[] { new GameObject("bg").AddComponent<UnityEngine.UI.Image>(), new GameObject("text").AddComponent<UnityEngine.UI.Text>() })
 		{
-			UnityEngine.UI.MaskableGraphic graphic = part == "bg" ? new GameObject(part).AddComponent<UnityEngine.UI.Image>() : (UnityEngine.UI.MaskableGraphic)new GameObject(part).AddComponent<UnityEngine.UI.Text>();
 			graphic.raycastTarget = false;
 			graphic.transform.SetParent(tips.transform, false);
 		}
