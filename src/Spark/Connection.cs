@@ -320,7 +320,7 @@ namespace Spark{
 		}
 
 		private void processData(Hashtable data) {
-			var opcode = Convert.ToUInt32(data["op"]);  
+			var opcode = Convert.ToInt32(data["op"]);  
 			if (opcode == S_PING) {
 				if (data.Contains("unixtime")) now = (int)data["unixtime"];
 				return ;

@@ -67,6 +67,19 @@ public class ConnectionTests : EngineTest
 	}
 
 	[Fact]
+	public void AnErrorReplyReachesTheHandlerOnlyWhenItAsksToAndTheRepliesAfterItArrive()
+	{
+		LogIn();
+		Write(Concat(Frame("{\"op\":-3,\"ret\":5,\"doError\":false}", false),
+			Frame("{\"op\":-3,\"ret\":7,\"doError\":true}", false),
+			Frame("{\"op\":104,\"n\":1}", true)));
+		Write(Frame("{\"op\":104,\"n\":2}", false));
+		RunUntil(() => received.Count == 4);
+		Assert.Equal(new object[] { -3, 7, 104, 104 }, new[] { received[1]["op"], received[1]["ret"], received[2]["op"], received[3]["op"] });
+		Assert.Equal(2, received[3]["n"]);
+	}
+
+	[Fact]
 	public void TheHeartbeatIsAnsweredAndChangesTheKey()
 	{
 		LogIn();
