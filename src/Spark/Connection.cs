@@ -344,7 +344,7 @@ namespace Spark{
 				}
 				string err = String.Format("服务端操作提示编号为【{0}】", retId);
 				if (data.Contains("params")) {
-					for (int i = 0;i <((string[])data["params"]).Length;i++) {
+					for (int i = 0;i <((ArrayList)data["params"]).Count;i++) {
 					}
 				}
 			} else {

@@ -70,7 +70,7 @@ public class ConnectionTests : EngineTest
 	public void AnErrorReplyReachesTheHandlerOnlyWhenItAsksToAndTheRepliesAfterItArrive()
 	{
 		LogIn();
-		Write(Concat(Frame("{\"op\":-3,\"ret\":5,\"doError\":false}", false),
+		Write(Concat(Frame("{\"op\":-3,\"ret\":5,\"doError\":false,\"params\":[\"7\",\"gold\"]}", false),
 			Frame("{\"op\":-3,\"ret\":7,\"doError\":true}", false),
 			Frame("{\"op\":104,\"n\":1}", true)));
 		Write(Frame("{\"op\":104,\"n\":2}", false));
