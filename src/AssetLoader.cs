@@ -10,16 +10,18 @@ public class AssetLoader
 	{
 		this.isAssetBundle = isAssetBundle;
 		var req = new Spark.HTTPLoader (threadCount);
-		req.AddEventListener (Spark.LoaderEvent.REQUEST_COMPLETE, LoaderEventHandler);
-		req.AddEventListener (Spark.ProgressEvent.PROGRESS, LoaderEventHandler);
-		req.AddEventListener (Spark.LoaderEvent.ERROR, LoaderEventHandler);
-		req.Load (host + target);
 		var ip = target.IndexOf ("/");
 		if (ip != -1) {
 			curLoading = target.Substring (ip + 1);
 		} else {
 			curLoading = target;
 		}
+		var name = curLoading;
+		var bundle = isAssetBundle;
+		req.AddEventListener (Spark.LoaderEvent.REQUEST_COMPLETE, e => { curLoading = name; this.isAssetBundle = bundle; LoaderEventHandler (e); });
+		req.AddEventListener (Spark.ProgressEvent.PROGRESS, e => { curLoading = name; this.isAssetBundle = bundle; LoaderEventHandler (e); });
+		req.AddEventListener (Spark.LoaderEvent.ERROR, e => { curLoading = name; this.isAssetBundle = bundle; LoaderEventHandler (e); });
+		req.Load (host + target);
 		req.Start ();
 	}
 

@@ -140,6 +140,15 @@ function storage.firstBattle() storage.started = (storage.started or 0) + 1 end
 		loader.Load("res/missing.txt");
 		RunUntil(() => { lock (logs) return logs.Contains("Load Asset Error!"); });
 		Assert.Null(Saved("missing.txt"));
+
+		// A second load started before the first is done keeps each file under its own name.
+		http.Serve("res/first.txt", "one");
+		http.Serve("res/second.txt", "two");
+		loader.Load("res/first.txt");
+		loader.Load("res/second.txt");
+		RunUntil(() => Saved("first.txt") != null && Saved("second.txt") != null);
+		Assert.Equal("one", Saved("first.txt"));
+		Assert.Equal("two", Saved("second.txt"));
 	}
 
 	[Fact]
