@@ -16,7 +16,7 @@ public class CsvParser {
 	{
 		string[,] matrix = null;
 
-		// Holds at most 500 lines; a 501st line throws IndexOutOfRangeException.
+		// Starts with room for 500 lines and grows as needed.
 		ArrayList[] alCsv =  new ArrayList[500];
 		int MaxColumn = 0;
 		int MaxRow = 0;
@@ -32,6 +32,7 @@ public class CsvParser {
 				while((temp = r.ReadLine()) != null)
 				{
 					temp = RemoveNewLine(temp);
+					if(c1 >= alCsv.Length) Array.Resize(ref alCsv, alCsv.Length * 2);
 					alCsv[c1]=new ArrayList();
 					// Splits on every delimiter character, so a delimiter inside a quoted field
 					// still splits it.

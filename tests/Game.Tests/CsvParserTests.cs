@@ -23,4 +23,13 @@ public class CsvParserTests
 		Assert.Equal(new[,] { { "a", "b" } }, grid);
 		Assert.Null(new CsvParser().Parse(null));
 	}
+
+	[Fact]
+	public void TakesMoreThanFiveHundredLines()
+	{
+		string[,] grid = new CsvParser().Parse(string.Join("\n", System.Linq.Enumerable.Range(0, 501)));
+
+		Assert.Equal(501, grid.GetLength(0));
+		Assert.Equal("500", grid[500, 0]);
+	}
 }
