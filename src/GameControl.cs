@@ -39,9 +39,9 @@ public class GameControl : MonoBehaviour {
         if(m_state != state) {
             m_state = state;
             switch(m_state) {
-                // LOGIN leaves LoadSceneName as it was.
                 case STATE.LOGIN:
                 {
+                    mLoadSceneName = "login";
                     break;
                 }
                 case STATE.MAIN_MENU:

@@ -55,4 +55,16 @@ public class SceneFlowTests : EngineTest
 
 		Assert.Equal(new[] { "main" }, built);
 	}
+
+	[Fact]
+	public void GoingBackToLoginLoadsTheLoginScene()
+	{
+		GameControl control = GameControl.GetInstance();
+		control.SetState(GameControl.STATE.MAIN_MENU, false);
+		Player.Frame();
+		control.SetState(GameControl.STATE.LOGIN, false);
+		Player.Frame();
+
+		Assert.Equal(new[] { "main", "login" }, built);
+	}
 }
