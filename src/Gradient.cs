@@ -20,7 +20,7 @@ public class Gradient : BaseVertexEffect
 	/// </summary>
 	public override void ModifyVertices(List<UIVertex> vertexList)
 	{
-		if (!IsActive())
+		if (!IsActive() || vertexList.Count == 0)
 		{
 			return;
 		}
