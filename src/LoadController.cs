@@ -42,7 +42,7 @@ public class LoadController : MonoBehaviour {
         if(m_loadAsync != null) {
             if(m_isBeginLoad && !m_loadAsync.isDone) {
                 m_progressLabel = "progress:" + m_loadAsync.progress*100 + "%";
-                int currentStepTemp = (int)(m_loadAsync.progress*100);
+                int currentStepTemp = Mathf.Min((int)(m_loadAsync.progress*100) / m_stepPencet, m_loadMaxStep);
                 if(m_currentStep < currentStepTemp)
                     m_currentStep = currentStepTemp;
 
