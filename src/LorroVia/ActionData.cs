@@ -531,14 +531,14 @@ namespace LorroVia
 				break;
 			/** 抖动效果 */
 			case "camera_shake":
-				var layerMain = Game.instance.mainCamera.transform;
 				Camera cam = Game.instance.mainCamera;
                 // The shake offset is added to the camera viewport rect on each update, rather
                 // than moving the transform.
-                DOTween.Shake(() => layerMain.position,
+                Rect baseRect = cam.rect;
+                DOTween.Shake(() => Vector3.zero,
 					(p) => 
 					{
-						cam.rect = new Rect(cam.rect.x + p.x,cam.rect.y + p.y,cam.rect.width,cam.rect.height);
+						cam.rect = new Rect(baseRect.x + p.x,baseRect.y + p.y,baseRect.width,baseRect.height);
 					},
 					GetFloatValue ("duration", null),
 					new Vector3(GetFloatValue ("shake_x", null), GetFloatValue ("shake_y", null), 0f), 
@@ -640,7 +640,7 @@ namespace LorroVia
 						case "~":
 							// "~" gives a random value between the running value and the operand.
 							// Example: 2 ~ 6 gives something in [2, 6).
-							objValue = (float)objValue + parent.random.NextDouble () * ((many is string ? float.Parse (many as string) : (float)many) - (float)objValue);
+							objValue = (float)((float)objValue + parent.random.NextDouble () * ((many is string ? float.Parse (many as string) : (float)many) - (float)objValue));
 							break;
 						default:
 							// The first operand may be a quoted string; the quotes are stripped.
