@@ -60,6 +60,8 @@ namespace LorroVia
 
 		private bool downLoadAssetError = false;
 
+		private bool assetListParseFailed = false;
+
 		private float TIMEOUT_SECONDS = 5f;
 
 		private Hashtable requestHeaders = new Hashtable();
@@ -245,7 +247,10 @@ namespace LorroVia
 						RefreshProgress();
 						yield return new WaitForFixedUpdate();
 					}
-					yield return www;
+					if (www.isDone)
+					{
+						yield return www;
+					}
 					if (!www.isDone || !string.IsNullOrEmpty(www.error))
 					{
 						if (!string.IsNullOrEmpty(www.error))
@@ -260,6 +265,10 @@ namespace LorroVia
 					loadCompleteSize += asset.size;
 					RefreshProgress();
 					AssetBundle assetBundle = www.assetBundle;
+					if (assetBundle != null)
+					{
+						assetBundle.Unload(true);
+					}
 					string path = Application.persistentDataPath + "/" + asset.id;
 					if (!IsInsideFolder(Application.persistentDataPath, path))
 					{
@@ -278,6 +287,7 @@ namespace LorroVia
 					success = true;
 					asset.www = null;
 					curLoadingAssets.Remove(asset);
+					www.Dispose();
 				}
 				else
 				{
@@ -347,7 +357,10 @@ namespace LorroVia
 						}));
 					}
 					float checkTime = Time.realtimeSinceStartup + TIMEOUT_SECONDS;
-					yield return www;
+					if (www.isDone)
+					{
+						yield return www;
+					}
 					while (!www.isDone && Time.realtimeSinceStartup < checkTime)
 					{
 						if (Application.isPlaying)
@@ -481,8 +494,11 @@ namespace LorroVia
 					{
 						www = new WWW(url);
 					}
-					yield return www;
 					float checkTime = Time.realtimeSinceStartup + TIMEOUT_SECONDS;
+					if (www.isDone)
+					{
+						yield return www;
+					}
 					while (!www.isDone && Time.realtimeSinceStartup < checkTime)
 					{
 						yield return new WaitForFixedUpdate();
@@ -549,8 +565,11 @@ namespace LorroVia
 							TimeUtil.GetNowInt().ToString()
 						}));
 					}
-					yield return www;
 					float checkTime = Time.realtimeSinceStartup + TIMEOUT_SECONDS;
+					if (www.isDone)
+					{
+						yield return www;
+					}
 					while (!www.isDone && Time.realtimeSinceStartup < checkTime)
 					{
 						yield return new WaitForFixedUpdate();
@@ -576,6 +595,11 @@ namespace LorroVia
 			}
 			while (!success);
 			LoadAssetListFromText(www.text, serverData);
+			if (assetListParseFailed)
+			{
+				Spark.Lua.LuaVM.GetFunction("storage.ShowMessage").call(Localization.Get("net_Fail"), false, true);
+				yield break;
+			}
 			createVedioFile(serverData);
 			assetListInfo = www.bytes;
 			List<AssetItem> needLoadList = GetNeedLoadList();
@@ -622,6 +646,7 @@ namespace LorroVia
 		public void LoadAssetListFromText(string text, Dictionary<string, AssetItem> target)
 		{
 			target.Clear();
+			assetListParseFailed = false;
 			try
 			{
 				Hashtable hashtable = (Hashtable)Spark.JSON.Parse(text);
@@ -642,6 +667,7 @@ namespace LorroVia
 			}
 			catch (Exception)
 			{
+				assetListParseFailed = true;
 			}
 		}
 
@@ -693,7 +719,7 @@ namespace LorroVia
 				}
 				if (!localData.ContainsKey(current.Key) || !current.Value.IsSame(localData[current.Key]) || !flag)
 				{
-					if (!flag)
+					if (!flag || (localData.ContainsKey(current.Key) && !current.Value.IsSame(localData[current.Key])))
 					{
 						list.Add(current.Value);
 					}
@@ -785,7 +811,7 @@ namespace LorroVia
 			for (int i = 0; i < array.Length; i++)
 			{
 				int serverPart = int.Parse(array[i]);
-				int clientPart = int.Parse(array2[i]);
+				int clientPart = (i < array2.Length) ? int.Parse(array2[i]) : 0;
 				if (serverPart > clientPart)
 				{
 					return true;
