@@ -333,7 +333,7 @@ namespace LorroVia
 
 		public void ShowLoading(bool v)
 		{
-			CallLuaFunction ("BattleUIController.ShowLoading", false);
+			CallLuaFunction ("BattleUIController.ShowLoading", v);
 		}
 
         class FunctionArgs
