@@ -103,7 +103,7 @@ namespace LorroVia {
 			} else {
 				actualLaserLength += (listPositions [tailStep + 1] - tail).magnitude;
 				for (int i = tailStep + 1; i < headStep; i++) {
-					actualLaserLength += listPositions [i].magnitude;
+					actualLaserLength += (listPositions [i + 1] - listPositions [i]).magnitude;
 				}
 				actualLaserLength += (head - listPositions [headStep]).magnitude;
 			}
