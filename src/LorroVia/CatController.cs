@@ -210,7 +210,7 @@ namespace LorroVia
             List<EntityController> attackList = new List<EntityController>();
             if (this.info.collider != null)
             {
-                Collider2D[] v2collider = null;
+                Collider2D[] v2collider = new Collider2D[0];
                 if (this.info.collider.circle_collision_data != null)
                 {
                     // Converts game coordinates to world coordinates for the physics query.
