@@ -143,7 +143,7 @@ namespace LorroVia
                     }
                 case STATE.STATE_2:
                     {//弹射器动画完成的回调函数
-                        if (Util.soundOn)
+                        if (Util.soundOn && audioSource != null)
                         {
                             // audioSource exists only if sound was on during Initialize.
                             audioSource.Play();
