@@ -25,6 +25,9 @@ namespace LorroVia
 
 		private List<ChapterModel> _randomGroup;
 
+		// Restores the configured progress_min of a shared group after an expand has changed it.
+		private static Dictionary<MonsterSpawnGroup, Action> _progressMinRestore = new Dictionary<MonsterSpawnGroup, Action>();
+
 		public float bossProgress;
 		public float progress;
 		public float distance;
@@ -211,6 +214,9 @@ namespace LorroVia
 				// Phase 0 never creates any groups.
 				if (monsterGroup[i].phase == phase && phase != 0)
 				{
+					Action restore;
+					if (_progressMinRestore.TryGetValue(monsterGroup[i], out restore))
+						restore();
 					if (expand == null)
 					{
 						tempData.Add(monsterGroup[i]);
@@ -223,6 +229,12 @@ namespace LorroVia
 						{
 							if (expand.GetData(monsterGroup[i].id) != null)
 							{
+								if (!_progressMinRestore.ContainsKey(monsterGroup[i]))
+								{
+									MonsterSpawnGroup g = monsterGroup[i];
+									var original = g.progress_min;
+									_progressMinRestore[g] = () => g.progress_min = original;
+								}
 								monsterGroup[i].progress_min = expand.GetData(monsterGroup[i].id).progressMin;
 								tempData.Add(monsterGroup[i]);
 							}
