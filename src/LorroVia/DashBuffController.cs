@@ -82,7 +82,7 @@ namespace LorroVia
             // 1 give time 5 and lifeTimeLimit 4.5.
             lifeTimeLimit = time - dieTime;
 
-            (this.parent as PlayerController).SetWeaponEnabled5(false);
+            if (parent is PlayerController) (this.parent as PlayerController).SetWeaponEnabled5(false);
             if (GetRoot() == Game.instance.plane)
             {
                 Game.instance.SetDashMode(true, time, cd.dashSpeed, cd.dashChapterSpeed, isFirst);
@@ -115,7 +115,7 @@ namespace LorroVia
             }
 
             PlayerController pc = parent as PlayerController;
-            pc.SetWeaponEnabled5(true);
+            if (pc != null) pc.SetWeaponEnabled5(true);
 
             if (m_isCatapFire)
                 Game.instance.isStageDashDone = true;
@@ -137,7 +137,7 @@ namespace LorroVia
 
             m_isCatapFire = false;
 
-            pc.dashBuff = null;
+            if (pc != null) pc.dashBuff = null;
             // Cleared only if no newer dash has already taken the slot, so a replacing dash is not
             // unlinked.
             if (parent.dashEntity == this)
@@ -146,9 +146,9 @@ namespace LorroVia
             }
                 
 
-            if (pc.furyBuff != null)
+            if (pc != null && pc.furyBuff != null)
                 pc.furyBuff.ResumeBuff();
-            else if (pc.powerBuff != null)
+            else if (pc != null && pc.powerBuff != null)
                 pc.powerBuff.ResumeBuff();
 
 
