@@ -62,9 +62,9 @@ namespace LorroVia
         public void MagicDwindUpdate()
         {
             DropItemMagicianControlData cd = (profile.controlInfo as DropItemMagicianControlData);
-            // Scale grows linearly from 0 to dwindling_scale over magic_start_time. For example,
-            // at half the time it is 0.5 × dwindling_scale.
-            target.SetScale(UnityEngine.Vector2.one * cd.dwindling_scale * (UnityEngine.Time.time - lastMagicTime) / cd.magic_start_time);
+            // Scale shrinks linearly from 1 to dwindling_scale over magic_start_time. For example,
+            // at half the time it is halfway between 1 and dwindling_scale.
+            target.SetScale(UnityEngine.Vector2.one * UnityEngine.Mathf.Lerp(1f, cd.dwindling_scale, (UnityEngine.Time.time - lastMagicTime) / cd.magic_start_time));
         }
 
         public void MagicDwindleEnd()
