@@ -1074,7 +1074,7 @@ namespace LorroVia
                     modelScale.y * curScale.y * renderScale.y * (info.flip_y ? -1 : 1), 1);
                 // With flipToTop, the model is mirrored horizontally once its rotation passes 90°
                 // either way, so it never draws upside down.
-                if (info.flipToTop && Mathf.DeltaAngle(0, r) > 90.0f){
+                if (info.flipToTop && Mathf.Abs(Mathf.DeltaAngle(0, r)) > 90.0f){
                     drawScale.x = -drawScale.x;
                 }
                 // 渲染坐标（UU矩形）
@@ -1100,10 +1100,11 @@ namespace LorroVia
             // 碰撞矩形赋值
             float last_scale_collision_interval = Time.time;
             Vector3 colliderScale = curScale * collideScale;
+            bool rescaleCollision = scale_collision && last_scale_collision_time + 0.05f < last_scale_collision_interval;
             if (this.collider != null) {
                 // Collider rescaling happens at most every 0.05 s. Position and rotation update
                 // every frame.
-                if (scale_collision && last_scale_collision_time + 0.05f < last_scale_collision_interval) {
+                if (rescaleCollision) {
                     if (this.collider.cacheTransform.localScale != colliderScale) {
                         this.collider.cacheTransform.localScale = colliderScale;
                     }
@@ -1113,7 +1114,7 @@ namespace LorroVia
                 this.collider.RotateRotation ((-r) - this.bodyRotate - this.collider.data.rot);
             }
             if (collidee != null) {
-                if (scale_collision && last_scale_collision_time + 0.05f < last_scale_collision_interval) {
+                if (rescaleCollision) {
                     if (collidee.cacheTransform.localScale != colliderScale) {
                         collidee.cacheTransform.localScale = colliderScale;
                     }
