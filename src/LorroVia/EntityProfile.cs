@@ -177,7 +177,7 @@ namespace LorroVia
             //加载比例
             if (tb["gunAttackRatio"] != null)
             {
-                // Expects a comma list such as "1,0.5,0.5"; float.Parse uses the current culture
+                // Expects a comma list such as "1,0.5,0.5"; float.Parse uses the invariant culture
                 // and throws on a bad entry.
                 string[] ratios = tb["gunAttackRatio"].ToString().Split(',');
 
@@ -185,7 +185,7 @@ namespace LorroVia
 
                 for (int i = 0; i < ratios.Length; i++)
                 {
-                    gunAttackRatio[i] = float.Parse(ratios[i]); 
+                    gunAttackRatio[i] = float.Parse(ratios[i], System.Globalization.CultureInfo.InvariantCulture); 
                 }
             }
         }
