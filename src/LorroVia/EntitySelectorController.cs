@@ -53,11 +53,11 @@ namespace LorroVia
 				// so each is chosen in proportion to its weight.
 				float r = weightSum * (float)random.NextDouble();
 				
-				// candidatesCount is overwritten with the filtered size, so later outer passes
-				// scan only that many entries of the full list.
-				candidatesCount = ca.Count;
+				// The filtered size is kept apart from candidatesCount, so later outer passes
+				// still scan every entry of the full list.
+				int filteredCount = ca.Count;
 				weightSum = 0;
-				for (int j = 0; j < candidatesCount; j++)
+				for (int j = 0; j < filteredCount; j++)
 				{
 					CandidateData c = ca[j];
 					
@@ -70,9 +70,9 @@ namespace LorroVia
 						}
 						else if (this.parent != null)
 						{
-							// The stored j indexes the filtered list, while the check at the top
-							// compares it against indexes in the full list.
-							this.parent.preSelectorIndexs[info.id] = j;
+							// The stored index is the candidate's position in the full list, matching
+							// the check at the top.
+							this.parent.preSelectorIndexs[info.id] = candidates.IndexOf(c);
 						}
 						CreateEntity(c);
 						break;
