@@ -2351,7 +2351,8 @@ namespace LorroVia
 					m_furyEffectEntity = null;
 				}
 
-                m_furyEffectEntity = XMLStaticData.GetEntity(id).CreateController();
+                EntityData furyData = XMLStaticData.GetEntity(id);
+                m_furyEffectEntity = furyData != null ? furyData.CreateController() : null;
 				if (m_furyEffectEntity != null)
 				{
 					m_furyEffectEntity.parent = parent;
@@ -2359,6 +2360,7 @@ namespace LorroVia
 				else
 				{
 					Debug.LogError("this fury effect id: " + id + " not find!");
+					return;
 				}
 				m_furyEffectEntity.Create();
 			}
