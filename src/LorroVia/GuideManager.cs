@@ -108,7 +108,7 @@ namespace LorroVia
 			}
 			// Processes 12 to 14 all enter StageRoutine. It handles both the first stage and its
 			// result, and it returns at once if the process has already reached 15.
-			if (GetGuideProcess() < 15)
+			if (GetGuideProcess() >= 12 && GetGuideProcess() < 15)
 			{
 				yield return StartCoroutine(StageRoutine());
 			}
