@@ -21,7 +21,7 @@ namespace LorroVia {
 			}
 		}
 
-		void OnDestory() {
+		void OnDestroy() {
 			if (r != null) {
 				r.RemoveShader();
 			}
