@@ -53,7 +53,7 @@ namespace LorroVia
 		
 		protected override void UpdateAfterDashMove (float deltaTime)
 		{
-			if (Game.instance.plane != null && Game.instance.plane.dashBuff != null)
+			if (parent != null && Game.instance.plane != null && Game.instance.plane.dashBuff != null)
 			{
 				// While the player's dash buff is active the gauge follows the parent's raw
 				// position rather than finalPosition.
