@@ -94,8 +94,8 @@ namespace LorroVia
             // The seed is restored before events are read, so the replay sees the same random
             // values.
             Game.instance.randomSeed = br.ReadInt32();
-            // PeekChar reads the data as characters.
-            while (br.PeekChar() != -1)
+            // Reads records until the end of the stream.
+            while (ms.Position < ms.Length)
             {
                 Vector3 r;
                 r = new Vector3();
