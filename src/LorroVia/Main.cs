@@ -278,6 +278,9 @@ namespace LorroVia
 		}
 
 		void InitAndroidAssetManager() {
+			if (Application.platform != RuntimePlatform.Android) {
+				return;
+			}
 			// Fetches the current activity's AssetManager through JNI and passes it to the Lua
 			// native library.
 			System.IntPtr classID = AndroidJNI.FindClass("com/unity3d/player/UnityPlayer");
