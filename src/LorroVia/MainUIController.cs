@@ -417,7 +417,7 @@ namespace LorroVia
 					ScrollUI();
 				}
 			}
-			else if(Mathf.Abs(ui.transform.localPosition.x - uiTargetPos) > 0.1f)
+			else if(Mathf.Abs(layers[baseLayerIndex].transform.localPosition.x - uiTargetPos) > 0.1f)
 			{
 				// The velocity is reset every frame. Each frame therefore moves a fixed fraction
 				// toward uiTargetPos rather than accelerating. The 0.1 threshold stops the easing
