@@ -92,7 +92,7 @@ namespace LorroVia
 				curStatus = GolemStatus.Decreasing;
 			}
 
-			base.AfterAttack();
+			base.AfterHurt();
 		}
 		
 		public void Dive(float diveSpeed)
