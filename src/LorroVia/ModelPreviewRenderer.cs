@@ -71,12 +71,11 @@ namespace LorroVia
             {
                 UnityEngine.Object.Destroy(render.gameObject);
             }
-            if (XMLStaticData.GetEntity(id) == null)
+            if (XMLStaticData.GetEntity(id) == null && string.IsNullOrEmpty(fileName))
             {
                 return;
             }
-            // The optional data file is resolved only after the id has already passed the check
-            // above.
+            // The optional data file is resolved before the entity is looked up again below.
             if (!string.IsNullOrEmpty(fileName))
             {
                 XMLDataLoader mLoader = new XMLDataLoader();
