@@ -111,6 +111,17 @@ namespace LorroVia {
 		}
 		
 		public void ResetBg() {
+			if (children != null) {
+				for (int i = 0; i < children.Length; i++) {
+					if (renderers[i].sharedMaterial != shareMaterial) {
+						Destroy(renderers[i].sharedMaterial);
+					}
+					if (filters[i].sharedMesh != shareMesh) {
+						Destroy(filters[i].sharedMesh);
+					}
+					Destroy(children[i].gameObject);
+				}
+			}
 			int count = IMAGE_COUNT * 2;
 			renderers = new MeshRenderer[count];
 			filters = new MeshFilter[count];
@@ -166,14 +177,9 @@ namespace LorroVia {
 				images.Add(LoadAssetRes(image4));
 			}
 
-			// An odd count of two or more makes every image appear once per cycle; an even count
-			// keeps two slots, so 4 images still show only the first two since children index by i
-			// % images.Count.
-			if (images.Count % 2 != 0) {
-				IMAGE_COUNT = images.Count;
-			} else {
-				IMAGE_COUNT = 2;
-			}
+			// Any count of two or more makes every image appear once per cycle, since children
+			// index by i % images.Count.
+			IMAGE_COUNT = images.Count;
 			
 			// Children must be rebuilt before textures are assigned, as the arrays are sized from
 			// IMAGE_COUNT here.
@@ -186,6 +192,11 @@ namespace LorroVia {
 				renderers[i].enabled = (image != null);
 			}
 
+			// New tiles start on the normal shader, so a non-white light is applied to them afresh.
+			if (color != Color.white) {
+				oldColor = Color.white;
+				SetLight();
+			}
 			Reset();
 		}
 		
