@@ -51,11 +51,14 @@ namespace LorroVia
 
             // Each spawn's respawn_time counts from the cycle start, and spawns are enabled one at
             // a time in list order.
-            PatternSpawnData spawnData = data.spawns[controller.patternSpawnIndex];
-            if (deltaTime2 > spawnData.respawn_time)
+            if (controller.patternSpawnIndex < data.spawns.Count)
             {
-                controller.parent.spawners[spawnData.index].SetEnabled(true);
-                controller.patternSpawnIndex++;
+                PatternSpawnData spawnData = data.spawns[controller.patternSpawnIndex];
+                if (deltaTime2 > spawnData.respawn_time)
+                {
+                    controller.parent.spawners[spawnData.index].SetEnabled(true);
+                    controller.patternSpawnIndex++;
+                }
             }
 		}
 	}
