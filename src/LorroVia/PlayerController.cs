@@ -996,9 +996,8 @@ namespace LorroVia
             Vector3 pl = plane.cacheTransform.localPosition;
             if (isGhost && ghost != null)
             {
-                // The ghost sits on the driver bone's height, using the x of the bone as the
-                // vertical offset.
-                ghost.cacheTransform.position = new Vector3(pl.x,pl.y + driverPosition.x * Game.instance.gameScale, pl.z - 0.1f);
+                // The ghost sits on the driver bone, the same place as the bird.
+                ghost.cacheTransform.localPosition = new Vector3(pl.x + driverPosition.x * Game.instance.gameScale, pl.y + driverPosition.y * Game.instance.gameScale, pl.z - 0.1f);
                 ghost.cacheTransform.localEulerAngles = plane.cacheTransform.localEulerAngles + new Vector3(0, 0, tailRot);
             }
             if (bird != null)
