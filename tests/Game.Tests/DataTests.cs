@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using LorroVia;
 using UnityEngine;
 using Xunit;
@@ -21,6 +22,18 @@ public class DataTests
 		PolygonCollisionData polygon = new PolygonCollisionData { points = "1,2,-3.5,4,9" };
 
 		Assert.Equal(new[] { new Vector2(1, 2), new Vector2(-3.5f, 4) }, polygon.GetPoints());
+
+		// A device whose culture writes decimals with a comma reads the data the same way.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Assert.Equal(new[] { new Vector2(1, 2), new Vector2(-3.5f, 4) }, polygon.GetPoints());
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
