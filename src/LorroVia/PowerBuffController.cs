@@ -118,8 +118,10 @@ namespace LorroVia
                 {
                     // Fury branch: only a dash buff outranks fury, and any power buff is paused
                     // beneath it.
+                    bool replacesFury = player.furyBuff != null;
                     if (player.furyBuff != null)
                     {
+                        this.m_lastWeaponIndex = player.furyBuff.m_lastWeaponIndex;
                         player.furyBuff.KillBuff();
                     }
 
@@ -141,7 +143,10 @@ namespace LorroVia
 
                         // The weapon index is saved before switching so AfterDie can restore it
                         // when fury ends.
-                        this.m_lastWeaponIndex = player.weaponList.IndexOf(player.weaponInfo);
+                        if (!replacesFury)
+                        {
+                            this.m_lastWeaponIndex = player.weaponList.IndexOf(player.weaponInfo);
+                        }
                         player.SetWeaponLevel(PowerBuffController.FURY_POWER_WEAPON);
                         if (this.GetRoot() == Game.instance.plane)
                         {
