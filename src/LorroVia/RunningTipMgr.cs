@@ -36,7 +36,8 @@ namespace LorroVia
 		{
 			foreach(RunningTips tips in mclearElemstrList)
 			{
-                GameObject.Destroy(tips.mTrans.gameObject);
+				if(tips.mTrans != null)
+					GameObject.Destroy(tips.mTrans.gameObject);
 			}
 			mclearElemstrList.Clear();
 		}
