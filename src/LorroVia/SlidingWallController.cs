@@ -96,7 +96,7 @@ namespace LorroVia
             // Damage taken converts into horizontal force, then is clamped to the allowed range.
             this.force_acceleration.x = this.force_acceleration.x + this.lastdamaged * this.controlData.damage_to_accel_x_coeff;
             this.AdjustForce();
-            base.AfterAttack();
+            base.AfterHurt();
         }
 
         /// <summary>
