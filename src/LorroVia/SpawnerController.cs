@@ -251,6 +251,7 @@ namespace LorroVia
 							
                             // Spawns after the first are spaced by delay_before plus delay_after,
                             // each with its own random jitter.
+                            float prevTime = time;
                             time -= spawnData.delay_before + spawnData.delay_after;
                             float delay_var = spawnData.delay_after_var + spawnData.delay_before_var;
                             if (delay_var > 0)
@@ -258,6 +259,10 @@ namespace LorroVia
                                 time -= delay_var * (float)random.NextDouble();
                             }
                             count++;
+                            if (time >= prevTime && repeat_count < 0)
+                            {
+                                break;
+                            }
                         }
                         else
                         {

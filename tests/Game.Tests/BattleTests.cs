@@ -188,6 +188,13 @@ public class BattleTests : EngineTest
 		// The first shot comes after delay_before, the next ones every delay_before + delay_after.
 		Assert.Equal(new[] { 0, 0, 1, 1, 1, 2, 2, 2, 3, 3, 3, 3 }, counts);
 		Assert.True(spawner.IsFinish());
+
+		// Without delays an endless spawner fires once as it is enabled and once each update.
+		SpawnerController endless = new SpawnerController(new SpawnerData { spawn_template_id = "bullet_1", repeat_count = -1 }, game.plane);
+		endless.SetEnabled(true);
+		Assert.Equal(1, endless.count);
+		endless.Update(0.25f);
+		Assert.Equal(2, endless.count);
 	}
 
 	[Fact]
