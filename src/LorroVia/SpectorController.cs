@@ -64,7 +64,7 @@ namespace LorroVia
             {
                 angle += 360;
             }
-            angle = Mathf.Clamp(angle, startAngle - controlData.max_angle, startAngle + controlData.max_angle);
+            angle = startAngle + Mathf.Clamp(Mathf.DeltaAngle(startAngle, angle), -controlData.max_angle, controlData.max_angle);
         }
     }
 }
