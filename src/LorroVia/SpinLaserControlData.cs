@@ -17,10 +17,11 @@ namespace LorroVia
 		public override void GetAssetIds(List<string> result, HashSet<EntityData> callStack)
 		{
 			base.GetAssetIds(result, callStack);
-			// Both template ids are looked up without an empty check, so the data must supply
-			// both.
-			XMLStaticData.GetEntity(lower_laser_template_id).GetAssetIds(result, callStack);
-			XMLStaticData.GetEntity(upper_laser_template_id).GetAssetIds(result, callStack);
+			// Each template id is looked up only when the data supplies it.
+			if (!string.IsNullOrEmpty(lower_laser_template_id))
+				XMLStaticData.GetEntity(lower_laser_template_id).GetAssetIds(result, callStack);
+			if (!string.IsNullOrEmpty(upper_laser_template_id))
+				XMLStaticData.GetEntity(upper_laser_template_id).GetAssetIds(result, callStack);
 		}
 		public override EntityController CreateController(EntityData v)
 		{
