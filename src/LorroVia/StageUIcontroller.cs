@@ -44,7 +44,7 @@ namespace LorroVia
 		public float cloudSpeed = 0.5f;
 		private float starTime;
 		LuaFunction luaFunction = LuaVM.GetFunction("Profile.ScrollStageUI");
-		private GameObject[] chapterObj = new GameObject[13];
+		private GameObject[] chapterObj = new GameObject[14];
 		private string[] chapterObjName = new string[]{	"ditu01.prefab",
 														"ditu02.prefab",
 														"ditu03.prefab",
@@ -184,7 +184,7 @@ namespace LorroVia
 
 			// Touch and mouse share one path: position is read from Input.mousePosition, which
 			// Unity also feeds from the first touch.
-			if ((Input.GetMouseButtonDown(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began)) && !EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)) {
+			if ((Input.GetMouseButtonDown(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began)) && !EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1)) {
 				pressed = true;
 				inputOrigPos = Input.mousePosition;
 				uiOrigPos = ui.transform.localPosition;
@@ -301,7 +301,7 @@ namespace LorroVia
 				titleScreenPos = canvas.camera.ViewportToWorldPoint(titleScreenPos);
 			} else {
 				titleScreenPos = camera.WorldToViewportPoint(titleScreenPos);
-				titleScreenPos = canvas.camera.ViewportToScreenPoint(titleScreenPos);
+				titleScreenPos = camera.ViewportToScreenPoint(titleScreenPos);
 			}
 			luaFunction.call(titleScreenPos);
 		}

@@ -110,6 +110,18 @@ public class ScreensTests : EngineTest
 		Assert.Single(stage.transform.Cast<Transform>(), t => t.name.StartsWith("pet_tanchishe"));
 		Player.Run(24);
 		Assert.Equal(2, stage.transform.Cast<Transform>().Count(t => t.name.StartsWith("pet_tanchishe")));
+
+		// A mouse alone, with no touch, drags the map back to chapter 1.
+		Input.mousePosition = center;
+		Input.SetMouseButton(0, true);
+		for (int i = 1; i <= 30; i++)
+		{
+			Player.Frame();
+			Input.mousePosition = center + new Vector3(i * 20, 0, 0);
+		}
+		Input.SetMouseButton(0, false);
+		Player.Run(60);
+		Assert.Equal(1, select.GetChapter());
 	}
 
 	[Fact]
