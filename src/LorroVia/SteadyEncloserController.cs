@@ -60,7 +60,7 @@ namespace LorroVia
                     {
                         if (Mathf.Abs(tAngle - 180f) < controlParam.angle_max)
                         {
-                            angle = tAngle;
+                            angle = (targetPosition.x > position.x) ? tAngle : 360f - tAngle;
                         }
                         else
                         {
@@ -68,9 +68,10 @@ namespace LorroVia
                             // toward the target's side.
                             angle = 180f + controlParam.angle_max * ((targetPosition.x > position.x) ? -1 : 1);
                         }
-                        // Dividing by the cosine of the tilt keeps the vertical speed at speed_y.
+                        // Dividing by the cosine of the tilt keeps the vertical speed at speed_y
+                        // (times speed_multiplier_on_stiff while stiff).
                         // For example, a tilt of 60 degrees gives twice speed_y.
-                        speed = controlParam.speed_y / Mathf.Cos(Mathf.Abs(180f - angle) * Mathf.PI / 180);
+                        speed = controlParam.speed_y / Mathf.Cos(Mathf.Abs(180f - angle) * Mathf.PI / 180) * (_stiff ? controlParam.speed_multiplier_on_stiff : 1f);
                     }
                 }
             }
@@ -103,12 +104,12 @@ namespace LorroVia
                         _time = Time.time;
                         _duration = controlParam.stop_phase_duration;
                         angle = 0;
-                        speed = controlParam.speed_y;
+                        speed = controlParam.speed_y * (_stiff ? controlParam.speed_multiplier_on_stiff : 1f);
                         break;
                     default:
                         _duration = 0;
                         angle = 180;
-                        speed = controlParam.speed_y;
+                        speed = controlParam.speed_y * (_stiff ? controlParam.speed_multiplier_on_stiff : 1f);
                         break;
                 }
             }
