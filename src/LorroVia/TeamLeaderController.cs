@@ -226,6 +226,11 @@ namespace LorroVia
                 replenishCount = 0;
             }
 
+            if (groups.Count == 0)
+            {
+                return;
+            }
+
             List<int> nextMoveTypeList = new List<int>();
             // Only group 0 picks a direction that stays inside the grid. Every other group moves
             // the opposite way, and their bounds are not checked.
@@ -345,6 +350,10 @@ namespace LorroVia
             for (int i = 0; i < assaultGroup.members.Count; ++i)
             {
                 EntityController member = assaultGroup.members[i];
+                if (member == null || member.isDie)
+                {
+                    continue;
+                }
                 EntityController newEntity = entityData.CreateController();
                 newEntity.position = member.position;
                 newEntity.parent = member;
