@@ -61,6 +61,7 @@ namespace LorroVia
         {
             tween = DOTween.Sequence();
             tween.Append(transform.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.2f).SetUpdate(true));
+            tween.Append(transform.DOScale(Vector3.one, 0.2f).SetUpdate(true));
         }
 
         /// <summary>
