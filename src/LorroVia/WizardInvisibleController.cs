@@ -64,8 +64,8 @@ namespace LorroVia {
                             EntityController effectController = XMLStaticData.GetEntity(data.effect_entity_id).CreateController();
                             effectController.position = entity.finalPosition;
                             effectController.parent = this;
-                            // Reads targetEntity, not the found entity, to aim the effect.
-                            effectController.angle = GetVectorAngle(targetEntity.position - this.position);
+                            // Reads the found entity to aim the effect.
+                            effectController.angle = GetVectorAngle(entity.position - this.position);
                             effectController.Create();
                             effectController.AttachTo(entity, false, null);
                         }
