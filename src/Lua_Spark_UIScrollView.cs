@@ -203,9 +203,9 @@ public class Lua_Spark_UIScrollView : SLua.LuaObject {
     public static int GetCell(System.IntPtr l) {
         try {
             int argc = LuaInterface.LuaDLL.lua_gettop(l);
-            // Object is tested before Int32 here, the reverse of GetData's order. Reordering these
-            // branches can change which GetCell overload a number argument reaches.
-            if(SLua.LuaObject.matchType(l,argc,2,typeof(System.Object))){
+            // Object is tested before Int32 here, the reverse of GetData's order. A number argument
+            // is kept out of the Object branch so it reaches the index overload.
+            if(SLua.LuaObject.matchType(l,argc,2,typeof(System.Object)) && !SLua.LuaObject.matchType(l,argc,2,typeof(System.Int32))){
                 Spark.UIScrollView self=(Spark.UIScrollView)SLua.LuaObject.checkSelf(l);
                 System.Object a1;
                 SLua.LuaObject.checkType<System.Object>(l,2,out a1);
