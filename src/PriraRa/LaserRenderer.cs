@@ -356,6 +356,7 @@ namespace PriraRa
 			{
 				UpdateUvs();
 				UpdateTris();
+				UpdateColor();
 				oldPositionCount = positions.Length;
 			}
 			
