@@ -45,6 +45,7 @@ namespace PriraRa
 		{
 			mesh.Clear();
 			positionGroups.Clear();
+			vertexCount = 0;
 		}
 		
 		/// <summary>
