@@ -204,8 +204,10 @@ namespace Spark
                 var result = Lua.LuaVM.GetFunction("Profile.AndroidSendNotification").call();
                 if(result != null)
                 {
-                    System.Convert.ToInt32(result);
-                    SparkSDKUtil.CallStatic(m_SparkToolsPlugin, "AddLocalNotification", type, content, deltaSeconds, intervalSeconds);
+                    if(System.Convert.ToInt32(result) != 0)
+                    {
+                        SparkSDKUtil.CallStatic(m_SparkToolsPlugin, "AddLocalNotification", type, content, deltaSeconds, intervalSeconds);
+                    }
                 }
             }
 
