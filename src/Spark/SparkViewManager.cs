@@ -212,7 +212,7 @@ namespace Spark
 								{
 									//这里只是为了展示PVP界面中关闭中心满屏ui
 									//但是这个判断不合理,这是针对特定逻辑操作而不具有通用性
-									if(!viewObj.modal && (v.view as ScriptView).identifier != "MainUI")
+									if(!viewObj.modal && !(v.view is ScriptView && ((ScriptView)v.view).identifier == "MainUI"))
 									{
 										v.view.gameObject.SetActive(false);
 									}
@@ -273,9 +273,8 @@ namespace Spark
 		{
 			// Closes from the top down with adjustMask=false; the mask is hidden once at the end
 			// instead of being moved per close.
-			while(mViews.Count > 0)
+			for(int index = mViews.Count - 1; index >= 0; index = Math.Min(index - 1, mViews.Count - 1))
 			{
-				int index = mViews.Count - 1;
 				Close(mViews[index], index, destroy, false);
 			}
 

@@ -118,6 +118,22 @@ function Test.spin(go) return LorroVia.UIRotateImage.Begin(go, 90) end
 	}
 
 	[Fact]
+	public void ClosingEveryViewWithoutDestroyingThemEnds()
+	{
+		StartLua();
+		SparkViewManager.root = canvas.gameObject;
+		LuaTable a = SparkViewManager.Open((LuaTable)LuaVM.GetObject("ViewA"));
+		LuaTable b = SparkViewManager.Open((LuaTable)LuaVM.GetObject("ViewB"));
+
+		SparkViewManager.CloseAll(false);
+
+		Assert.False(((GameObject)a["gameObject"]).activeSelf);
+		Assert.False(((GameObject)b["gameObject"]).activeSelf);
+		SparkViewManager.CloseAll();
+		Assert.False(SparkViewManager.Exist("A"));
+	}
+
+	[Fact]
 	public void AScrollViewMakesPagesFromItsDataAsItIsDraggedAndKeepsThem()
 	{
 		GameObject template = new GameObject("page");
