@@ -197,7 +197,7 @@ namespace Spark
 		public object GetData(UIGroupCell cell)
 		{
 			int index = GetIndex(cell);
-			if (index != -1)
+			if (index != -1 && index < datas.Count)
 			{
 				return datas[index];
 			}
