@@ -20,6 +20,8 @@ namespace Spark
 			for (var i = 0; i < selectable.Length; i++)
 			{
 				var go = selectable[i].gameObject;
+				if (go == gameObject)
+					continue;
 				UIGroupCellTrigger trigger = go.AddComponent<UIGroupCellTrigger>();
 				trigger.group = group;
 				trigger.groupCell = this;
