@@ -213,6 +213,11 @@ namespace Spark
             m_Content.anchorMax = m_Content.anchorMin = new Vector2(0f, 1f);
             m_Content.gameObject.hideFlags = HideFlags.HideInHierarchy;
 
+            for (int i = 0; i < m_CellTemplates.Count; i++)
+            {
+                AddCellPrefab(m_CellTemplates[i].gameObject);
+            }
+
             // Adds a Mask so pages outside this rect are clipped.
             if (rectTransform.GetComponent<Mask>() == null)
             {
@@ -801,6 +806,13 @@ namespace Spark
                     GameObject.Destroy(m_Values[index].cell.gameObject);
                 }
                 m_Values.RemoveAt(index);
+                for (int i = index; i < m_Values.Count; i++)
+                {
+                    if (m_Values[i].cell != null)
+                    {
+                        m_Values[i].cell.dataIndex = i;
+                    }
+                }
                 m_Dirty = true;
             }
         }
@@ -815,6 +827,13 @@ namespace Spark
                 setLockTouch();
                 mCurrentIndex = index;
                 m_Values.Insert(index, new Value { data = data, identifier = identifier });
+                for (int i = index + 1; i < m_Values.Count; i++)
+                {
+                    if (m_Values[i].cell != null)
+                    {
+                        m_Values[i].cell.dataIndex = i;
+                    }
+                }
                 m_Dirty = true;
             }
         }
