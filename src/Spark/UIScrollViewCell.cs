@@ -142,7 +142,7 @@ namespace Spark
             set
             {
                 var max = m_Bounds.max;
-                m_Bounds.max = max + new Vector3(m_Bounds.size.x - value,0f);
+                m_Bounds.max = max + new Vector3(value - m_Bounds.size.x,0f);
             }
         }
 
@@ -155,7 +155,7 @@ namespace Spark
             set
             {
                 var max = m_Bounds.max;
-                m_Bounds.max = max + new Vector3(0f,m_Bounds.size.y - value);
+                m_Bounds.max = max + new Vector3(0f,value - m_Bounds.size.y);
             }
         }
 
