@@ -21,9 +21,11 @@ public class TipsHandler : MonoBehaviour, IPointerClickHandler
     }
     public void OnPointerClick(PointerEventData eventData)
     {
-        // Every click shows a fixed text tip. The type and data set by SetItemDes are not used
-        // here.
-        TipsManager.ShowTips(CommonTipsType.Text, "is", gameObject);
+        // A click shows the type and data set by SetItemDes, or a fixed text tip when none was set.
+        if (data == null)
+            TipsManager.ShowTips(CommonTipsType.Text, "is", gameObject);
+        else
+            TipsManager.ShowTips(type, data, gameObject);
     }
 
     public CommonTipsType type;
