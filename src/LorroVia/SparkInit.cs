@@ -278,7 +278,7 @@ namespace LorroVia {
 				}
                 if (!localData.ContainsKey(pair.Key) || !pair.Value.IsSame(localData[pair.Key]) || !exist)
                 {
-                    if (!exist)
+                    if (!exist || (localData.ContainsKey(pair.Key) && !pair.Value.IsSame(localData[pair.Key])))
                     {
                         result.Add(pair.Value);
                     }

@@ -89,6 +89,16 @@ function storage.firstBattle() storage.started = (storage.started or 0) + 1 end
 		UpdateManager.instance.CheckNetType();
 		RunUntil(() => (double)Lua("started") == 2);
 		Assert.Equal(new[] { "Android/__index.txt" }, http.Requested());
+
+		// A file the saved index lists with another hash is fetched again.
+		http.Serve("Android/__index.txt", Index.Replace("m1", "m4"));
+		LuaVM.GetFunction("storage.SetUpdateInfo").call(false, null);
+		UpdateManager.instance.CheckNetType();
+		RunUntil(() => Lua("tips") != null);
+		UpdateManager.instance.StartHotUpdate();
+		RunUntil(() => (double)Lua("started") == 3);
+		Assert.Equal(new[] { "Android/__index.txt", "files/a.assetbundle" }, http.Requested());
+		Assert.Equal("new a", Saved("a.assetbundle"));
 	}
 
 	[Fact]
