@@ -67,7 +67,7 @@ namespace LorroVia
 		{
 		}
 
-		private void OnDestory()
+		private void OnDestroy()
 		{
 			mElemstrList.Clear();
 		}
