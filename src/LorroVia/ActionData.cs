@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 using LorroVia;
 using System.Collections.Generic;
 using DG.Tweening;
@@ -71,7 +72,7 @@ namespace LorroVia
 				return defaultValue;
 			}
 			float result;
-			float.TryParse (GetValue (key, parent), out result);
+			float.TryParse (GetValue (key, parent), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result);
 			return result;
 		}
 
@@ -112,7 +113,7 @@ namespace LorroVia
 				if (key == "type")
 					type = de.Value.ToString ();
 				else if (key == "delay")
-					delay = float.Parse (de.Value.ToString ());
+					delay = float.Parse (de.Value.ToString (), CultureInfo.InvariantCulture);
 				else
 					valueObject.Add (key, de.Value.ToString ());			
 			}
@@ -626,21 +627,21 @@ namespace LorroVia
 						}
 						switch (op) {
 						case "+":
-							objValue = (float)objValue + (many is string ? float.Parse (many as string) : (float)many);
+							objValue = (float)objValue + (many is string ? float.Parse (many as string, CultureInfo.InvariantCulture) : (float)many);
 							break;
 						case "-":
-							objValue = (float)objValue - (many is string ? float.Parse (many as string) : (float)many);
+							objValue = (float)objValue - (many is string ? float.Parse (many as string, CultureInfo.InvariantCulture) : (float)many);
 							break;
 						case "*":
-							objValue = (float)objValue * (many is string ? float.Parse (many as string) : (float)many);
+							objValue = (float)objValue * (many is string ? float.Parse (many as string, CultureInfo.InvariantCulture) : (float)many);
 							break;
 						case "/":
-							objValue = (float)objValue / (many is string ? float.Parse (many as string) : (float)many);
+							objValue = (float)objValue / (many is string ? float.Parse (many as string, CultureInfo.InvariantCulture) : (float)many);
 							break;
 						case "~":
 							// "~" gives a random value between the running value and the operand.
 							// Example: 2 ~ 6 gives something in [2, 6).
-							objValue = (float)((float)objValue + parent.random.NextDouble () * ((many is string ? float.Parse (many as string) : (float)many) - (float)objValue));
+							objValue = (float)((float)objValue + parent.random.NextDouble () * ((many is string ? float.Parse (many as string, CultureInfo.InvariantCulture) : (float)many) - (float)objValue));
 							break;
 						default:
 							// The first operand may be a quoted string; the quotes are stripped.
@@ -648,7 +649,7 @@ namespace LorroVia
 							if (many is string && (many as string).StartsWith ("'") &&  (many as string).EndsWith ("'")) {
 								objValue = ((many as string).Substring (1, (many as string).Length - 2));
 							} else {
-								objValue = many is string ? float.Parse (many as string) : (float)many;
+								objValue = many is string ? float.Parse (many as string, CultureInfo.InvariantCulture) : (float)many;
 							}
 							break;
 						}

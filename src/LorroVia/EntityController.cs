@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 namespace LorroVia
 {
@@ -2887,7 +2888,7 @@ namespace LorroVia
             max_hp = new float[hpArray.Length];
             for (int i = 0; i < hpArray.Length; i++) {
                 float value;
-                float.TryParse (hpArray [i], out value);
+                float.TryParse (hpArray [i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
                 curHp += value * entityProfile.hp * hpScale * entityProfile.hpMuit;
                 max_hp [i] = curHp;
             }
@@ -3379,13 +3380,13 @@ namespace LorroVia
         {
             if (!name.StartsWith ("value")) {
                 // Non-"value" names must parse as floats, or this throws.
-                return float.Parse (name);
+                return float.Parse (name, CultureInfo.InvariantCulture);
             }
             if (entityProfile != null && entityProfile.abilitys != null && entityProfile.abilitys.ContainsKey (index)) {
                 Dictionary<string, string> ability;
                 entityProfile.abilitys.TryGetValue (index, out ability);
                 if (ability != null && ability.ContainsKey (name)) {
-                    return float.Parse (ability [name]);
+                    return float.Parse (ability [name], CultureInfo.InvariantCulture);
                 }
             }
             return defaultValue;

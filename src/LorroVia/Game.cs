@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Text;
 using System.Linq;
@@ -796,7 +797,7 @@ namespace LorroVia
                 // without the network, as shown below.
                 doubleBatInfo.isAI = doubleBatInfo.partner == "0";// 如果partner 是AI调用 则设置为0
                 doubleBatInfo.userId = tabData["userId"];
-                doubleBatInfo.dashTime = float.Parse(tabData["dashTime"]);
+                doubleBatInfo.dashTime = float.Parse(tabData["dashTime"], CultureInfo.InvariantCulture);
                 isStageDashDone = (doubleBatInfo.dashTime <= 0);
 
                 if (friendData != null)
@@ -838,16 +839,16 @@ namespace LorroVia
 					if (data.Value == "monsterId")
 					{
 						var mid = int.Parse(data.Key);
-						var min = float.Parse(tabData[mid + "_progressMin"]);
-						var hp = float.Parse(tabData[mid + "_hpDegree"]);
-						var atk = float.Parse(tabData[mid + "_atkDegree"]);
+						var min = float.Parse(tabData[mid + "_progressMin"], CultureInfo.InvariantCulture);
+						var hp = float.Parse(tabData[mid + "_hpDegree"], CultureInfo.InvariantCulture);
+						var atk = float.Parse(tabData[mid + "_atkDegree"], CultureInfo.InvariantCulture);
 						var ability = tabData[mid + "_ability"];
 
 						chapterExpand.AddData(mid, min, hp, atk, ability);
 					}
 				}
 
-				chapterExpand.timeLimit = float.Parse(tabData["timeLimit"]);
+				chapterExpand.timeLimit = float.Parse(tabData["timeLimit"], CultureInfo.InvariantCulture);
 				chapterExpand.phase = int.Parse(tabData["phase"]);
 				chapterExpand.level = int.Parse(tabData["level"]);
 				chapterExpand.fightPower = int.Parse(tabData["gs"]);
@@ -864,7 +865,7 @@ namespace LorroVia
 				opponentInfo.pet4 = tabData["pet4"];
 				opponentInfo.isWin = int.Parse(tabData["isWin"]) == 0 ? false : true;
 
-				var gs = float.Parse(tabData["hisBattleForce"]) - float.Parse(tabData["myBattleForce"]);
+				var gs = float.Parse(tabData["hisBattleForce"], CultureInfo.InvariantCulture) - float.Parse(tabData["myBattleForce"], CultureInfo.InvariantCulture);
 
 				// The formula squares gs, so a deficit and a surplus of the same size give the
 				// same rate.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
+using System.Globalization;
 using System.Reflection;
 
 //静态数据
@@ -705,7 +706,7 @@ namespace LorroVia
                         // Only these two attributes are read from each lightning template. Both
                         // are required and are parsed without the checks CopyDataFromHashtable
                         // applies.
-                        tempLD.lightning_height = float.Parse(item["lightning_height"].ToString());
+                        tempLD.lightning_height = float.Parse(item["lightning_height"].ToString(), CultureInfo.InvariantCulture);
                         tempLD.id = (item["id"].ToString());
                         cacdsk.list.Add(tempLD);
                     }
@@ -879,7 +880,7 @@ namespace LorroVia
                         {
                             change = "0.0";
                         }
-                        f.SetValue(data, float.Parse(change));
+                        f.SetValue(data, float.Parse(change, CultureInfo.InvariantCulture));
                     break;
                     case "System.String":
                         f.SetValue(data, iter.Value.ToString());
