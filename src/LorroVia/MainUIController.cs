@@ -614,7 +614,7 @@ namespace LorroVia
 			Vector3 v = layers[baseLayerIndex].transform.position - originalPosition;
 			if(canvas.renderMode == RenderMode.ScreenSpaceOverlay){
 				v = camera.WorldToViewportPoint(v);
-				v = canvas.camera.ViewportToScreenPoint(v);
+				v = camera.ViewportToScreenPoint(v);
 			}else{
 				v = camera.WorldToViewportPoint(v);
 				v = canvas.camera.ViewportToWorldPoint(v);
