@@ -307,7 +307,7 @@ namespace Spark
 			List<View> views = new List<View>();
 			for(int i = 0, imax = mViews.Count; i < imax ; ++i )
 			{
-				if (!mViews[i].modal && (mViews[i].view as ScriptView).identifier != "MainUI")
+				if (!mViews[i].modal && !(mViews[i].view is ScriptView && ((ScriptView)mViews[i].view).identifier == "MainUI"))
 				{
 					views.Add(mViews[i]);
 				}
@@ -919,7 +919,7 @@ namespace Spark
 			{
 				if (!mViews[i].modal) {
 					if (!hasMainUI) {
-						if ((mViews [i].view as ScriptView).identifier != "MainUI") {
+						if (!(mViews [i].view is ScriptView && ((ScriptView)mViews [i].view).identifier == "MainUI")) {
 							Close (mViews [i].view, true);
 						} else {
 							hasMainUI = true;
