@@ -145,26 +145,26 @@ namespace LorroVia
 
 		private void RefreshProgress()
 		{
-			long num = loadCompleteSize;
+			long loadedSize = loadCompleteSize;
 			foreach (AssetItem current in curLoadingAssets)
 			{
-				WWW wWW = current.www;
-				if (wWW != null)
+				WWW www = current.www;
+				if (www != null)
 				{
-					num += (long)System.Math.Floor((double)(wWW.progress * (float)current.size));
+					loadedSize += (long)System.Math.Floor(www.progress * current.size);
 				}
 			}
-			float num2 = (float)System.Math.Round((double)num / (double)this.totalSize, 2);
-			num2 = System.Math.Min(1f, num2);
-			Spark.Lua.LuaVM.GetFunction("storage.SetLoadProcess").call(num2);
+			float progress = (float)System.Math.Round((double)loadedSize / this.totalSize, 2);
+			progress = System.Math.Min(1f, progress);
+			Spark.Lua.LuaVM.GetFunction("storage.SetLoadProcess").call(progress);
 		}
 
 		private void LoadIndexAndStartGame()
 		{
-			byte[] array = Spark.FileUtil.ReadBytes(Path.Combine(Spark.SparkTools.assetsPath, "__index.txt"));
-			if (array != null)
+			byte[] indexData = Spark.FileUtil.ReadBytes(Path.Combine(Spark.SparkTools.assetsPath, "__index.txt"));
+			if (indexData != null)
 			{
-				Spark.Assets.InitIndex(Encoding.UTF8.GetString(array));
+				Spark.Assets.InitIndex(Encoding.UTF8.GetString(indexData));
 			}
 			Spark.Lua.LuaVM.GetFunction("storage.firstBattle").call(new object[0]);
 		}
@@ -185,7 +185,7 @@ namespace LorroVia
 				}
 				RefreshProgress();
 			}
-			Screen.sleepTimeout = -1;
+			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 			for (int j = 0; j < needLoadList.Count; j++)
 			{
 				while (curLoadingAssets.Count >= 10)
@@ -203,7 +203,7 @@ namespace LorroVia
 			{
 				if (downLoadAssetError)
 				{
-					Screen.sleepTimeout = -2;
+					Screen.sleepTimeout = SleepTimeout.SystemSetting;
 					downLoadAssetError = false;
 					Spark.Lua.LuaVM.GetFunction("storage.ShowLoading").call(false);
 					yield break;
@@ -321,22 +321,22 @@ namespace LorroVia
 			{
 				if (Application.internetReachability != NetworkReachability.NotReachable)
 				{
-					string text = "01";
+					string languageCode = "01";
 					if (Localization.language == Localization.LanguageCHN)
 					{
-						text = "01";
+						languageCode = "01";
 					}
 					else if (Localization.language == Localization.LanguageCHN_TW)
 					{
-						text = "02";
+						languageCode = "02";
 					}
 					else if (Localization.language == Localization.LanguageEN)
 					{
-						text = "03";
+						languageCode = "03";
 					}
 					if (Util.GetNetType() != 4)
 					{
-						string url = LorroVia.AssetMgr.url + "?act=Index.conf&lg=" + text + "&v=" + _version + "&plat=" + this._plat + "&" + TimeUtil.GetNowInt();
+						string url = LorroVia.AssetMgr.url + "?act=Index.conf&lg=" + languageCode + "&v=" + _version + "&plat=" + this._plat + "&" + TimeUtil.GetNowInt();
 						Hashtable h = new Hashtable();
 						h.Add("Host", "config.example");
 						www = new WWW(url, null, h);
@@ -347,7 +347,7 @@ namespace LorroVia
 						{
 							LorroVia.AssetMgr.url,
 							"?act=Index.conf&lg=",
-							text,
+							languageCode,
 							"&v=",
 							_version,
 							"&plat=",
@@ -387,55 +387,55 @@ namespace LorroVia
 				}
 			}
 			while (!success);
-			SimpleJSON.JSONNode jSONNode = SimpleJSON.JSONNode.Parse(www.text);
-			if (jSONNode == null)
+			SimpleJSON.JSONNode versionInfo = SimpleJSON.JSONNode.Parse(www.text);
+			if (versionInfo == null)
 			{
 				error = "version.txt";
 			}
 			else
 			{
-				if (jSONNode.AsObject["update"] != null && jSONNode.AsObject["update"].Value != "0")
+				if (versionInfo.AsObject["update"] != null && versionInfo.AsObject["update"].Value != "0")
 				{
 					Spark.Lua.LuaVM.GetFunction("storage.ShowUpgradeInfo").call(Localization.Get("upgrade_Info"));
 				}
 				else
 				{
-					if (jSONNode.AsObject["rver"] == null)
+					if (versionInfo.AsObject["rver"] == null)
 					{
 						this.error = "serverResVersion";
 					}
 					else
 					{
-						serverAssetVersion = jSONNode.AsObject["rver"].Value;
+						serverAssetVersion = versionInfo.AsObject["rver"].Value;
 						Debug.Log("serverAssetVersion: " + serverAssetVersion);
 					}
-					if (jSONNode.AsObject["announ"] == null)
+					if (versionInfo.AsObject["announ"] == null)
 					{
 						this.error = "loading";
 					}
 					else
 					{
-						List<SimpleJSON.JSONNode> list = new List<SimpleJSON.JSONNode>();
+						List<SimpleJSON.JSONNode> announcements = new List<SimpleJSON.JSONNode>();
 						int nowInt = TimeUtil.GetNowInt();
-						foreach (SimpleJSON.JSONNode sJSONNode in jSONNode.AsObject["announ"].AsArray)
+						foreach (SimpleJSON.JSONNode announcement in versionInfo.AsObject["announ"].AsArray)
 						{
-							if (int.Parse(sJSONNode.AsObject["startTime"].Value) <= nowInt && int.Parse(sJSONNode.AsObject["endTime"].Value) >= nowInt)
+							if (int.Parse(announcement.AsObject["startTime"].Value) <= nowInt && int.Parse(announcement.AsObject["endTime"].Value) >= nowInt)
 							{
-								list.Add(sJSONNode);
+								announcements.Add(announcement);
 							}
 						}
 						this.announce = string.Empty;
-						for (int j = 0; j < list.Count; j++)
+						for (int j = 0; j < announcements.Count; j++)
 						{
-							this.announce = this.announce + list[j].AsObject["title_2"].Value + "\n" + list[j].AsObject["content"].Value + "\n\n";
+							this.announce = this.announce + announcements[j].AsObject["title_2"].Value + "\n" + announcements[j].AsObject["content"].Value + "\n\n";
 						}
 					}
-					if (jSONNode.AsObject["actConf"] != null)
+					if (versionInfo.AsObject["actConf"] != null)
 					{
-						SimpleJSON.JSONNode jSONNode2 = jSONNode.AsObject["actConf"];
-						if (jSONNode2.AsObject["continueLogin"] != null)
+						SimpleJSON.JSONNode actConf = versionInfo.AsObject["actConf"];
+						if (actConf.AsObject["continueLogin"] != null)
 						{
-							LorroVia.AssetMgr.loginAwardJS = jSONNode2["continueLogin"];
+							LorroVia.AssetMgr.loginAwardJS = actConf["continueLogin"];
 						}
 					}
 					this.versionInfoComplete = true;
@@ -452,8 +452,8 @@ namespace LorroVia
 
 		private int SortServer(SimpleJSON.JSONNode v1, SimpleJSON.JSONNode v2)
 		{
-			uint num = uint.Parse(v1["id"].Value);
-			return num.CompareTo(uint.Parse(v2["id"].Value));
+			uint id = uint.Parse(v1["id"].Value);
+			return id.CompareTo(uint.Parse(v2["id"].Value));
 		}
 
 		private void LoadVersionFromDisk()
@@ -603,22 +603,22 @@ namespace LorroVia
 			createVedioFile(serverData);
 			assetListInfo = www.bytes;
 			List<AssetItem> needLoadList = GetNeedLoadList();
-			long num = 0L;
+			long needLoadSize = 0L;
 			for (int i = 0; i < needLoadList.Count; i++)
 			{
-				num += needLoadList[i].size;
+				needLoadSize += needLoadList[i].size;
 			}
-			float num2 = (float)num;
+			float downloadSize = needLoadSize;
 			if (needLoadList.Count > 0)
 			{
-				if (num2 >= 1024f)
+				if (downloadSize >= 1024f)
 				{
-					num2 /= 1024f;
-					Spark.Lua.LuaVM.GetFunction("storage.SetUpdateInfo").call(true, string.Format(Localization.Get("login_UpdateTips1"), num2.ToString("0.0")));
+					downloadSize /= 1024f;
+					Spark.Lua.LuaVM.GetFunction("storage.SetUpdateInfo").call(true, string.Format(Localization.Get("login_UpdateTips1"), downloadSize.ToString("0.0")));
 				}
 				else
 				{
-					Spark.Lua.LuaVM.GetFunction("storage.SetUpdateInfo").call(true, string.Format(Localization.Get("login_UpdateTips3"), num2.ToString("0.0")));
+					Spark.Lua.LuaVM.GetFunction("storage.SetUpdateInfo").call(true, string.Format(Localization.Get("login_UpdateTips3"), downloadSize.ToString("0.0")));
 				}
 			}
 			else
@@ -649,19 +649,19 @@ namespace LorroVia
 			assetListParseFailed = false;
 			try
 			{
-				Hashtable hashtable = (Hashtable)Spark.JSON.Parse(text);
+				Hashtable index = (Hashtable)Spark.JSON.Parse(text);
 				uint crc = 0u;
 				long size = 0L;
-				foreach (DictionaryEntry dictionaryEntry in hashtable)
+				foreach (DictionaryEntry entry in index)
 				{
-					Hashtable hashtable2 = dictionaryEntry.Value as Hashtable;
-					if (hashtable2 != null)
+					Hashtable values = entry.Value as Hashtable;
+					if (values != null)
 					{
-						string id = dictionaryEntry.Key.ToString();
-						string url = hashtable2["url"].ToString();
-						string md = hashtable2["md5"].ToString();
-						size = (long)Convert.ToInt32(hashtable2["size"]) / 1024L;
-						AddItem(target, id, url, crc, md, size);
+						string id = entry.Key.ToString();
+						string url = values["url"].ToString();
+						string md5 = values["md5"].ToString();
+						size = Convert.ToInt32(values["size"]) / 1024L;
+						AddItem(target, id, url, crc, md5, size);
 					}
 				}
 			}
@@ -708,18 +708,18 @@ namespace LorroVia
 			List<AssetItem> list = new List<AssetItem>();
 			foreach (KeyValuePair<string, AssetItem> current in serverData)
 			{
-				bool flag = false;
+				bool exist = false;
 				if (current.Value.id.EndsWith(".mp4"))
 				{
-					flag = File.Exists(Path.Combine(Spark.SparkTools.assetsPath, Path.GetFileNameWithoutExtension(Application.persistentDataPath + "/" + current.Value.id) + ".mp4"));
+					exist = File.Exists(Path.Combine(Spark.SparkTools.assetsPath, Path.GetFileNameWithoutExtension(Application.persistentDataPath + "/" + current.Value.id) + ".mp4"));
 				}
 				else
 				{
-					flag = File.Exists(Path.Combine(Spark.SparkTools.assetsPath, Path.GetFileNameWithoutExtension(Application.persistentDataPath + "/" + current.Value.id) + ".assetbundle"));
+					exist = File.Exists(Path.Combine(Spark.SparkTools.assetsPath, Path.GetFileNameWithoutExtension(Application.persistentDataPath + "/" + current.Value.id) + ".assetbundle"));
 				}
-				if (!localData.ContainsKey(current.Key) || !current.Value.IsSame(localData[current.Key]) || !flag)
+				if (!localData.ContainsKey(current.Key) || !current.Value.IsSame(localData[current.Key]) || !exist)
 				{
-					if (!flag || (localData.ContainsKey(current.Key) && !current.Value.IsSame(localData[current.Key])))
+					if (!exist || (localData.ContainsKey(current.Key) && !current.Value.IsSame(localData[current.Key])))
 					{
 						list.Add(current.Value);
 					}
@@ -756,10 +756,10 @@ namespace LorroVia
 			{
 				return string.Empty;
 			}
-			int num = serverAssetVersion.IndexOf("|");
-			if (num >= 0)
+			int bar = serverAssetVersion.IndexOf("|");
+			if (bar >= 0)
 			{
-				return serverAssetVersion.Substring(0, num) + "/";
+				return serverAssetVersion.Substring(0, bar) + "/";
 			}
 			return serverAssetVersion + "/";
 		}
@@ -778,18 +778,18 @@ namespace LorroVia
 			TextAsset textAsset = Spark.Assets.Load<TextAsset>("global.txt", null);
 			if (textAsset != null)
 			{
-				SimpleJSON.JSONNode jSONNode = SimpleJSON.JSONNode.Parse(textAsset.text);
-				if (jSONNode != null)
+				SimpleJSON.JSONNode globalConfig = SimpleJSON.JSONNode.Parse(textAsset.text);
+				if (globalConfig != null)
 				{
-					SimpleJSON.JSONNode jSONNode2 = jSONNode["regions"];
-					if (jSONNode2 != null)
+					SimpleJSON.JSONNode regions = globalConfig["regions"];
+					if (regions != null)
 					{
-						for (int i = 0; i < jSONNode2.Count; i++)
+						for (int i = 0; i < regions.Count; i++)
 						{
-							string text = (string)jSONNode2[i]["code"];
-							if (text.Equals(regionCode))
+							string code = (string)regions[i]["code"];
+							if (code.Equals(regionCode))
 							{
-								LorroVia.AssetMgr.assetUrl = (string)jSONNode2[i]["resurl"];
+								LorroVia.AssetMgr.assetUrl = (string)regions[i]["resurl"];
 								break;
 							}
 						}
@@ -800,18 +800,18 @@ namespace LorroVia
 
 		public static bool NeedUpdate(string serverVersion, string clientVersion)
 		{
-			string[] array = serverVersion.Split(new char[]
+			string[] serverParts = serverVersion.Split(new char[]
 			{
 				'.'
 			});
-			string[] array2 = clientVersion.Split(new char[]
+			string[] clientParts = clientVersion.Split(new char[]
 			{
 				'.'
 			});
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < serverParts.Length; i++)
 			{
-				int serverPart = int.Parse(array[i]);
-				int clientPart = (i < array2.Length) ? int.Parse(array2[i]) : 0;
+				int serverPart = int.Parse(serverParts[i]);
+				int clientPart = (i < clientParts.Length) ? int.Parse(clientParts[i]) : 0;
 				if (serverPart > clientPart)
 				{
 					return true;
