@@ -25,8 +25,8 @@ namespace LorroVia
 
 		private List<ChapterModel> _randomGroup;
 
-		// Restores the configured progress_min of a shared group after an expand has changed it.
-		private static Dictionary<MonsterSpawnGroup, Action> _progressMinRestore = new Dictionary<MonsterSpawnGroup, Action>();
+		// The configured progress_min of each shared group an expand has changed.
+		private static Dictionary<MonsterSpawnGroup, float> _progressMinOriginal = new Dictionary<MonsterSpawnGroup, float>();
 
 		public float bossProgress;
 		public float progress;
@@ -214,9 +214,9 @@ namespace LorroVia
 				// Phase 0 never creates any groups.
 				if (monsterGroup[i].phase == phase && phase != 0)
 				{
-					Action restore;
-					if (_progressMinRestore.TryGetValue(monsterGroup[i], out restore))
-						restore();
+					float original;
+					if (_progressMinOriginal.TryGetValue(monsterGroup[i], out original))
+						monsterGroup[i].progress_min = original;
 					if (expand == null)
 					{
 						tempData.Add(monsterGroup[i]);
@@ -229,12 +229,8 @@ namespace LorroVia
 						{
 							if (expand.GetData(monsterGroup[i].id) != null)
 							{
-								if (!_progressMinRestore.ContainsKey(monsterGroup[i]))
-								{
-									MonsterSpawnGroup g = monsterGroup[i];
-									var original = g.progress_min;
-									_progressMinRestore[g] = () => g.progress_min = original;
-								}
+								if (!_progressMinOriginal.ContainsKey(monsterGroup[i]))
+									_progressMinOriginal[monsterGroup[i]] = monsterGroup[i].progress_min;
 								monsterGroup[i].progress_min = expand.GetData(monsterGroup[i].id).progressMin;
 								tempData.Add(monsterGroup[i]);
 							}
