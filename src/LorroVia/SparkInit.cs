@@ -48,6 +48,7 @@ namespace LorroVia {
         public Action downloadCompleteCallback;
         private bool downLoadAssetError = false;
         private bool parsingIndexFile = false;
+        private bool indexParseFailed = false;
         private byte[] assetListInfo;
         private long totalSize = 0;
         private long loadCompleteSize = 0;
@@ -60,6 +61,11 @@ namespace LorroVia {
             parsingIndexFile = true;
             _thread.Start(data);
             while (parsingIndexFile) { yield return new WaitForEndOfFrame(); }
+            if (indexParseFailed)
+            {
+                errorCallback(DownloadResultType.DownloadFailed);
+                yield break;
+            }
             indexFileParseOverCallback(needDownloadSize);
         }
 		public void ParseIndexFile(object indexData)
@@ -117,6 +123,11 @@ namespace LorroVia {
 			}
             while (curLoadingAssets.Count > 0)
             {
+                if (downLoadAssetError)
+                {
+                    downLoadAssetError = false;
+                    yield break;
+                }
                 yield return new WaitForEndOfFrame();
             }
             OnDownloadComplete();
@@ -225,9 +236,9 @@ namespace LorroVia {
             }
             catch (Exception)
             {
-                if (parsingIndexFile)
+                if (target == serverData)
                 {
-                    parsingIndexFile = false;
+                    indexParseFailed = true;
                 }
             }
         }

@@ -117,6 +117,14 @@ function storage.firstBattle() storage.started = (storage.started or 0) + 1 end
 		Assert.Equal(Localization.Get("net_Fail"), Lua("message"));
 		Assert.Null(Lua("started"));
 		Assert.Null(Saved("__index.txt"));
+
+		// Asked again once the file is there, the update ends once.
+		http.Serve("files/b.assetbundle", "b");
+		UpdateManager.instance.StartHotUpdate();
+		RunUntil(() => Lua("started") != null);
+		Player.Run(30);
+		Assert.Equal(1.0, Lua("started"));
+		Assert.Equal("b", Saved("b.assetbundle"));
 	}
 
 	[Fact]
@@ -133,6 +141,15 @@ function storage.firstBattle() storage.started = (storage.started or 0) + 1 end
 		Assert.Equal(new[] { "Android/__index.txt", "files/a.assetbundle" }, http.Requested());
 		Assert.Equal("a", Saved("a.assetbundle"));
 		Assert.Null(Lua("tips"));
+
+		// An entry without a url fails the update, and what is saved stays.
+		http.Serve("Android/__index.txt", "{\"a.assetbundle\":{\"md5\":\"m1\",\"size\":10}}");
+		UpdateManager.instance.CheckNetType();
+		RunUntil(() => Lua("message") != null);
+		Player.Run(30);
+		Assert.Equal(Localization.Get("net_Fail"), Lua("message"));
+		Assert.Equal(1.0, Lua("started"));
+		Assert.Equal("a", Saved("a.assetbundle"));
 	}
 
 	[Fact]
