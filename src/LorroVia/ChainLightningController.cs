@@ -70,9 +70,8 @@ namespace LorroVia {
 				{
 					child.Attack(targetEntity);
 				}
-				curEntity = targetEntity;
-				// curEntity has already been set to the target, so this vector is zero.
 				this.curAngle = GetVectorAngle(targetEntity.position - curEntity.position);
+				curEntity = targetEntity;
 				i++;
 				lastLightTime = Time.time;
 			}

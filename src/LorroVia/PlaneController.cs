@@ -12,9 +12,13 @@ namespace LorroVia
 		{
 			CloudControlData controlData = profile.controlInfo as CloudControlData;
 			
-			// Lifetime and speed come from the control data.
-			lifeTimeLimit = controlData.life_time;
-			speed = controlData.speed;
+			// Lifetime and speed come from cloud control data. A plane's own control data holds
+			// neither, so it keeps the template's life_time.
+			if (controlData != null)
+			{
+				lifeTimeLimit = controlData.life_time;
+				speed = controlData.speed;
+			}
 		}
 		
 		protected override void UpdateMove( float deltaTime )

@@ -597,7 +597,7 @@ namespace LorroVia
             ArrayList cns = new ArrayList();
             for (int i = 0; i < v.ChildNodes.Count; i++)
             {
-                if (v.ChildNodes[i].Name.IndexOf("#", 0, 0) > -1)
+                if (v.ChildNodes[i].Name.IndexOf("#", 0, 1) > -1)
                 {
                     continue;
                 }
@@ -642,6 +642,11 @@ namespace LorroVia
             }
             foreach (XmlNode item in source.ChildNodes)
             {
+                // Comments and text have no element name to look up, and are not copied.
+                if (item.NodeType != XmlNodeType.Element)
+                {
+                    continue;
+                }
                 // Children are matched by element name only, so any child whose name already
                 // exists keeps the local version entirely, and is not merged with the inherited
                 // one.

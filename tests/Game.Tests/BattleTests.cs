@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Xml;
 using LorroVia;
 using SLua;
 using Spark.Lua;
@@ -52,6 +53,13 @@ public class BattleTests : EngineTest
 		// Stage files wait until their stage starts.
 		Assert.Contains("monster_spawn_groups_n_0", XMLDataLoader.m_stageXmlName);
 		Assert.Empty(XMLStaticData.monsterGroup);
+
+		// A comment is no child, and a template that inherits one loads too.
+		XmlDocument doc = new XmlDocument();
+		doc.LoadXml("<root><entity_template_list><entity_template id='commented'><!-- note --><trigger_list><trigger><or><!-- either -->"
+			+ "<condition type='hp' /></or></trigger></trigger_list></entity_template><entity_template id='inherits' src_id='commented' /></entity_template_list></root>");
+		XMLStaticData.AddData(XMLDataLoader.XmlToHashtable(doc.DocumentElement));
+		Assert.Single(XMLStaticData.GetEntity("inherits").trigger_list[0].conditions[0].children);
 	}
 
 	[Fact]
@@ -138,6 +146,38 @@ public class BattleTests : EngineTest
 		Assert.Equal(10f * 40 / 48, Hit(new EntityProfile(), new EntityProfile { fightLevel = 2 }), 3);
 		// Damage stops at the hp left.
 		Assert.Equal(30f, Hit(new EntityProfile { attack = 10 }, new EntityProfile()));
+	}
+
+	[Fact]
+	public void AChainLightningSearchesOnFromEachTargetInItsDirection()
+	{
+		StartBattle();
+		XmlDocument doc = new XmlDocument();
+		doc.LoadXml("<root><entity_template_list><entity_template id='chain' category='player_attack'><chain_lightning_control_data lightning_cascading_count='2' "
+			+ "search_angle='60' max_distance='250'><lightning_template id='link' lightning_height='1000' /></chain_lightning_control_data>"
+			+ "</entity_template><entity_template id='link' category='player_attack' /></entity_template_list></root>");
+		XMLStaticData.AddData(XMLDataLoader.XmlToHashtable(doc.DocumentElement));
+		EntityController first = Spawn("monster_bat", new Vector2(300, 300), new EntityProfile());
+		EntityController along = Spawn("monster_bat", new Vector2(500, 300), new EntityProfile());
+		Spawn("monster_bat", new Vector2(300, 500), new EntityProfile());
+		EntityController chain = XMLStaticData.GetEntity("chain").CreateController();
+		chain.CreateRandom(null);
+		chain.entityProfile = new EntityProfile();
+		chain.position = new Vector2(100, 300);
+		chain.angle = 90;
+		chain.Create();
+
+		// From the first target, the second link looks on to the right, not up.
+		Assert.Equal(new[] { first, along }, Game.instance.entitys.Where(e => e.parent == chain).Select(e => e.targetEntity));
+	}
+
+	[Fact]
+	public void APlaneTemplateMakesAnEntity()
+	{
+		StartBattle();
+		EntityController plane = Spawn("plane_1", new Vector2(375, 600), new EntityProfile());
+		Player.Frame();
+		Assert.False(plane.isDestory);
 	}
 
 	[Fact]
