@@ -99,7 +99,7 @@ namespace Spark{
 			_openServerTime = time;
 		}
 		public int getOpenServerTime() {
-			return now;
+			return _openServerTime;
 		}
 		public int getNow() {
 			return 0;

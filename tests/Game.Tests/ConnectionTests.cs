@@ -87,9 +87,11 @@ public class ConnectionTests : EngineTest
 		Player.Run(610);
 		uint delta = uint.Parse(ReadFrame(Connection.C_PING)[0]);
 		Assert.True(connection.bPinging);
+		connection.setOpenServerTime(1600000000);
 		Write(Frame("{\"op\":2,\"unixtime\":1700000010}", false));
 		RunUntil(() => !connection.bPinging);
-		Assert.Equal(1700000010, connection.getOpenServerTime());
+		// The ping's unixtime leaves the open-server time as it was set.
+		Assert.Equal(1600000000, connection.getOpenServerTime());
 		Player.Run(320);
 		Assert.Equal((int)Connection.STATUS_AUTH, connection.getStatus());
 
