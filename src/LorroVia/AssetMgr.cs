@@ -251,7 +251,7 @@ namespace LorroVia
 					{
 						yield return www;
 					}
-					if (!www.isDone || !string.IsNullOrEmpty(www.error))
+					if (!www.isDone || !string.IsNullOrEmpty(www.error) || Spark.FileUtil.GetMD5Hash(www.bytes) != asset.md5)
 					{
 						if (!string.IsNullOrEmpty(www.error))
 						{
