@@ -30,14 +30,22 @@ public class BattleTests : EngineTest
 		Assert.True(done(), "not within " + limit + " frames");
 	}
 
-	static EntityController Spawn(string id, Vector2 position, EntityProfile profile)
+	static EntityController Spawn(string id, Vector2 position, EntityProfile profile, float angle = 0)
 	{
 		EntityController entity = XMLStaticData.GetEntity(id).CreateController();
 		entity.CreateRandom(null);
 		entity.entityProfile = profile;
 		entity.position = position;
+		entity.angle = angle;
 		entity.Create();
 		return entity;
+	}
+
+	static void AddTemplates(string xml)
+	{
+		XmlDocument doc = new XmlDocument();
+		doc.LoadXml("<root><entity_template_list>" + xml + "</entity_template_list></root>");
+		XMLStaticData.AddData(XMLDataLoader.XmlToHashtable(doc.DocumentElement));
 	}
 
 	[Fact]
@@ -55,10 +63,8 @@ public class BattleTests : EngineTest
 		Assert.Empty(XMLStaticData.monsterGroup);
 
 		// A comment is no child, and a template that inherits one loads too.
-		XmlDocument doc = new XmlDocument();
-		doc.LoadXml("<root><entity_template_list><entity_template id='commented'><!-- note --><trigger_list><trigger><or><!-- either -->"
-			+ "<condition type='hp' /></or></trigger></trigger_list></entity_template><entity_template id='inherits' src_id='commented' /></entity_template_list></root>");
-		XMLStaticData.AddData(XMLDataLoader.XmlToHashtable(doc.DocumentElement));
+		AddTemplates("<entity_template id='commented'><!-- note --><trigger_list><trigger><or><!-- either --><condition type='hp' /></or></trigger></trigger_list>"
+			+ "</entity_template><entity_template id='inherits' src_id='commented' />");
 		Assert.Single(XMLStaticData.GetEntity("inherits").trigger_list[0].conditions[0].children);
 	}
 
@@ -152,20 +158,13 @@ public class BattleTests : EngineTest
 	public void AChainLightningSearchesOnFromEachTargetInItsDirection()
 	{
 		StartBattle();
-		XmlDocument doc = new XmlDocument();
-		doc.LoadXml("<root><entity_template_list><entity_template id='chain' category='player_attack'><chain_lightning_control_data lightning_cascading_count='2' "
-			+ "search_angle='60' max_distance='250'><lightning_template id='link' lightning_height='1000' /></chain_lightning_control_data>"
-			+ "</entity_template><entity_template id='link' category='player_attack' /></entity_template_list></root>");
-		XMLStaticData.AddData(XMLDataLoader.XmlToHashtable(doc.DocumentElement));
+		AddTemplates("<entity_template id='chain' category='player_attack'><chain_lightning_control_data lightning_cascading_count='2' search_angle='60' "
+			+ "max_distance='250'><lightning_template id='link' lightning_height='1000' /></chain_lightning_control_data></entity_template>"
+			+ "<entity_template id='link' category='player_attack' />");
 		EntityController first = Spawn("monster_bat", new Vector2(300, 300), new EntityProfile());
 		EntityController along = Spawn("monster_bat", new Vector2(500, 300), new EntityProfile());
 		Spawn("monster_bat", new Vector2(300, 500), new EntityProfile());
-		EntityController chain = XMLStaticData.GetEntity("chain").CreateController();
-		chain.CreateRandom(null);
-		chain.entityProfile = new EntityProfile();
-		chain.position = new Vector2(100, 300);
-		chain.angle = 90;
-		chain.Create();
+		EntityController chain = Spawn("chain", new Vector2(100, 300), new EntityProfile(), 90);
 
 		// From the first target, the second link looks on to the right, not up.
 		Assert.Equal(new[] { first, along }, Game.instance.entitys.Where(e => e.parent == chain).Select(e => e.targetEntity));
